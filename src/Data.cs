@@ -12,6 +12,10 @@ public class Data : MonoBehaviour
 	public const int	NO = 1;					// いいえ.
 	public const int	OFF = 0;				// OFF.
 	public const int	ON = 1;					// ON.
+	public const int	FOCUS_0 = 0;			// 面0 (o.layer[0]).
+	public const int	FOCUS_1 = 1;			// 面1.
+	public const int	FOCUS_2 = 2;			// 面2.
+	public const int	FOCUS_3 = 3;			// 面3 (湖・木こりの面).
 	public const int	FIRST_HOUR = 22;			// ゲーム開始の時刻.
 	public const int	FISH_MAX = 10;			// アイテム数の上限.
 
@@ -29,6 +33,10 @@ public class Data : MonoBehaviour
 		TITLE_TO_GAME = 1,		// タイトルからゲームへ.
 		GAME = 2,				// ゲーム.
 		OPENING = 3,			// オープニング.
+		INVALID = 4,			// 無効(主人公の更新なし).
+		STUDY = 5,				// 練習(GAME同様にセーブする).
+		NEW_GAME = 6,			// 新規ゲーム(建物状態を初期化).
+		DEFAULT = 7,			// 既定(GAME同様にイベントでセーブする).
 	}
 
 	// 言語モード.
@@ -37,6 +45,13 @@ public class Data : MonoBehaviour
 		IGNORE = -1,			// 無視.
 		EN = 0,					// 英語.
 		JA = 1,					// 日本語.
+	}
+
+	// 進行状態.
+	public enum eSTATE
+	{
+		UNCOMP = 0,				// 未完了(= OFF).
+		COMP = 1,				// 完了(= ON).
 	}
 
 	// セーブID.
@@ -300,6 +315,7 @@ public class Data : MonoBehaviour
 		LIGHT_DARK,				// 明暗.
 		DARK_RED,				// 暗い赤.
 		BRIGHT,					// 輝き.
+		DARK,					// 暗い.
 	}
 
 	// ポーズ.
@@ -927,7 +943,7 @@ public class Data : MonoBehaviour
 		elapsed_time = PlayerPrefs.GetFloat(eSAVE.ELAPSED_TIME.ToString(), 0.0f);
 
 		// ターゲット.
-		target = (Character.eTYPE)PlayerPrefs.GetInt(eSAVE.TARGET.ToString(), (int)Character.eTYPE.WOMAN);
+		target = (Character.eTYPE)PlayerPrefs.GetInt(eSAVE.TARGET.ToString(), (int)Character.eTYPE.WITCH);
 
 		// ポーズ.
 		pose = (ePOSE)PlayerPrefs.GetInt(eSAVE.POSE.ToString(), (int)ePOSE.NORMAL);
@@ -950,7 +966,7 @@ public class Data : MonoBehaviour
 
 		// 図鑑登録.
 		character_reg[(int)Character.eTYPE.HERO] = Data.ON;
-		character_reg[(int)Character.eTYPE.WOMAN] = Data.ON;
+		character_reg[(int)Character.eTYPE.WITCH] = Data.ON;
 
 		// 時間を初期化.
 		time_speed = Data.ON;		// 時間の速さ.

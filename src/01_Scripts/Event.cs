@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DG.Tweening;
 using System;
 
 public partial class Event : Module
@@ -145,7 +144,7 @@ public partial class Event : Module
             layer = _layer;
         }
 
-        public CameraEffectData(float _size, float _speed = -1)
+        public CameraEffectData(float _size = -1f, float _speed = -1)
         {
             pos = Vector2.zero;
             speed = _speed;

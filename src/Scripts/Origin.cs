@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 using UnityStandardAssets.ImageEffects;
 
 public static class o
@@ -236,9 +235,9 @@ public static class o
 			Utils.SetSpriteChildArray(layer[i].transform,ref sil[i],0);
 		}
 		
-		for(int i = 0; i < (int)Item.eTYPE.MAX; i++) item_area[i] = new ItemArea();
-		for(int i = 0; i < (int)Item.eSUB.MAX; i++) item_sub_area[i] = new ItemArea();
-		for(int i = 0; i < (int)Item.eROPE.MAX; i++) item_rope_area[i] = new ItemArea();
+		for(int i = 0; i < (int)Data.eITEM.MAX; i++) item_area[i] = new ItemArea();
+		for(int i = 0; i < (int)Data.eITEM_SUB.MAX; i++) item_sub_area[i] = new ItemArea();
+		for(int i = 0; i < (int)Data.eITEM_ROPE.MAX; i++) item_rope_area[i] = new ItemArea();
 
 		woodcutter  = map.transform.FindChild("Layer_4/woodcutter").GetComponent<SpriteRenderer>();
 		woodcutter_order_in_layer = woodcutter.sortingOrder;

@@ -80,7 +80,7 @@ public class Manager : Module {
 		GameObject obj = Utils.GetObject (Camera.main, pos, UI.MASK_CHARACTER);
 		if(obj!=null){
 			Character _ch = obj.GetComponent<Character>();
-			if(_ch!=null && o.map.Target()._type != Character.eTYPE.NONE){
+			if(_ch!=null && o.map.Target()._type != Character.eTYPE.IGNORE){
 				if(o.map.Target()._type == Character.eTYPE.HERO){
 					//TouchedHero
 					if(_ch.Talk(o.map.Target())){

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.UI;
 
 public class UI :Module
 {
@@ -411,7 +410,7 @@ public class UI :Module
 	//だから、変に別系統へ接続（最後だけ撤収）させない
 	public void HideBox(){
 		if(_box.state == BoxManager.eSTATE.RUN){
-			if(_box.target_desc == BoxManager.eTYPE.NONE){
+			if(_box.target_desc == BoxManager.eTARGET_DESC.NONE){
 				o.sound.BoxOneShot( SoundListener.eBOX_SE.OPEN    );
 				if(Event.endroll_text == null && _title == null){
 					Log("_interstitial_showed="+o.manager._interstitial_showed);

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using static o;
 
 // 通れるエリア設定
 public class Area : Module
@@ -696,7 +697,7 @@ public class Area : Module
 				if (d.Area(Character.eTYPE.FISHERMAN) == Data.eAREA.INDOOR)
 				{
 					Mob fisherman = character[(int)Character.eTYPE.FISHERMAN] as Mob;
-					if (Area.IndoorArea(fisherman) == Area.IndoorArea(ch))
+					if (o.IndoorArea(fisherman) == o.IndoorArea(ch))
 					{
 						Area indoor_area = a_storage._indoor.transform.FindChild("frame").GetComponent<Area>();
 						ch.MoveArea(indoor_area, ch.transform.localPosition, true);
@@ -1567,7 +1568,7 @@ public class Area : Module
 					Character.eTYPE ch_type = (Character.eTYPE)i;
 					if (d.Area(ch_type) == Data.eAREA.INDOOR && d.Focus(ch_type) == 3)
 					{
-						Area ch_indoor = Area.IndoorArea(character[i]);
+						Area ch_indoor = o.IndoorArea(character[i]);
 						if (ch_indoor != null && ch_indoor._category == Data.eAREA.SECRET)
 						{
 							layer[d.Focus(ch_type)].Show(character[i].gameObject);
@@ -2429,7 +2430,7 @@ public class Area : Module
 	}
 	public float GetSpotSize(Area.eSPOT spot)
 	{
-		if (d.lang == Data.eLANG.EN_US)
+		if (d.lang == Data.eLANG.EN)
 		{
 			if (spot == Area.eSPOT.ISLAND_BACK ||
 				spot == Area.eSPOT.GOLDSMITH ||
@@ -2448,10 +2449,10 @@ public class Area : Module
 	{
 		switch (d.lang)
 		{
-			case Data.eLANG.JP:
+			case Data.eLANG.JA:
 				break;
 
-			case Data.eLANG.EN_US:
+			case Data.eLANG.EN:
 				if (spot == Area.eSPOT.ISLAND_BACK)
 				{
 					return -1.06f;

@@ -133,7 +133,7 @@ public class Mob : Character
         {
             if (!(via.type == Via.eTYPE.TALK && via.text_list[_talk_index].talk_animation.dir == MetaText.TalkAnimation.eDIR.IGNORE))
             {
-                if (via.type == Via.eTYPE.TALK && via.text_list[_talk_index].talk_animation.dir == MetaText.TalkAnimation.eDIR.INIT)
+                if (via.type == Via.eTYPE.TALK && via.text_list[_talk_index].talk_animation.dir == MetaText.TalkAnimation.eDIR.LOOK_AT_HERO)
                 {
                     SetFlip(o.GetHero().transform.localPosition);
                 }
@@ -152,7 +152,7 @@ public class Mob : Character
             }
         }
 
-        if (via.material != eMATERIAL.NONE)
+        if (via.material != Data.eMATERIAL.IGNORE)
         {
             SetMaterial(via.material);
         }
@@ -288,7 +288,7 @@ public class Mob : Character
                                 return;
                             }
 
-                            if (via.type == Via.eTYPE.TIME)
+                            if (via.type == Via.eTYPE.STAY)
                             {
                                 SetState(eSTATE.STAY);
 
@@ -744,13 +744,13 @@ public class Mob : Character
         return category;
     }
 
-    public void SetTalkPose(Hero hero, MetaText meta_text)
+    public void SetTalkPose(Hero hero, MetaText meta_text = null)
     {
         if (meta_text != null)
         {
             if (meta_text.talk_animation != null)
             {
-                if (meta_text.talk_animation.dir == MetaText.TalkAnimation.eDIR.INIT)
+                if (meta_text.talk_animation.dir == MetaText.TalkAnimation.eDIR.LOOK_AT_HERO)
                 {
                     SetFlip(hero.transform.localPosition);
                 }

@@ -3,7 +3,6 @@ using UnityEngine;
 /// <summary>
 /// このAssetの名前空間です。
 /// </summary>
-namespace TorlaTra {
 /// <summary>
 /// イベントに関する機能を提供するモジュールです。
 /// </summary>
@@ -154,7 +153,7 @@ public partial class Event : Module {
 
 		Data.eEVENT	ending_event = Data.eEVENT.NORMAL_END;
 
-		if( Game.instance.data.Item( Data.eITEM.EMERALD_SWORD ) == 0 )
+		if( o.d.Item( Data.eITEM.EMERALD_SWORD ) == 0 )
 		{
 
 		Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.DRUNKER, Character.eTRIGGER_ID.TRIGGER_15, true ) ), seq );
@@ -191,7 +190,7 @@ public partial class Event : Module {
 		Add( new EventQueue( eTYPE.SET_EVENT, new SetData( Character.eTYPE.IGNORE, 1, Data.eEVENT.NORMAL_END ) ), seq );
 		Add( new EventQueue( eTYPE.DELAY, 3.0f ), seq );
 
-			if( Game.instance.data.Achievement( Data.eACHIEVEMENT.NORMAL_END ) == 0 )
+			if( o.d.Achievement( Data.eACHIEVEMENT.NORMAL_END ) == 0 )
 			{
 				Add( new EventQueue( eTYPE.ACHIEVEMENT, Data.eACHIEVEMENT.NORMAL_END ), seq );
 			}
@@ -291,7 +290,7 @@ public partial class Event : Module {
 		Add( new EventQueue( eTYPE.FUNC, new FuncData( ShowUI, 1 ) ), seq );
 		Add( new EventQueue( eTYPE.FUNC, new FuncData( SetUIBand, 1 ) ), seq );
 
-			if( Game.instance.data.Achievement( Data.eACHIEVEMENT.TRUE_END ) == 0 )
+			if( o.d.Achievement( Data.eACHIEVEMENT.TRUE_END ) == 0 )
 			{
 				Add( new EventQueue( eTYPE.ACHIEVEMENT, Data.eACHIEVEMENT.TRUE_END ), seq );
 			}
@@ -299,7 +298,7 @@ public partial class Event : Module {
 			ending_event = Data.eEVENT.TRUE_END;
 		}
 
-		if( Game.instance.data.Achievement( Data.eACHIEVEMENT.FIRST_CLEAR ) == 0 )
+		if( o.d.Achievement( Data.eACHIEVEMENT.FIRST_CLEAR ) == 0 )
 		{
 			Add( new EventQueue( eTYPE.ACHIEVEMENT, Data.eACHIEVEMENT.FIRST_CLEAR ), seq );
 		}
@@ -310,4 +309,3 @@ public partial class Event : Module {
 	}
 }
 
-}

@@ -699,7 +699,7 @@ public class Hero : Mob
 
                     if (area.CreateVia(this, pos) == true)
                     {
-                        if (_ad.current._sub_type == Area.eSUB_TYPE.NONE)
+                        if (_ad.current._sub_type == Area.eSUB_TYPE.NORMAL)
                         {
                             SetState(eSTATE.WALK);
                         }
@@ -724,7 +724,7 @@ public class Hero : Mob
 
                         if (area.CreateVia(this, pos) == true)
                         {
-                            if (_ad.current._sub_type == Area.eSUB_TYPE.NONE)
+                            if (_ad.current._sub_type == Area.eSUB_TYPE.NORMAL)
                             {
                                 SetState(eSTATE.WALK);
                             }

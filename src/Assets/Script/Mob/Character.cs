@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using UnityEngine.UI;
 
 public class Character : Module
 {
@@ -623,7 +622,7 @@ public class Character : Module
 
         int focus = o.d.Focus(_type);
 
-        if (o.map.Target() == this && o.d.laterarl == Data.eLATERARL.MELTED)
+        if (o.map.Target() == this && o.d.laterarl == Map.eLATERAL.MELTED)
         {
 
         }
@@ -1252,7 +1251,7 @@ public class Character : Module
     }
 
     public void SetMaterial(Data.eMATERIAL character_marial) {
-        if (character_marial == Data.eMATERIAL.NONE)
+        if (character_marial == Data.eMATERIAL.IGNORE)
         {
             return;
         }

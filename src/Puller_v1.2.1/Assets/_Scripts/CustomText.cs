@@ -163,7 +163,7 @@ public class CustomText : Module
         }
 	}
 
-    public void Clear(float time)
+    public void Clear(float time = 0f)
     {
         if (time == 0f)
         {
@@ -178,7 +178,7 @@ public class CustomText : Module
     }
 
 
-    public void SetTiming( Module invoker, float next_str_timing, float new_line_timing
+    public void SetTiming( Module invoker, float next_str_timing = 0.1f, float new_line_timing = 0.5f
         , float destory_limit = -1)
     {
         _invoker = invoker;
@@ -187,7 +187,7 @@ public class CustomText : Module
         _destory_limit = destory_limit;
     }
 
-    public void Read(string text, float size)
+    public void Read(string text, float size = 0f)
     {
         SetCharacterSize(size);
         _full_text = text;
@@ -199,7 +199,7 @@ public class CustomText : Module
         _state = eSTATE.READ;
     }
 
-    public void ReadAll(string text, float visilbe_time, float size)
+    public void ReadAll(string text, float visilbe_time = 0f, float size = 0f)
     {
         SetCharacterSize(size);
         ChgAlpha(0f);

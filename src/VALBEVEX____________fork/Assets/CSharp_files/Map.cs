@@ -2499,6 +2499,8 @@ public class Map : Module {
 		R,
 		RR,
 		MAX,
+		NORMAL,	// 通常 (保存の既定値).
+		MELTED,
 	};
 
 	public static readonly float[,] tLATERAL_BORDER = {

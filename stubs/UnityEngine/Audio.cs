@@ -1,0 +1,45 @@
+// Stand-in for the Unity engine's audio: no sound is made; a source plays its clip for the clip's length.
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length = 1f;
+
+		public AudioClip() { }
+		public AudioClip(string name, float length = 1f) { _name = name; this.length = length; }
+	}
+
+	public class AudioSource : Behaviour, ITick
+	{
+		public AudioClip clip;
+		public float volume = 1f;
+		public float pitch = 1f;
+		public bool loop;
+		public float minDistance = 1f;
+		public float maxDistance = 500f;
+		public bool playOnAwake;
+		[System.NonSerialized] public float time;
+		[System.NonSerialized] bool _playing;
+
+		public bool isPlaying { get { return _playing; } }
+
+		public void Play() { if (clip == null) return; time = 0f; _playing = true; }
+		public void Stop() { _playing = false; time = 0f; }
+		public void Pause() { _playing = false; }
+		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; clip = c; Play(); }
+
+		void ITick.Tick(float dt)
+		{
+			if (!_playing || !enabled) return;
+			time += dt * pitch;
+			if (time < clip.length) return;
+			if (loop) time -= clip.length;
+			else Stop();
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume = 1f;
+	}
+}
