@@ -10,12 +10,48 @@ namespace UnityEngine
 
 	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
+	/// <summary>Calls functionName on the animated object's behaviours when the clip's time passes time.</summary>
+	public sealed class AnimationEvent
+	{
+		public float time;
+		public string functionName;
+		public int intParameter;
+		public float floatParameter;
+		public string stringParameter;
+		public Object objectReferenceParameter;
+
+		internal object Argument(System.Type type)
+		{
+			if (type == typeof(int)) return intParameter;
+			if (type == typeof(float)) return floatParameter;
+			if (type == typeof(string)) return stringParameter;
+			return objectReferenceParameter;
+		}
+	}
+
 	public class AnimationClip : Object
 	{
 		public const float PLACEHOLDER_LENGTH = 0.5f;
 
 		public float length = PLACEHOLDER_LENGTH;
 		public WrapMode wrapMode = WrapMode.Once;
+		public AnimationEvent[] events = new AnimationEvent[0];
+
+		public void AddEvent(AnimationEvent e)
+		{
+			List<AnimationEvent> list = new List<AnimationEvent>(events);
+			list.Add(e);
+			events = list.ToArray();
+		}
+
+		/// <summary>Sends the events whose time lies in (from, to], or in [to, from) when played backward.</summary>
+		internal void SendEvents(GameObject go, float from, float to)
+		{
+			foreach (AnimationEvent e in events)
+			{
+				if (to >= from ? (e.time > from && e.time <= to) : (e.time >= to && e.time < from)) Engine.SendEvent(go, e);
+			}
+		}
 
 		public AnimationClip() { }
 		public AnimationClip(string name, float length = PLACEHOLDER_LENGTH, WrapMode wrapMode = WrapMode.Once)
@@ -103,7 +139,9 @@ namespace UnityEngine
 			foreach (AnimationState s in States.Values)
 			{
 				if (!s.enabled) continue;
+				float from = s.time;
 				s.time += dt * s.speed;
+				s.clip.SendEvents(gameObject, from, s.wrapMode == WrapMode.Loop ? s.time : Math.Max(0f, Math.Min(s.length, s.time)));
 				if (s.wrapMode == WrapMode.Loop && s.length > 0f) { while (s.time >= s.length) s.time -= s.length; while (s.time < 0f) s.time += s.length; }
 				else if (s.wrapMode != WrapMode.ClampForever && ((s.speed > 0f && s.time >= s.length) || (s.speed < 0f && s.time <= 0f))) { s.enabled = false; s.time = 0f; }
 			}
@@ -167,7 +205,10 @@ namespace UnityEngine
 		{
 			if (!enabled || _state == null) return;
 			AnimatorStateInfo info = GetCurrentAnimatorStateInfo(0);
+			float from = _time;
 			_time += dt * speed / info.length;
+			AnimationClip c = Clip(_state);
+			if (c != null) c.SendEvents(gameObject, from * info.length, Math.Max(0f, Math.Min(1f, _time)) * info.length);
 			if (info.loop) _time -= (float)Math.Floor(_time);
 			else _time = Math.Max(0f, Math.Min(1f, _time));
 		}

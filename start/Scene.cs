@@ -1,0 +1,655 @@
+// Stands in for the Unity scene and the prefabs, which are not in the repository: it builds the GameObjects that
+// the code looks up by name or path, with the first commit's components on them, and registers the prefabs that
+// the code loads with Resources.Load as bare object trees. No art: blank placeholder sprites, clips and materials.
+// What the inspector held and the code does not (texts, routes, tables, area links) is blank placeholder entries,
+// sized as the code indexes them, and only the level data that the first run needs to get from the title into the
+// game: one road per layer and the opening routes of the witch (the first target) and the hero.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using UnityStandardAssets.ImageEffects;
+
+public static class Scene
+{
+	// The roads: one walkable line per layer, x from -ROAD_X to ROAD_X at ROAD_Y (inside Map.tLAYER_BORDER).
+	public const float ROAD_X = 40f;
+	public static readonly float[] ROAD_Y = { 3.2f, 0.2f, 1.45f, -0.05f, 1.1f, -0.4f, 0f, -7.1f };
+	// Every character starts on the road of the hero's layer (o.layer[2], where HERO_START looks): the hero at x 0,
+	// the others in a row on its left.
+	public const int START_LAYER = 2;
+	public const float HERO_WALK = 4f;	// the hero's opening walk, to the right
+
+	public static GameObject manager;
+
+	static int UI_L, AREA_L, CHARACTER_L;
+
+	//------------------------------------------------------------------------
+	// Host
+	//------------------------------------------------------------------------
+
+	/// <summary>A fresh engine, the scene built and loaded: Map.Awake boots the game (o.Init).</summary>
+	public static void Boot()
+	{
+		Engine.Reset();
+		Engine.Load(Build);
+	}
+
+	/// <summary>A tap at screen (x, y): pressed at the coming frame, released at the one after.</summary>
+	public static void Tap(Vector2 screen)
+	{
+		Input.mousePosition = new Vector3(screen.x, screen.y, 0f);
+		Input.SetMouseButton(0, true);
+		Engine.Frame();
+		Input.SetMouseButton(0, false);
+		Engine.Frame();
+	}
+
+	/// <summary>Runs frames up to the given frame count; taps (screen position at frame) happen on their frame.</summary>
+	public static void Run(int until, IList<KeyValuePair<Vector2, int>> taps = null)
+	{
+		while (Engine.frameCount < until)
+		{
+			int next = Engine.frameCount + 1;
+			bool press = false, release = false;
+			if (taps != null)
+			{
+				foreach (KeyValuePair<Vector2, int> t in taps)
+				{
+					if (t.Value == next) { press = true; Input.mousePosition = new Vector3(t.Key.x, t.Key.y, 0f); }
+					if (t.Value + 1 == next) release = true;
+				}
+			}
+			if (release) Input.SetMouseButton(0, false);
+			if (press) Input.SetMouseButton(0, true);
+			Engine.Frame();
+		}
+	}
+
+	/// <summary>Runs frames until the game is in the mode, or the limit is reached; true when it got there.</summary>
+	public static bool RunUntil(Data.eMODE mode, int limit)
+	{
+		while (Engine.frameCount < limit)
+		{
+			if (o.d != null && o.d.mode == mode) return true;
+			Engine.Frame();
+		}
+		return o.d != null && o.d.mode == mode;
+	}
+
+	/// <summary>
+	/// From the title into the game as a player does: taps the middle of the screen when the title takes a tap
+	/// (its logo shown: Ready; ready: start), then runs until the game is in GAME or the frame limit.
+	/// </summary>
+	public static bool PlayToGame(int limit)
+	{
+		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
+		while (Engine.frameCount < limit && o.d.mode != Data.eMODE.GAME)
+		{
+			Title title = o.camera_ui.GetComponentInChildren<Title>();
+			if (title != null && (title.state == Title.eSTATE.TITLE || title.state == Title.eSTATE.READY)) Tap(center);
+			else Engine.Frame();
+		}
+		return o.d.mode == Data.eMODE.GAME;
+	}
+
+	/// <summary>A tap on the road, dx screen pixels beside the hero.</summary>
+	public static void TapRoad(float dx)
+	{
+		Tap(HeroScreen() + new Vector2(dx, 0f));
+	}
+
+	/// <summary>The screen point where the hero stands (the map keeps the target there in the game).</summary>
+	public static Vector2 HeroScreen()
+	{
+		return Camera.main.WorldToScreenPoint(o.GetHero().transform.position);
+	}
+
+	/// <summary>mode, clock, target, the hero's area and position.</summary>
+	public static string Status()
+	{
+		Hero hero = o.GetHero();
+		Vector3 p = hero.transform.localPosition;
+		string current = hero._ad != null && hero._ad.current != null ? hero._ad.current.name : "-";
+		return string.Format("mode={0} clock={1:00}:{2:00} (+{3:0.00}s) target={4} hero={5} layer={6} area={7} pos=({8:0.00}, {9:0.00}) state={10}",
+			o.d.mode, o.d.time.hour % 24, o.d.time.minute, o.d.elapsed_time, o.d.target,
+			o.d.Area(Character.eTYPE.HERO), o.d.Focus(Character.eTYPE.HERO) + 1, current, p.x, p.y, hero._state);
+	}
+
+	//------------------------------------------------------------------------
+	// The scene
+	//------------------------------------------------------------------------
+
+	public static void Build()
+	{
+		UI_L = LayerMask.NameToLayer("UI");
+		AREA_L = LayerMask.NameToLayer("AREA");
+		CHARACTER_L = LayerMask.NameToLayer("CHARACTER");
+
+		BuildPrefabs();
+		BuildCameras();
+
+		// 音: one blank clip per value of each sound enum
+		GameObject sound = new GameObject("Sound");
+		SoundListener sl = Add<SoundListener>(sound);
+		sl._bgm_clip = Sounds("bgm", Enum.GetValues(typeof(SoundListener.eBGM)).Length);
+		sl._box_clip = Sounds("box", Enum.GetValues(typeof(SoundListener.eBOX_SE)).Length);
+		sl._system_clip = Sounds("system", Enum.GetValues(typeof(SoundListener.eSYSTEM_SE)).Length);
+		sl._effect_clip = Sounds("effect", Enum.GetValues(typeof(SoundListener.eEFFECT)).Length);
+		GameObject moon = new GameObject("moon");
+		Add<Sky>(moon);
+		Add<SpriteRenderer>(moon);
+		GameObject pointer = new GameObject("pointer");
+		Add<Pointer>(pointer);
+		Add<SpriteRenderer>(pointer);
+		Add<Animation>(pointer);
+
+		// "Manager" is the map's root and carries the game's managers; Map is added last (its Awake boots the game).
+		manager = new GameObject("Manager");
+		Data d = Add<Data>(manager);
+		Add<Manager>(manager);
+		Add<DispManager>(manager);
+		Add<Purchaser>(manager);
+		FillTexts(Add<TextSet>(manager));
+		UI ui = Add<UI>(manager);
+		Add<Event>(manager);
+		Add<Fire>(manager);
+		Add<AnimationManager>(manager);
+		Add<TimeMng>(manager);
+
+		ui.TIME_PLAY = new Sprite("ui_time_play");
+		ui.TIME_PAUSE = new Sprite("ui_time_pause");
+		ui.FIRST_FORWARD = new Sprite("ui_first_forward");
+		ui.FIRST_FORWARD_PUSH = new Sprite("ui_first_forward_push");
+		d.textures = new Sprite[] { new Sprite("map_thief_boat"), new Sprite("map_thief_boat_title"),
+			new Sprite("op_building_absence"), new Sprite("op_building_zzz") };
+
+		BuildLayers();
+		BuildCharacters(d);
+
+		Add<Map>(manager);
+	}
+
+	static void BuildCameras()
+	{
+		GameObject main = new GameObject("Main Camera");
+		main.tag = "MainCamera";
+		main.transform.position = new Vector3(0f, 0f, -10f);
+		Add<Camera>(main).orthographicSize = 13f;	// the game's size (Map.OriginalOrthographicSize): Map.Awake places the target from it
+		Add<SepiaTone>(main).enabled = false;
+		Add<Grayscale>(main).enabled = false;
+		Add<NoiseAndGrain>(main).enabled = false;
+
+		GameObject bg = new GameObject("CameraBg");
+		bg.transform.position = new Vector3(0f, 0f, -10f);
+		Camera cbg = Add<Camera>(bg);
+		cbg.backgroundColor = new Color(0.05f, 0.05f, 0.1f, 1f);
+
+		GameObject cui = new GameObject("CameraUI");
+		cui.transform.position = new Vector3(0f, 0f, -10f);
+		Camera camera_ui = Add<Camera>(cui);
+		camera_ui.orthographicSize = 5f;
+		camera_ui.clearFlags = CameraClearFlags.Depth;
+		camera_ui.cullingMask = 1 << UI_L;
+		Transform ui = cui.transform;
+
+		// ナレーション: "text" and the page arrow "arrow_bg/arrow"
+		GameObject narration = Node(ui, "Narration");
+		Add<Narration>(narration);
+		Text(Node(ui, "Narration/text"));
+		Add<Arrow>(Node(ui, "Narration/arrow_bg"));
+		Add<Animation>(Node(ui, "Narration/arrow_bg/arrow"));
+		narration.SetActive(false);
+
+		// 時計
+		GameObject time = Node(ui, "ui_time/time");
+		Add<SpriteRenderer>(time);
+		Clip(Add<Animation>(time), "ui_show_time");
+		Add<TextMesh>(Node(ui, "ui_time/time/text"));
+		Add<MeshRenderer>(Node(ui, "ui_time/time/text"));
+		// ボックスアイコン (bottom left, set by DispManager)
+		GameObject box_icon = Node(ui, "ui_box_icon/box_icon");
+		box_icon.layer = UI_L;
+		Add<SpriteRenderer>(box_icon);
+		Add<Animator>(box_icon);
+		Collider(box_icon, new Vector2(1.5f, 1.5f), new Vector2(0.75f, 0.75f));
+		// 早送り
+		GameObject forward = Node(ui, "ui_first_forward/first_forward");
+		forward.layer = UI_L;
+		Add<SpriteRenderer>(forward);
+		Clip(Add<Animation>(forward), "ui_show_first_forward");
+		Collider(forward, new Vector2(1.5f, 1.5f), new Vector2(2.5f, 0.75f));
+		// お知らせ
+		GameObject info = Node(ui, "ui_info/info");
+		Add<Info>(info);
+		Add<Animation>(info);
+		Text(Node(ui, "ui_info/info/text"));
+	}
+
+	static void BuildLayers()
+	{
+		for (int i = 0; i < Map.LAYER_MAX; i++)
+		{
+			GameObject layer = Node(manager.transform, "Layer_" + (i + 1));
+			layer.transform.localPosition = new Vector3(0f, 0f, i);
+			Add<Origin>(layer);
+			Layer l = Add<Layer>(layer);
+			Sprite(layer.transform, "fog");
+			Road(layer.transform, i);
+
+			// 家: the buildings that Data and the map loop over (Layer.BUILDING_MAX per layer)
+			l.house = new Area[Layer.BUILDING_MAX[i]];
+			for (int j = 0; j < l.house.Length; j++)
+			{
+				GameObject house = Sprite(layer.transform, "house_" + (i + 1) + "_" + (j + 1));
+				Area a = Add<Area>(house);
+				a._type = Area.eTYPE.BUILDING;
+				a._category = Data.eAREA.HOUSE;
+				a._layer = i;
+				a._indoor_id = j;
+				a._disagreement_event = Data.eEVENT.NONE;
+				l.house[j] = a;
+			}
+		}
+
+		// The sprites, lights and areas that o.SetObject / SetAreaObject find by path.
+		Transform map = manager.transform;
+		foreach (string path in new string[] {
+			"Layer_4/woodcutter", "Layer_4/woodcutter/house_6_woodcutter", "Layer_4/woodcutter/fog_woodcutter",
+			"Layer_4/stairs_to_woodcutter", "Layer_4/underground", "Layer_4/underground/passage",
+			"Layer_4/cave", "Layer_4/cave/upper_rock",
+			"Layer_4/lake", "Layer_4/lake/lake_internal", "Layer_4/lake/lake_internal_2", "Layer_4/lake/lake_internal_3",
+			"Layer_4/lake/lake_cave", "Layer_4/lake/cover_3", "Layer_4/lake/lake_tree", "Layer_4/lake/fog_lake",
+			"Layer_5/net_fishing", "Layer_5/net_fishing_rock", "Layer_5/house_2_bell",
+			"Layer_1/bridge", "Layer_1/wall_LL", "Layer_1/wall_LL/tree", "Layer_1/wall_RR",
+			"Layer_2/wall", "Layer_6/fog_sub", "Layer_7/stairs", "Layer_7/tree_L" })
+		{
+			Sprite(map, path);
+		}
+		foreach (string s in new string[] { "L", "R" })
+		{
+			foreach (string path in new string[] { "bridge/tree_{0}", "wall_{0}", "wall_{0}/tree", "piller_{0}", "piller_{0}/inner",
+				"piller_{0}/stairs", "piller_{0}/stairs/stairs_front", "piller_{0}/stairs/lamp", "piller_{0}/stairs/lamp/halo" })
+			{
+				Sprite(map, "Layer_1/" + string.Format(path, s));
+			}
+			Add<Light>(Node(map, "Layer_1/piller_" + s + "/inner/Light_sub"));
+			Add<Light>(Node(map, "Layer_1/piller_" + s + "/Light_sub"));
+		}
+		Add<Animator>(Node(map, "Layer_5/house_2_bell/bell"));
+
+		// 隠し部屋: an area (SetAreaObject looks in it) with the two sounds that the ending stops
+		GameObject secret = Sprite(map, "Layer_4/secret");
+		Area a_secret = Add<Area>(secret);
+		a_secret._layer = 3;
+		a_secret._category = Data.eAREA.SECRET;
+		a_secret._disagreement_event = Data.eEVENT.NONE;
+		Add<AudioSource>(Sprite(map, "Layer_4/secret/fog_secret"));
+		Add<AudioSource>(Sprite(map, "Layer_4/secret/island_side"));
+	}
+
+	// 道: a fixed route along the layer, its collider on the AREA layer (the area turns it on for the hero's layer)
+	static void Road(Transform layer, int i)
+	{
+		GameObject road = Sprite(layer, "road");
+		road.layer = AREA_L;
+		Area area = Add<Area>(road);
+		area._type = Area.eTYPE.FIX_ROUTE;
+		area._category = Data.eAREA.ROAD;
+		area._layer = i;
+		area._disagreement_event = Data.eEVENT.NONE;
+		area.via_inspector = new Area.ViaInspector[] { RoutePoint(-ROAD_X, ROAD_Y[i]), RoutePoint(ROAD_X, ROAD_Y[i]) };
+		Collider(road, new Vector2(ROAD_X * 2f, 6f), new Vector2(0f, ROAD_Y[i]));
+	}
+
+	static Area.ViaInspector RoutePoint(float x, float y)
+	{
+		Area.ViaInspector v = new Area.ViaInspector();
+		Serialize(v);
+		v.route_pos = new Vector2(x, y);
+		v.valid_dir = Area.Via.eDIR.BOTH;
+		v.bgm = SoundListener.eBGM.NONE;
+		v.character_material = Data.eMATERIAL.IGNORE;
+		return v;
+	}
+
+	static void BuildCharacters(Data d)
+	{
+		for (int i = 0; i < (int)Character.eTYPE.MAX; i++)
+		{
+			Character.eTYPE type = (Character.eTYPE)i;
+			GameObject go = new GameObject(type.ToString().ToLower());
+			d.tFOCUS_INITIAL_VALUE[i] = START_LAYER;
+			d.tAREA_INITIAL_VALUE[i] = Data.eAREA.ROAD;
+			d.tINDOOR_INITIAL_VALUE[i] = 0;
+			d.tOIL_INITIAL_VALUE[i] = i;
+			d.tPOS_INITIAL_VALUE[i] = new Vector2(type == Character.eTYPE.HERO ? 0f : 1f - ROAD_X + i, ROAD_Y[START_LAYER]);
+
+			if (type == Character.eTYPE.CURSOR)
+			{
+				go.transform.SetParent(manager.transform, false);
+				Add<Cursor>(go)._type = type;
+				continue;
+			}
+			go.transform.SetParent(manager.transform.Find("Layer_" + (START_LAYER + 1)), false);
+			go.transform.localPosition = d.tPOS_INITIAL_VALUE[i];
+			go.layer = CHARACTER_L;
+			Add<Origin>(go);
+			Mob mob = type == Character.eTYPE.HERO ? Add<Hero>(go) : Add<Mob>(go);
+			mob._type = type;
+			mob._text_color = Color.white;
+			Add<Animator>(go);
+			Add<AudioSource>(go);
+			Add<SpriteRenderer>(Node(go.transform, "sprite"));
+			Add<Speech>(Node(go.transform, "speech"));
+			Add<SpriteRenderer>(Node(go.transform, "speech/frame"));
+			Text(Node(go.transform, "speech/text"));
+			mob.audio_stay_clip = Sounds(type + "_stay", 4);
+			mob.audio_walk_clip = Sounds(type + "_walk", 4);
+			mob.audio_fishing_clip = Sounds(type + "_fishing", 4);
+			mob.audio_action_clip = Sounds(type + "_action", 4);
+			// TRIGGER_n / REFFER_n name step n of the route
+			for (int t = 0; t < mob.tTRIGGER_ID.Length; t++) mob.tTRIGGER_ID[t] = t;
+			for (int t = 0; t < mob.tREFFER_ID.Length; t++) mob.tREFFER_ID[t] = t;
+
+			Vector2 start = d.tPOS_INITIAL_VALUE[i];
+			if (type == Character.eTYPE.WITCH)
+			{
+				// The first target. Its route starts at 1 when the opening starts (Map sets it): it ends the witch's
+				// part of the opening, then hands the opening to the hero.
+				Character.Via trigger = Step(Character.Via.eTYPE.TRIGGER, Character.Via.eACTION.NONE, start, 0f);
+				trigger.trigger_ch = Character.eTYPE.HERO;
+				trigger.trigger_id = Character.eTRIGGER_ID.TRIGGER_1;
+				mob._via = new Character.Via[] {
+					Step(Character.Via.eTYPE.STAY, Character.Via.eACTION.NONE, start, 0f),
+					Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.WITCH_OPENING_END, start, 1f),
+					trigger,
+					Finish(start),
+				};
+			}
+			else if (type == Character.eTYPE.HERO)
+			{
+				// Waits for the witch's trigger, walks a little and takes the camera, then starts the game.
+				Hero hero = (Hero)mob;
+				Vector2 to = start + new Vector2(HERO_WALK, 0f);
+				hero._via = new Character.Via[] {
+					Step(Character.Via.eTYPE.MONITOR, Character.Via.eACTION.NONE, start, 0f),
+					Step(Character.Via.eTYPE.WALK, Character.Via.eACTION.TARGET, to, -1f),
+					Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.GAME_START, to, 1f),
+					Finish(to),
+				};
+				hero.audio_swimming_clip = Sounds("hero_swimming", 1);
+				foreach (FieldInfo f in typeof(Hero).GetFields(BindingFlags.Instance | BindingFlags.Public))
+				{
+					if (f.FieldType == typeof(AnimationClip)) f.SetValue(hero, new AnimationClip("hero" + f.Name));
+					if (f.FieldType == typeof(AnimationClip[]))
+					{
+						AnimationClip[] clips = new AnimationClip[(int)Hero.eFISHING.MAX];
+						for (int c = 0; c < clips.Length; c++) clips[c] = new AnimationClip("hero" + f.Name + "_" + c);
+						f.SetValue(hero, clips);
+					}
+				}
+			}
+		}
+	}
+
+	static Character.Via Step(Character.Via.eTYPE type, Character.Via.eACTION action, Vector2 pos, float value)
+	{
+		Character.Via via = new Character.Via();
+		Serialize(via);
+		via.type = type;
+		via.action = action;
+		via.pos = pos;
+		via.value_f = new float[] { value, 0f, 0f };
+		via.mirror_ignore = true;
+		return via;
+	}
+
+	static Character.Via Finish(Vector2 pos)
+	{
+		Character.Via via = Step(Character.Via.eTYPE.STAY, Character.Via.eACTION.NONE, pos, 0f);
+		via.trigger_route_id = Character.eTRIGGER_ID.FINISH;
+		return via;
+	}
+
+	//------------------------------------------------------------------------
+	// Prefabs (Resources.Load paths)
+	//------------------------------------------------------------------------
+
+	static void BuildPrefabs()
+	{
+		// タイトル: the logo and the opening roll's text (its prefab is registered only to keep it out of the scene);
+		// the "title" clip ends by calling EndTitle, which lets the title take taps
+		GameObject text = new GameObject("title_text");
+		Text(text);
+		Resources.Add("prefabs/title_text", text);
+
+		GameObject title = new GameObject("title");
+		title.layer = UI_L;
+		Title t = Add<Title>(title);
+		Add<AudioSource>(title);
+		Animation anim = Add<Animation>(title);
+		Clip(anim, "title", "EndTitle");
+		Clip(anim, "title_hide");
+		Clip(anim, "title_ready");
+		Collider(title, new Vector2(1000f, 1000f), Vector2.zero);
+		Add<SpriteRenderer>(Node(title.transform, "logo"));
+		t.text_prefab = text.GetComponent<CustomText>();
+		t.audio_clip = Sounds("title", 6);
+		t.logo_sprite = new Sprite("logo");
+		t.logo_sprite_en = new Sprite("logo_en");
+		Resources.Add("prefabs/title", title);
+
+		// 吹き出しの矢印, 泡, 早送りの画像, 紹介
+		GameObject arrow = new GameObject("serif_arrow");
+		Add<Arrow>(arrow);
+		Add<Animation>(Node(arrow.transform, "arrow"));
+		Resources.Add("prefabs/serif_arrow", arrow);
+
+		GameObject bubble = new GameObject("bubble");
+		Add<ParticleScaler>(bubble);
+		Add<ParticleSystem>(bubble);
+		Resources.Add("prefabs/bubble", bubble);
+
+		GameObject first_forward = new GameObject("first_forward_img");
+		Add<SpriteRenderer>(first_forward);
+		Resources.Add("prefabs/first_forward_img", first_forward);
+
+		foreach (string name in new string[] { "introduct_character", "introduct_spot" })
+		{
+			GameObject introduct = new GameObject(name);
+			Clip(Add<Animation>(introduct), name);
+			Add<TextMesh>(Node(introduct.transform, "contents/text"));
+			Resources.Add("prefabs/" + name, introduct);
+		}
+		GameObject target = new GameObject("introduct_target");
+		Clip(Add<Animation>(target), "introduct_target");
+		Add<TextMesh>(Node(target.transform, "text"));
+		Resources.Add("prefabs/introduct_target", target);
+
+		foreach (string name in new string[] { "op_ui_band_horizontal", "op_ui_band_vertical" })
+		{
+			GameObject band = new GameObject(name);
+			Add<SpriteRenderer>(band);
+			Resources.Add("prefabs/" + name, band);
+		}
+		GameObject event_band = new GameObject("sp_event_band");
+		Clip(Add<Animation>(event_band), "op_band");
+		Resources.Add("prefabs/sp_event_band", event_band);
+
+		foreach (string name in new string[] { "marker", "marker_ch" })
+		{
+			GameObject marker = new GameObject(name);
+			Add<Marker>(marker);
+			Add<SpriteRenderer>(marker);
+			Resources.Add("prefabs/" + name, marker);
+		}
+
+		Resources.Add("Materials/main", new Material("main"));
+		Resources.Add("Materials/light", new Material("light"));
+		Resources.Add("Materials/overlay", new Material("overlay"));
+	}
+
+	//------------------------------------------------------------------------
+	// TextSet: blank entries, sized as the code indexes them
+	//------------------------------------------------------------------------
+
+	static void FillTexts(TextSet ts)
+	{
+		ts.narration_data = new TextSet.NarrationData[51];	// narration ids 0..50 (Event / Area)
+		ts.tips_data = new TextSet.TipsData[(int)Data.eHELP.MAX];
+		ts.title = new TextSet.TitleData[0];				// the opening roll's lines (read while i < Length; each blank
+														// line would add 8 s of empty roll)
+		ts.title_en = new TextSet.TitleData[0];
+		Serialize(ts);
+		foreach (FieldInfo f in typeof(TextSet).GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			object v = f.GetValue(ts);
+			if (v is Array)
+				foreach (object e in (Array)v) BlankText(e);
+			else
+				BlankText(v);
+		}
+	}
+
+	static void BlankText(object text)
+	{
+		TextSet.TextClass tc = text as TextSet.TextClass;
+		if (tc == null) return;
+		tc.size = new float[] { 1f, 1f };
+		foreach (FieldInfo f in tc.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+		{
+			if (f.FieldType == typeof(string[])) f.SetValue(tc, new string[] { "" });
+			if (f.FieldType == typeof(TextSet.Serif.Data[])) f.SetValue(tc, new TextSet.Serif.Data[] { new TextSet.Serif.Data() });
+		}
+	}
+
+	//------------------------------------------------------------------------
+	// Helpers
+	//------------------------------------------------------------------------
+
+	/// <summary>The object at the path under parent (or a new root), made where missing.</summary>
+	static GameObject Node(Transform parent, string path)
+	{
+		Transform t = parent;
+		foreach (string name in path.Split('/'))
+		{
+			Transform child = t != null ? t.Find(name) : null;
+			if (child == null)
+			{
+				GameObject go = new GameObject(name);
+				if (t != null) go.transform.SetParent(t, false);
+				child = go.transform;
+			}
+			t = child;
+		}
+		return t.gameObject;
+	}
+
+	/// <summary>A scene sprite under a layer: a SpriteRenderer that the layer shows and hides (Origin).</summary>
+	static GameObject Sprite(Transform parent, string path)
+	{
+		GameObject go = Node(parent, path);
+		Add<Origin>(go);
+		Add<SpriteRenderer>(go).sprite = new Sprite(go.name);
+		return go;
+	}
+
+	static void Text(GameObject go)
+	{
+		Add<TextMesh>(go);
+		Add<MeshRenderer>(go);
+		Add<CustomText>(go);
+	}
+
+	static void Collider(GameObject go, Vector2 size, Vector2 offset)
+	{
+		BoxCollider2D c = Add<BoxCollider2D>(go);
+		c.size = size;
+		c.offset = offset;
+	}
+
+	static void Clip(Animation anim, string name, string end_event = null)
+	{
+		AnimationClip clip = new AnimationClip(name);
+		if (end_event != null)
+		{
+			AnimationEvent e = new AnimationEvent();
+			e.time = clip.length;
+			e.functionName = end_event;
+			clip.AddEvent(e);
+		}
+		anim.AddClip(clip, name);
+		if (anim.clip == null || anim.clip.name == anim.name) anim.clip = clip;
+	}
+
+	static AudioClip[] Sounds(string name, int count)
+	{
+		AudioClip[] clips = new AudioClip[count];
+		for (int i = 0; i < count; i++) clips[i] = new AudioClip(name + "_" + i, 1f);
+		return clips;
+	}
+
+	/// <summary>Adds the component with what Unity's serialization gives a new one.</summary>
+	static T Add<T>(GameObject go) where T : Component
+	{
+		T c = go.GetComponent<T>();
+		if (c == null || c.GetType() != typeof(T))
+		{
+			c = go.AddComponent<T>();
+			Serialize(c);
+		}
+		return c;
+	}
+
+	/// <summary>
+	/// As Unity deserializes a scene object: serialized fields (public or [SerializeField]) of the game's types that
+	/// hold no value get an empty string, array or list, or a new instance of a [Serializable] class, recursively.
+	/// </summary>
+	static void Serialize(object obj, int depth = 0)
+	{
+		if (obj == null || depth > 6) return;
+		for (Type t = obj.GetType(); t != null && t != typeof(object) && t.Assembly != typeof(GameObject).Assembly; t = t.BaseType)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (f.IsInitOnly || f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false))) continue;
+				Type ft = f.FieldType;
+				object v = f.GetValue(obj);
+				if (ft == typeof(string))
+				{
+					if (v == null) f.SetValue(obj, "");
+				}
+				else if (ft.IsArray)
+				{
+					Type et = ft.GetElementType();
+					if (v == null) { v = Array.CreateInstance(et, 0); f.SetValue(obj, v); }
+					if (IsData(et))
+					{
+						Array a = (Array)v;
+						for (int i = 0; i < a.Length; i++)
+						{
+							if (a.GetValue(i) == null) a.SetValue(Activator.CreateInstance(et, true), i);
+							Serialize(a.GetValue(i), depth + 1);
+						}
+					}
+				}
+				else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+				{
+					if (v == null) f.SetValue(obj, Activator.CreateInstance(ft));
+				}
+				else if (IsData(ft))
+				{
+					if (v == null) { v = Activator.CreateInstance(ft, true); f.SetValue(obj, v); }
+					Serialize(v, depth + 1);
+				}
+			}
+		}
+	}
+
+	static bool IsData(Type t)
+	{
+		return t.IsClass && t != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(t)
+			&& t.IsDefined(typeof(SerializableAttribute), false);
+	}
+}

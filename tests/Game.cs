@@ -1,0 +1,30 @@
+// Tests share the game's static state (o, PlayerPrefs, the engine): one collection, never in parallel.
+// Each boots a fresh scene (start/Scene.cs) on its own PlayerPrefs file.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public abstract class GameTest : IDisposable
+{
+	protected readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
+
+	protected GameTest()
+	{
+		PlayerPrefs.path = prefs;
+	}
+
+	/// <summary>A fresh scene, booted and played from the title into GAME.</summary>
+	protected void BootToGame()
+	{
+		Scene.Boot();
+		Assert.True(Scene.PlayToGame(3000), Scene.Status());
+	}
+
+	public void Dispose()
+	{
+		if (File.Exists(prefs)) File.Delete(prefs);
+	}
+}
