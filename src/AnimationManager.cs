@@ -4,7 +4,9 @@ using System.Collections.Generic;
 // アニメーション管理（"Manager" 上、o.am）
 // Character / Mob / Item / Area が登録した Animator と Animation をまとめて
 // 一時停止・再開し、ゲームの時間速度（早送り）で再生させる。
-// 登録中の速度は「本来の速度 × 時間速度」、一時停止中は 0。
+// 登録中の速度は「呼び出し側が決めた速度 × 時間速度」。呼び出し側が登録後に速度を変えたとき
+// （Utils.Play / Stop / Reverse、AnimationState.speed）は、それを決めた速度として取り込み直す。
+// 一時停止中の Animator は止めたまま（enabled = false：再生位置と速度はそのまま）、Animation は速度 0。
 public class AnimationManager : MonoBehaviour
 {
 	public class AnimatorData
@@ -12,14 +14,16 @@ public class AnimationManager : MonoBehaviour
 		public Animator animator;
 		public Character.eTYPE type;	// ポーズ中も動かすキャラクター（TimeMng.IsArrow）の判定用
 		public bool pause;				// Pause() で止めている
-		public float speed;				// 止める前の速度（Resume() で戻す）
+		public float speed;				// 呼び出し側が決めた速度（時間速度を掛ける前）
+		public float applied;			// こちらが最後に設定した速度
 
 		public AnimatorData(Animator _animator, Character.eTYPE _type)
 		{
 			animator = _animator;
 			type = _type;
 			pause = false;
-			speed = 0f;
+			speed = _animator.speed;
+			applied = speed;
 		}
 	}
 
@@ -28,14 +32,16 @@ public class AnimationManager : MonoBehaviour
 		public Animation animation;
 		public string name;				// 速度を管理するクリップ名
 		public bool pause;				// Pause() で止めている
-		public float speed;				// 止める前の速度（Resume() で戻す）
+		public float speed;				// 呼び出し側が決めた速度（時間速度を掛ける前）
+		public float applied;			// こちらが最後に設定した速度
 
 		public AnimationData(Animation _animation, string _name)
 		{
 			animation = _animation;
 			name = _name;
 			pause = false;
-			speed = 0f;
+			speed = _animation[_name].speed;
+			applied = speed;
 		}
 	}
 
@@ -55,8 +61,8 @@ public class AnimationManager : MonoBehaviour
 			}
 		}
 		AnimatorData data = new AnimatorData(animator, type);
-		animator.speed = animator.speed * _time_speed;
 		_animator_list.Add(data);
+		Apply(data);
 		return data;
 	}
 
@@ -71,19 +77,22 @@ public class AnimationManager : MonoBehaviour
 			}
 		}
 		AnimationData data = new AnimationData(animation, name);
-		AnimationState state = animation[name];
-		state.speed = state.speed * _time_speed;
 		_animation_list.Add(data);
+		Apply(data);
 		return data;
 	}
 
-	// 登録を外し、本来の速度に戻す
+	// 登録を外し、呼び出し側が決めた速度で動く状態に戻す
 	public void Remove(AnimatorData data)
 	{
 		if (!_animator_list.Remove(data))
 			return;
 		if (data.animator != null)
-			data.animator.speed = (data.pause ? data.speed : data.animator.speed) / _time_speed;
+		{
+			Sync(data);
+			data.animator.speed = data.speed;
+			data.animator.enabled = true;
+		}
 	}
 
 	public void Remove(AnimationData data)
@@ -92,8 +101,8 @@ public class AnimationManager : MonoBehaviour
 			return;
 		if (data.animation != null)
 		{
-			AnimationState state = data.animation[data.name];
-			state.speed = (data.pause ? data.speed : state.speed) / _time_speed;
+			Sync(data);
+			data.animation[data.name].speed = data.speed;
 		}
 	}
 
@@ -105,74 +114,116 @@ public class AnimationManager : MonoBehaviour
 			AnimatorData data = _animator_list[i];
 			if (data.pause || data.animator == null || TimeMng.IsArrow(data.type))
 				continue;
-			data.speed = data.animator.speed;
-			data.animator.speed = 0f;
+			Sync(data);
 			data.pause = true;
+			Apply(data);
 		}
 		for (int i = 0; i < _animation_list.Count; i++)
 		{
 			AnimationData data = _animation_list[i];
 			if (data.pause || data.animation == null)
 				continue;
-			AnimationState state = data.animation[data.name];
-			data.speed = state.speed;
-			state.speed = 0f;
+			Sync(data);
 			data.pause = true;
+			Apply(data);
 		}
 	}
 
-	// Pause() で止めたものを止める前の速度に戻す
+	// Pause() で止めたものを動かす
 	public void Resume()
 	{
 		for (int i = 0; i < _animator_list.Count; i++)
 		{
 			AnimatorData data = _animator_list[i];
-			if (!data.pause)
+			if (!data.pause || data.animator == null)
 				continue;
+			Sync(data);
 			data.pause = false;
-			if (data.animator != null)
-				data.animator.speed = data.speed;
+			Apply(data);
 		}
 		for (int i = 0; i < _animation_list.Count; i++)
 		{
 			AnimationData data = _animation_list[i];
-			if (!data.pause)
+			if (!data.pause || data.animation == null)
 				continue;
+			Sync(data);
 			data.pause = false;
-			if (data.animation != null)
-				data.animation[data.name].speed = data.speed;
+			Apply(data);
 		}
 	}
 
-	// 時間速度（Data.time_speed）を変える。止めているものは再開時の速度に反映する
+	// 時間速度（Data.time_speed）を変える
 	public void ChangeTimeSpeed(int time_speed)
 	{
-		float rate = (float)time_speed / _time_speed;
+		for (int i = 0; i < _animator_list.Count; i++)
+			Sync(_animator_list[i]);
+		for (int i = 0; i < _animation_list.Count; i++)
+			Sync(_animation_list[i]);
 		_time_speed = time_speed;
 		for (int i = 0; i < _animator_list.Count; i++)
-		{
-			AnimatorData data = _animator_list[i];
-			if (data.pause)
-				data.speed *= rate;
-			else if (data.animator != null)
-				data.animator.speed *= rate;
-		}
+			Apply(_animator_list[i]);
 		for (int i = 0; i < _animation_list.Count; i++)
-		{
-			AnimationData data = _animation_list[i];
-			if (data.pause)
-				data.speed *= rate;
-			else if (data.animation != null)
-				data.animation[data.name].speed *= rate;
-		}
+			Apply(_animation_list[i]);
 	}
 
-	// 全登録を外す（速度は本来の値に戻す）
+	// 全登録を外す（呼び出し側が決めた速度に戻す）
 	public void Clear()
 	{
 		while (_animator_list.Count > 0)
 			Remove(_animator_list[0]);
 		while (_animation_list.Count > 0)
 			Remove(_animation_list[0]);
+	}
+
+	// このフレームに呼び出し側が変えた速度を取り込み、時間速度・一時停止を掛け直す
+	void LateUpdate()
+	{
+		for (int i = 0; i < _animator_list.Count; i++)
+		{
+			AnimatorData data = _animator_list[i];
+			if (data.animator != null && data.animator.speed != data.applied)
+			{
+				Sync(data);
+				Apply(data);
+			}
+		}
+		for (int i = 0; i < _animation_list.Count; i++)
+		{
+			AnimationData data = _animation_list[i];
+			if (data.animation != null && data.animation[data.name].speed != data.applied)
+			{
+				Sync(data);
+				Apply(data);
+			}
+		}
+	}
+
+	void Sync(AnimatorData data)
+	{
+		if (data.animator != null && data.animator.speed != data.applied)
+			data.speed = data.animator.speed;
+	}
+
+	void Sync(AnimationData data)
+	{
+		if (data.animation != null && data.animation[data.name].speed != data.applied)
+			data.speed = data.animation[data.name].speed;
+	}
+
+	void Apply(AnimatorData data)
+	{
+		if (data.animator == null)
+			return;
+		data.applied = data.speed * _time_speed;
+		data.animator.speed = data.applied;
+		data.animator.enabled = !data.pause;
+	}
+
+	void Apply(AnimationData data)
+	{
+		if (data.animation == null)
+			return;
+		data.applied = data.pause ? 0f : data.speed * _time_speed;
+		data.animation[data.name].speed = data.applied;
 	}
 }

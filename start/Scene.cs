@@ -45,6 +45,57 @@ public static class Scene
 		Engine.Frame();
 	}
 
+	/// <summary>Where a part of the UI is on the screen: the centre of its collider as the UI camera shows it.</summary>
+	public static Vector2 UIScreen(GameObject part)
+	{
+		BoxCollider2D c = part.GetComponent<BoxCollider2D>();
+		return o.camera_ui.WorldToScreenPoint(c.transform.TransformPoint(c.offset));
+	}
+
+	/// <summary>A tap on a part of the UI.</summary>
+	public static void TapUI(GameObject part)
+	{
+		Tap(UIScreen(part));
+	}
+
+	/// <summary>A tap on the part at the path under the UI camera ("ui_box_icon/box_icon", "box_ads(Clone)/b_ok") or,
+	/// while the box is open, under the box ("category/setting/ads/b_off").</summary>
+	public static void TapUI(string path)
+	{
+		Transform t = o.ui._box != null ? o.ui._box.transform.Find(path) : null;
+		if (t == null) t = o.camera_ui.transform.Find(path);
+		if (t == null) throw new InvalidOperationException("no UI part at " + path);
+		TapUI(t.gameObject);
+	}
+
+	/// <summary>Opens the box with a tap on its icon, runs until it is open, then selects the category ("setting").</summary>
+	public static void OpenBox(string category = "character")
+	{
+		TapUI("ui_box_icon/box_icon");
+		if (!RunUntil(() => o.ui._box != null && o.ui._box.state == BoxManager.eSTATE.RUN, Engine.frameCount + 100))
+			throw new InvalidOperationException("the box did not open: " + Status());
+		TapUI("category_selector/" + category);
+		Run(Engine.frameCount + 30);
+	}
+
+	/// <summary>Closes the box with a tap on its icon and runs until it is gone; true when the game asked for an
+	/// interstitial ad before letting it go.</summary>
+	public static bool CloseBox()
+	{
+		TapUI("ui_box_icon/box_icon");
+		bool interstitial = o.manager._interstitial_showed;
+		if (!RunUntil(() => o.ui._box == null, Engine.frameCount + 100))
+			throw new InvalidOperationException("the box did not close: " + Status());
+		return interstitial;
+	}
+
+	/// <summary>Runs frames until the condition holds, or the limit is reached; true when it got there.</summary>
+	public static bool RunUntil(Func<bool> done, int limit)
+	{
+		while (Engine.frameCount < limit && !done()) Engine.Frame();
+		return done();
+	}
+
 	/// <summary>Runs frames up to the given frame count; taps (screen position at frame) happen on their frame.</summary>
 	public static void Run(int until, IList<KeyValuePair<Vector2, int>> taps = null)
 	{
@@ -485,9 +536,216 @@ public static class Scene
 			Resources.Add("prefabs/" + name, marker);
 		}
 
+		BuildBox();
+
 		Resources.Add("Materials/main", new Material("main"));
 		Resources.Add("Materials/light", new Material("light"));
 		Resources.Add("Materials/overlay", new Material("overlay"));
+	}
+
+	//------------------------------------------------------------------------
+	// The box (prefabs/box): the categories that BoxManager.Init builds and the prompts they load. Every part that
+	// is tapped is a sprite with a collider on the UI layer at its own point of the UI camera's view (x -8..8,
+	// y -5..5, the box icon at the bottom left stays clear); a category shows only while selected, so the
+	// categories share the points. Prompts and helps lie over the box (higher sorting order).
+	//------------------------------------------------------------------------
+
+	static void BuildBox()
+	{
+		GameObject box = new GameObject("box");
+		BoxManager bm = Add<BoxManager>(box);
+		Clip(Add<Animation>(box), "box_show");
+		// 図鑑のキャラクター: one stay clip per type, in its controller
+		for (int i = 0; i < bm.animation_list.Length; i++)
+		{
+			AnimationClip stay = new AnimationClip("box_" + ((Character.eTYPE)i).ToString().ToLower() + "_stay");
+			bm.animation_list[i].controller = new RuntimeAnimatorController();
+			bm.animation_list[i].controller.animationClips = new AnimationClip[] { stay };
+			bm.animation_list[i].stay.Add(stay);
+		}
+		Transform b = box.transform;
+
+		// カテゴリー選択 (left column) and the category title
+		string[] categories = { "character", "item", "key", "achievement", "setting" };
+		for (int i = 0; i < categories.Length; i++) Button(b, "category_selector/" + categories[i], -7.5f, 3f - i);
+		Add<SpriteRenderer>(Node(b, "category_selector/selector"));
+		Text(Node(b, "category/name"));
+
+		// キャラクター: 35 parts in 5 columns, the description with the target mark, scroll, retry, message
+		Transform ch = Node(b, "category/character").transform;
+		for (int i = 0; i < 35; i++)
+		{
+			GameObject part = Button(ch, "container/parts_" + (i + 1), -6f + i % 5, 3.5f - i / 5);
+			Add<Animator>(Node(part.transform, "contents"));
+			Add<SpriteRenderer>(Node(part.transform, "contents/sprite"));
+		}
+		Anim(Node(ch, "container/target_frame"));
+		Add<SpriteRenderer>(Node(ch, "container/select_bg"));
+		Anim(Button(Desc(ch, "container/desc", "box_desc_show").transform, "target_mark", 3f, 0f));
+		Anim(Button(ch, "b_up", 4.5f, 3.5f));
+		Anim(Button(ch, "b_down", 4.5f, -3.5f));
+		Prompt(ch, "retry_area", "box_show_retry");
+		Button(ch, "retry_area/b_retry", 6f, 3.5f);
+		Button(ch, "retry_area/b_cancel", 6f, 2.5f);
+		Prompt(ch, "message", "box_target_notice");
+
+		// アイテム: 17 parts in 6 columns, the description (use, zoom) and the reading prompt
+		Transform item = Node(b, "category/item").transform;
+		for (int i = 0; i < 17; i++) Add<SpriteRenderer>(Node(Button(item, "parts_" + (i + 1), -6f + i % 6, 3.5f - i / 6).transform, "contents"));
+		Add<SpriteRenderer>(Node(item, "select_bg"));
+		GameObject item_desc = Desc(item, "desc", BoxManager.DescriptionItem.A_NAME, BoxManager.DescriptionItem.A_ZOOM_NAME);
+		Anim(Button(item_desc.transform, "use", 3f, -1f));
+		Button(item_desc.transform, "zoom", 4f, -1f);
+		Prompt(item, "word", "box_show_word", "box_show_zoom_word");
+		Button(item, "word/b_back", 3f, -4f);
+		Anim(Button(item, "word/b_next", 4f, -4f));
+		Anim(Button(item, "word/b_prev", 5f, -4f));
+
+		// 鍵: 7 keys (name, %, gauge, icon), the hint list (15 rows, 5 shown), the key's description, the video prompt
+		Transform key = Node(b, "category/key").transform;
+		for (int i = 0; i < 7; i++)
+		{
+			Transform part = Button(key, "contents/parts_" + (i + 1), -6f, 3.5f - i).transform;
+			Text(Node(part, "name"));
+			Text(Node(part, "per"));
+			Add<SpriteRenderer>(Anim(Node(part, "per_frame"), "box_gauge").gameObject);
+			Add<SpriteRenderer>(Node(part, "icon"));
+		}
+		Add<SpriteRenderer>(Node(key, "contents/select_bg"));
+		Anim(Button(key, "b_updown", -6f, -4.2f), "box_push_b_up_to_down", "box_push_b_down_to_up");
+		Transform hint = Anim(Node(key, "hint"), "box_hint").transform;
+		for (int i = 0; i < 15; i++)
+		{
+			GameObject row = Button(hint, "contents/hint_" + (i + 1), -1f, 3.5f - 0.9f * i);
+			Anim(row, "box_hint_parts", "box_hint_parts_open");
+			Add<HintPartsClip>(row);
+			Text(Node(row.transform, "text"));
+		}
+		Button(hint, "eye", 1f, 4.3f);
+		Anim(Button(hint, "b_up", 1f, 3.5f));
+		Anim(Button(hint, "b_down", 1f, -0.5f));
+		Text(Node(hint, "timer"));
+		Transform key_desc = Anim(Node(key, "desc"), "box_key_desc").transform;
+		Add<SpriteRenderer>(Node(key_desc, "bg"));
+		Text(Node(key_desc, "text"));
+		Prompt(key, "video", "video_prompt_show");
+		Button(key, "video/b_play", 3f, -3f);
+		Button(key, "video/b_cancel", 4f, -3f);
+
+		// 実績: 15 parts in 5 columns, the description, the title of one not yet got
+		Transform achievement = Node(b, "category/achievement").transform;
+		for (int i = 0; i < 15; i++) Add<SpriteRenderer>(Node(Button(achievement, "parts_" + (i + 1), -6f + i % 5, 3.5f - i / 5).transform, "contents"));
+		Add<SpriteRenderer>(Node(achievement, "select_bg"));
+		Desc(achievement, "desc", "box_achievement_desc_show");
+		Text(Node(Anim(Node(achievement, "title_only"), "box_achievement_title_show").transform, "text"));
+
+		// 設定: sound off/on, language en/ja, ads on/off ("b_off" buys "remove ads"), donation, links, restore, credit.
+		// A setting's buttons are its "b_" children in order; its animator holds one state per button.
+		Transform setting = Node(b, "category/setting").transform;
+		string[][] settings = { new string[] { "sound", "b_off", "b_on" }, new string[] { "lang", "b_en", "b_ja" },
+			new string[] { "ads", "b_on", "b_off" }, new string[] { "donation", "b_do" } };
+		for (int i = 0; i < settings.Length; i++)
+		{
+			Transform s = Node(setting, settings[i][0]).transform;
+			Animator animator = Add<Animator>(s.gameObject);
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			List<AnimationClip> states = new List<AnimationClip>();
+			for (int j = 1; j < settings[i].Length; j++)
+			{
+				Button(s, settings[i][j], -5f + j - 1, 3.5f - i);
+				states.Add(new AnimationClip(settings[i][0] + "_" + settings[i][j]));
+			}
+			animator.runtimeAnimatorController.animationClips = states.ToArray();
+			Text(Node(s, "title"));
+		}
+		Button(setting, "b_link", -5f, -0.5f);
+		Button(setting, "b_twitter", -4f, -0.5f);
+		Button(setting, "b_restore", -3f, -0.5f);
+		Text(Node(setting, "credit"));
+		Text(Node(setting, "credit_desc"));
+
+		// a category shows only while selected (its Showing turns it on)
+		foreach (string c in categories) Node(b, "category/" + c).SetActive(false);
+		Resources.Add("prefabs/box", box);
+
+		// 課金の確認 (remove ads: price, ok / cancel), 寄付 (three prices), 購入結果 (exit)
+		GameObject ads = PromptPrefab("box_ads", "box_show_ads");
+		Text(Node(ads.transform, "prompt/price"));
+		Button(ads.transform, "b_ok", 3f, -2f, 10);
+		Button(ads.transform, "b_cancel", 4f, -2f, 10);
+		GameObject donation = PromptPrefab("box_donation", "box_show_donation");
+		for (int i = 0; i < 3; i++) Text(Node(Button(donation.transform, "b_price_" + (i + 1), 3f + i, -3f, 10).transform, "price"));
+		Button(donation.transform, "b_cancel", 6f, -3f, 10);
+		Button(PromptPrefab("box_purchase_success", "box_show_purchases_success").transform, "exit", 5f, -4f, 10);
+
+		// ヘルプの丸 (placed on the part it points at, scaled down: its collider covers the part), ヒントの説明 (a tap
+		// anywhere goes on), アイテムの個数
+		foreach (string name in new string[] { "box_help", "box_help_retry" })
+		{
+			GameObject help = Button(null, name, 0f, 0f, 10);
+			help.GetComponent<BoxCollider2D>().size = new Vector2(8f, 8f);
+			Resources.Add("prefabs/" + name, help);
+		}
+		GameObject tips = Node(null, "box_tips");
+		tips.layer = UI_L;
+		Add<Tips>(tips);
+		Add<SpriteRenderer>(tips).sortingOrder = 20;
+		Clip(Add<Animation>(tips), "box_tips");
+		Collider(tips, new Vector2(1000f, 1000f), Vector2.zero);
+		Text(Node(tips.transform, "text"));
+		Add<Animation>(Node(tips.transform, "tips_frame/arrow_bg/arrow"));
+		Resources.Add("prefabs/box_tips", tips);
+		GameObject count = new GameObject("item_count");
+		Text(count);
+		Resources.Add("prefabs/item_count", count);
+
+		foreach (string name in new string[] { "stencil", "gradient_top", "gradient_bottom" })
+			Resources.Add("Materials/" + name, new Material(name));
+	}
+
+	/// <summary>A tappable part: a sprite with a collider on the UI layer at (x, y) under its parent.</summary>
+	static GameObject Button(Transform parent, string path, float x, float y, int order = 0)
+	{
+		GameObject go = Node(parent, path);
+		go.layer = UI_L;
+		go.transform.localPosition = new Vector3(x, y, 0f);
+		Add<SpriteRenderer>(go).sortingOrder = order;
+		Collider(go, new Vector2(0.8f, 0.8f), Vector2.zero);
+		return go;
+	}
+
+	/// <summary>An Animation with the clips (the first is the default).</summary>
+	static Animation Anim(GameObject go, params string[] clips)
+	{
+		Animation anim = Add<Animation>(go);
+		foreach (string c in clips) Clip(anim, c);
+		return anim;
+	}
+
+	/// <summary>A shown-and-hidden prompt: its clip, and its text at "prompt/desc".</summary>
+	static GameObject Prompt(Transform parent, string path, params string[] clips)
+	{
+		GameObject go = Anim(Node(parent, path), clips).gameObject;
+		Text(Node(go.transform, "prompt/desc"));
+		return go;
+	}
+
+	static GameObject PromptPrefab(string name, string clip)
+	{
+		GameObject go = Prompt(null, name, clip);
+		Resources.Add("prefabs/" + name, go);
+		return go;
+	}
+
+	/// <summary>A contents description (BoxManager.Description): cursor, name, desc, frame.</summary>
+	static GameObject Desc(Transform parent, string path, params string[] clips)
+	{
+		Transform desc = Anim(Node(parent, path), clips).transform;
+		Add<SpriteRenderer>(Node(desc, "cursor"));
+		Text(Node(desc, "name"));
+		Text(Node(desc, "desc"));
+		Add<NineSlicedProvider>(Node(desc, "frame/parts"));
+		return desc.gameObject;
 	}
 
 	//------------------------------------------------------------------------
@@ -651,5 +909,20 @@ public static class Scene
 	{
 		return t.IsClass && t != typeof(string) && !typeof(UnityEngine.Object).IsAssignableFrom(t)
 			&& t.IsDefined(typeof(SerializableAttribute), false);
+	}
+}
+
+/// <summary>
+/// What the hint row's clips key besides the art: the row's collider. "box_hint_parts" is held at the second of the
+/// row's state (BoxManager.CategoryKey.HintParts.Set): off at 0 (NONE, as HintParts.SetText turns it off), on at every
+/// other state; on while "box_hint_parts_open" plays. (Nothing else turns a row's collider back on.)
+/// </summary>
+public class HintPartsClip : MonoBehaviour
+{
+	void LateUpdate()
+	{
+		Animation anim = GetComponent<Animation>();
+		if (anim.IsPlaying("box_hint_parts")) GetComponent<BoxCollider2D>().enabled = anim["box_hint_parts"].time > 0f;
+		else if (anim.IsPlaying("box_hint_parts_open")) GetComponent<BoxCollider2D>().enabled = true;
 	}
 }

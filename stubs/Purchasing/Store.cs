@@ -28,7 +28,6 @@ namespace UnityEngine.Purchasing
 		/// <summary>The price reported for every product: this stand-in has no price list.</summary>
 		public const string NO_PRICE = "---";
 
-		static bool s_pay_next;
 		static StoreAnswers s_answers;
 
 		/// <summary>Opens the store for these products; the client gets Started() on a later frame.</summary>
@@ -65,9 +64,9 @@ namespace UnityEngine.Purchasing
 			{
 				answers.Later(() => client.Failed(productId, PurchaseFailureReason.UnknownProduct));
 			}
-			else if (s_pay_next)
+			else if (answers.pay_next)
 			{
-				s_pay_next = false;
+				answers.pay_next = false;
 				answers.Later(() => client.Paid(productId));
 			}
 			else
@@ -81,14 +80,14 @@ namespace UnityEngine.Purchasing
 		{
 		}
 
-		/// <summary>TEST ONLY: the next purchase the store is asked for answers paid (once).</summary>
+		/// <summary>TEST ONLY: the next purchase the store is asked for in this scene answers paid (once).</summary>
 		public static void PayNextPurchase()
 		{
-			s_pay_next = true;
+			Answers().pay_next = true;
 		}
 
 		// The store's state lives on a scene object of its own, so Engine.Reset forgets it with the scene
-		// (and drops the answers still waiting).
+		// (and drops the answers still waiting, and a PayNextPurchase not yet used).
 		static StoreAnswers Answers()
 		{
 			if (s_answers == null)
@@ -104,6 +103,7 @@ namespace UnityEngine.Purchasing
 		internal IStoreClient client;
 		internal HashSet<string> products = new HashSet<string>();
 		internal bool started;
+		internal bool pay_next;
 
 		internal void Later(System.Action answer)
 		{

@@ -3,7 +3,9 @@
 // request on a later frame by sending the callback by name to the "Manager" object (Manager.videoAdLoaded,
 // videoAdFailedToLoad, videoAdPlayed, videoAdFailedToPlay, interstitialAdLoaded, interstitialAdFailedToLoad,
 // interstitialAdShowed, interstitialAdFailedToShow). After Install every load succeeds; an ad plays or shows once
-// per load, and without a load (or before Install) the answer is the failure callback.
+// per load, and without a load (or before Install) the answer is the failure callback. What is installed and loaded
+// lasts as long as the process, as the native plugin's does (and the game's o.complete_load_video); the answers
+// still on their way go with the scene.
 using System.Collections;
 using UnityEngine;
 
@@ -12,14 +14,14 @@ public static class WebMediator
 	/// <summary>No native plugin is behind the bridge: the box then waits out a video's loading itself (BoxManager.LoadVideo).</summary>
 	public static readonly bool no_native = true;
 
+	static bool s_installed;
+	static bool s_video;			// a rewarded video is loaded
+	static bool s_interstitial;		// an interstitial is loaded
+
 	/// <summary>Starts the ad service; testAds (the game's debug_ads) asks for test ads, which every ad here is.</summary>
 	public static void Install(bool testAds)
 	{
-		WebMediatorAds ads = Ads();
-		if (ads != null)
-		{
-			ads.installed = true;
-		}
+		s_installed = true;
 	}
 
 	public static void LoadVideo()
@@ -29,9 +31,9 @@ public static class WebMediator
 		{
 			return;
 		}
-		if (ads.installed)
+		if (s_installed)
 		{
-			ads.Later(() => ads.video = true, "videoAdLoaded");
+			ads.Later(() => s_video = true, "videoAdLoaded");
 		}
 		else
 		{
@@ -46,9 +48,9 @@ public static class WebMediator
 		{
 			return;
 		}
-		if (ads.video)
+		if (s_video)
 		{
-			ads.video = false;
+			s_video = false;
 			ads.Later(null, "videoAdPlayed");
 		}
 		else
@@ -64,9 +66,9 @@ public static class WebMediator
 		{
 			return;
 		}
-		if (ads.installed)
+		if (s_installed)
 		{
-			ads.Later(() => ads.interstitial = true, "interstitialAdLoaded");
+			ads.Later(() => s_interstitial = true, "interstitialAdLoaded");
 		}
 		else
 		{
@@ -81,9 +83,9 @@ public static class WebMediator
 		{
 			return;
 		}
-		if (ads.interstitial)
+		if (s_interstitial)
 		{
-			ads.interstitial = false;
+			s_interstitial = false;
 			ads.Later(null, "interstitialAdShowed");
 		}
 		else
@@ -92,8 +94,8 @@ public static class WebMediator
 		}
 	}
 
-	// The service's state and its pending answers live in a hidden component on "Manager", the object the callbacks
-	// go to; it goes with the scene (Engine.Reset). No "Manager", nobody to answer.
+	// The pending answers live in a hidden component on "Manager", the object the callbacks go to; it goes with the
+	// scene (Engine.Reset). No "Manager", nobody to answer.
 	static WebMediatorAds Ads()
 	{
 		GameObject manager = GameObject.Find("Manager");
@@ -112,10 +114,6 @@ public static class WebMediator
 
 sealed class WebMediatorAds : MonoBehaviour
 {
-	internal bool installed;
-	internal bool video;			// a rewarded video is loaded
-	internal bool interstitial;		// an interstitial is loaded
-
 	/// <summary>On a later frame: applies the service's change, then sends the callback to "Manager".</summary>
 	internal void Later(System.Action change, string callback)
 	{

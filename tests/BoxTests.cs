@@ -1,0 +1,90 @@
+// Issue 8: the box pauses the animations that the game registers (o.am) and the fast-forward plays them at its speed;
+// issue 4's interstitial rule, through the box's opening and closing.
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class BoxTests : GameTest
+{
+	static List<Animator> Registered()
+	{
+		List<Animator> list = new List<Animator>();
+		foreach (Character ch in o.character) if (ch != null && ch.GetComponent<Animator>() != null) list.Add(ch.GetComponent<Animator>());
+		return list;
+	}
+
+	static float Time(Animator a)
+	{
+		return a.GetCurrentAnimatorStateInfo(0).normalizedTime;
+	}
+
+	[Fact]
+	public void OpeningTheBoxPausesTheRegisteredAnimationsAndClosingResumesThem()
+	{
+		BootToGame();
+		Animator hero = o.GetHero().GetComponent<Animator>();
+		Scene.TapRoad(300f);
+		Assert.True(Scene.RunUntil(() => Utils.IsPlaying(hero), Engine.frameCount + 200));
+
+		Scene.TapUI("ui_box_icon/box_icon");
+		List<float> times = Registered().ConvertAll(Time);
+		Scene.Run(Engine.frameCount + 50);
+		Assert.Equal(times, Registered().ConvertAll(Time));
+
+		Assert.False(Scene.CloseBox());
+		float t = Time(hero);
+		Scene.Run(Engine.frameCount + 3);
+		Assert.NotEqual(t, Time(hero));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void FastForwardPlaysTheRegisteredAnimationsAtItsSpeedThenAtNormalSpeed()
+	{
+		// a player back after the prologue: the opening leaves the fast-forward button on
+		PlayerPrefs.SetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.PROLOGUE, Data.ON);
+		BootToGame();
+		Animator hero = o.GetHero().GetComponent<Animator>();
+		Input.mousePosition = Scene.UIScreen(GameObject.Find("first_forward"));
+		Input.SetMouseButton(0, true);
+		// held: the hero plays its stay clip over again meanwhile (Utils.Play at speed 1)
+		Scene.Run(Engine.frameCount + 40);
+		Assert.Equal(10, o.d.time_speed);
+		Assert.All(Registered(), a => Assert.Equal(10f, a.speed));
+
+		Input.SetMouseButton(0, false);
+		Scene.Run(Engine.frameCount + 2);
+		Assert.Equal(1, o.d.time_speed);
+		Assert.All(Registered(), a => Assert.Equal(1f, a.speed));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void InterstitialNeverOnTheTitleThenAtEveryThirdOpeningOfTheBox()
+	{
+		// a player back after the prologue: the title shows the box icon
+		PlayerPrefs.SetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.PROLOGUE, Data.ON);
+		Scene.Boot();
+		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null
+			&& o.camera_ui.GetComponentInChildren<Title>().state == Title.eSTATE.TITLE, 3000));
+		for (int i = 0; i < 3; i++)
+		{
+			Scene.OpenBox();
+			Assert.False(Scene.CloseBox());
+		}
+
+		Assert.True(Scene.PlayToGame(6000), Scene.Status());
+		int opened = 0;
+		do
+		{
+			Scene.OpenBox();
+			Assert.True(++opened <= 3);
+		} while (!Scene.CloseBox());
+		foreach (bool interstitial in new bool[] { false, false, true })
+		{
+			Scene.OpenBox();
+			Assert.Equal(interstitial, Scene.CloseBox());
+		}
+		Assert.Empty(Engine.exceptions);
+	}
+}
