@@ -254,19 +254,19 @@ public static class Utils
 	}
 
 	//--------------------------
-	// ひとつ下(手前)のレイヤー番号.
+	// ひとつ下(手前)のレイヤー番号. 一番下ならそのまま(Map.LowerUpperBorder と同じ).
 	//--------------------------
 	public static int LowerLayer(int layer)
 	{
-		return layer - 1;
+		return (layer > 0 ? layer - 1 : layer);
 	}
 
 	//--------------------------
-	// ひとつ上(奥)のレイヤー番号.
+	// ひとつ上(奥)のレイヤー番号. 一番上ならそのまま.
 	//--------------------------
 	public static int UpperLayer(int layer)
 	{
-		return layer + 1;
+		return (layer < Map.LAYER_MAX - 1 ? layer + 1 : layer);
 	}
 
 	//--------------------------

@@ -444,7 +444,8 @@ public static class Scene
 		}
 	}
 
-	static Character.Via Step(Character.Via.eTYPE type, Character.Via.eACTION action, Vector2 pos, float value)
+	/// <summary>A route step, blank as the inspector's new entry but for what is given.</summary>
+	public static Character.Via Step(Character.Via.eTYPE type, Character.Via.eACTION action, Vector2 pos, float value)
 	{
 		Character.Via via = new Character.Via();
 		Serialize(via);
@@ -456,7 +457,8 @@ public static class Scene
 		return via;
 	}
 
-	static Character.Via Finish(Vector2 pos)
+	/// <summary>The route's last step.</summary>
+	public static Character.Via Finish(Vector2 pos)
 	{
 		Character.Via via = Step(Character.Via.eTYPE.STAY, Character.Via.eACTION.NONE, pos, 0f);
 		via.trigger_route_id = Character.eTRIGGER_ID.FINISH;
@@ -496,6 +498,21 @@ public static class Scene
 		Add<Arrow>(arrow);
 		Add<Animation>(Node(arrow.transform, "arrow"));
 		Resources.Add("prefabs/serif_arrow", arrow);
+
+		// 字幕, お知らせ (the text and the page arrow, its touch area on the UI layer at the bottom right)
+		GameObject subtitles = new GameObject("sp_free_subtitles");
+		Text(subtitles);
+		Resources.Add("prefabs/sp_free_subtitles", subtitles);
+
+		GameObject notice = new GameObject("notice");
+		Text(Node(notice.transform, "text"));
+		GameObject notice_arrow = Node(notice.transform, "arrow_bg");
+		notice_arrow.layer = UI_L;
+		notice_arrow.transform.localPosition = new Vector3(3f, -3f, 0f);
+		Add<Arrow>(notice_arrow);
+		Collider(notice_arrow, Vector2.one, Vector2.zero);
+		Add<Animation>(Node(notice_arrow.transform, "arrow"));
+		Resources.Add("prefabs/notice", notice);
 
 		GameObject bubble = new GameObject("bubble");
 		Add<ParticleScaler>(bubble);

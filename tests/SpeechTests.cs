@@ -1,4 +1,3 @@
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -68,14 +67,12 @@ public class SpeechTests : GameTest
 	// The scene's own route steps (blank as the inspector's new entries).
 	static Character.Via Step(Character.Via.eTYPE type)
 	{
-		return (Character.Via)typeof(Scene).GetMethod("Step", BindingFlags.NonPublic | BindingFlags.Static)
-			.Invoke(null, new object[] { type, Character.Via.eACTION.NONE, AT, 0f });
+		return Scene.Step(type, Character.Via.eACTION.NONE, AT, 0f);
 	}
 
 	static Character.Via Finish()
 	{
-		return (Character.Via)typeof(Scene).GetMethod("Finish", BindingFlags.NonPublic | BindingFlags.Static)
-			.Invoke(null, new object[] { AT });
+		return Scene.Finish(AT);
 	}
 
 	string Shown()

@@ -1,0 +1,113 @@
+// Issue 4: the rules that jobs rest on in Utils, through their callers: touch picking by layer mask (Manager; the UI
+// side is the notice arrow in EventTests), event validity (an item's touch data and marker), the layer next to the
+// hero's (the map).
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class UtilsTests : GameTest
+{
+	const Data.eEVENT NEED = Data.eEVENT.TWO_MOTHER_STATUE;		// events whose queue only marks them happened
+	const Data.eEVENT OCCUR = Data.eEVENT.PRAY_TO_MOTHER_STATUE;
+
+	[Fact]
+	public void TapReachesTheItemOnItsLayerAndTheRoadBehindItOnceItIsHidden()
+	{
+		BootToGame();
+		Item item = AddItem(new Vector2(3f, 1f));
+		item._data = new Item.SimpleData[] { Touch(null, OCCUR) };
+		Engine.Frame();
+		float x = o.GetHero().transform.localPosition.x;
+
+		Tap(item);
+		Assert.Equal(1, o.d.Event(OCCUR));	// the item took the tap
+		Scene.Run(Engine.frameCount + 200);
+		Assert.Equal(x, o.GetHero().transform.localPosition.x, 2);
+
+		o.d.SetEvent(Data.OFF, OCCUR, false);
+		o.layer[Scene.START_LAYER].Hide(item.gameObject);	// on the IGNORE layer, out of every touch mask
+		Tap(item);
+		Assert.Equal(0, o.d.Event(OCCUR));
+		Scene.Run(Engine.frameCount + 200);
+		Assert.True(o.GetHero().transform.localPosition.x > x + 1f, Scene.Status());	// the road took it
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ItemTouchAndMarkerFollowWhichListedEventsHappened()
+	{
+		BootToGame();
+		Item item = AddItem(new Vector2(3f, 1f));
+		// the first entry whose needed events all happened is the one a touch plays
+		item._data = new Item.SimpleData[] { Touch(new[] { NEED, OCCUR }, Data.eEVENT.INTO_LAKE), Touch(null, OCCUR) };
+		item._marker = ((GameObject)Resources.Load("prefabs/marker")).GetComponent<Marker>();
+		item._marker_event_list = new List<Data.eEVENT> { NEED };
+		item._marker_no_need_event_list = new List<Data.eEVENT> { OCCUR, Data.eEVENT.INTO_LAKE };
+		Engine.Frame();
+
+		Assert.Null(item.GetComponentInChildren<Marker>());	// NEED not happened
+		o.d.SetEvent(Data.ON, NEED, false);
+		Engine.Frame();
+		Assert.NotNull(item.GetComponentInChildren<Marker>());
+
+		Tap(item);	// NEED alone: the first entry is not valid yet
+		Assert.Equal(0, o.d.Event(Data.eEVENT.INTO_LAKE));
+		Assert.Equal(1, o.d.Event(OCCUR));
+		Engine.Frame();
+		Assert.Null(item.GetComponentInChildren<Marker>());	// one of the no-need list happened
+
+		Tap(item);
+		Assert.Equal(1, o.d.Event(Data.eEVENT.INTO_LAKE));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void MapFollowsAHeroResumedOnTheFrontLayer()
+	{
+		BootToGame();
+		Engine.Quit();
+		int hero = (int)Character.eTYPE.HERO;	// saved on the front layer's road, in its lower half (no layer below)
+		PlayerPrefs.SetInt(Data.eSAVE.FOCUS.ToString() + hero, 0);
+		PlayerPrefs.SetFloat(Data.eSAVE.POS_Y.ToString() + hero, Scene.ROAD_Y[0]);
+		PlayerPrefs.Save();
+
+		Scene.Boot();
+		Scene.Run(20);
+		Assert.Equal("Layer_1", o.GetHero().transform.parent.name);
+		Assert.Empty(Engine.exceptions);	// Map.MoveMap indexes the layer below (Utils.LowerLayer)
+	}
+
+	// A scene item on the hero's layer beside the hero, in front of the road (its collider as the inspector sets it).
+	static Item AddItem(Vector2 offset)
+	{
+		o.d.SetEvent(Data.ON, Data.eEVENT.GET_VASES, false);	// before it, only the vases take touches
+		GameObject go = new GameObject("test_item");
+		go.transform.SetParent(o.layer[Scene.START_LAYER].transform, false);
+		go.transform.localPosition = (Vector2)o.GetHero().transform.localPosition + offset;
+		go.layer = UI.LAYER_ITEM;
+		go.AddComponent<Origin>();
+		go.AddComponent<SpriteRenderer>().sortingOrder = 10;
+		go.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+		Item item = go.AddComponent<Item>();
+		item._layer = Scene.START_LAYER;
+		item._type = Data.eITEM.NONE;
+		item._sub = Data.eITEM_SUB.NONE;
+		item._marker_event_list = new List<Data.eEVENT>();
+		item._marker_no_need_event_list = new List<Data.eEVENT>();
+		return item;
+	}
+
+	// The map moves the layers under a fixed camera: where the item is on screen now.
+	static void Tap(Item item)
+	{
+		Scene.Tap(Camera.main.WorldToScreenPoint(item.transform.position));
+	}
+
+	static Item.SimpleData Touch(Data.eEVENT[] need, Data.eEVENT occur)
+	{
+		Item.SimpleData data = new Item.SimpleData();
+		data.need_event = new List<Data.eEVENT>(need ?? new Data.eEVENT[0]);
+		data.occur_event = new List<Data.eEVENT> { occur };
+		return data;
+	}
+}
