@@ -61,7 +61,7 @@ public static class Program
 		{
 			Data.eMODE mode = o.d.mode;
 			Console.WriteLine("frame=0 " + Scene.Status());
-			while (Engine.frameCount < frames)
+			while (Engine.frameCount < frames && !Application.quitRequested)
 			{
 				Scene.Run(Engine.frameCount + 1, taps);
 				if (o.d.mode != mode)

@@ -96,10 +96,10 @@ public static class Scene
 		return done();
 	}
 
-	/// <summary>Runs frames up to the given frame count; taps (screen position at frame) happen on their frame.</summary>
+	/// <summary>Runs frames up to the given frame count, or until the game quits; taps (screen position at frame) happen on their frame.</summary>
 	public static void Run(int until, IList<KeyValuePair<Vector2, int>> taps = null)
 	{
-		while (Engine.frameCount < until)
+		while (Engine.frameCount < until && !Application.quitRequested)
 		{
 			int next = Engine.frameCount + 1;
 			bool press = false, release = false;

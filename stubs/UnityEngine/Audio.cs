@@ -13,11 +13,9 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f;
-		public float pitch = 1f;
 		public bool loop;
 		public float minDistance = 1f;
 		public float maxDistance = 500f;
-		public bool playOnAwake;
 		[System.NonSerialized] public float time;
 		[System.NonSerialized] bool _playing;
 
@@ -26,12 +24,11 @@ namespace UnityEngine
 		public void Play() { if (clip == null) return; time = 0f; _playing = true; }
 		public void Stop() { _playing = false; time = 0f; }
 		public void Pause() { _playing = false; }
-		public void PlayOneShot(AudioClip c, float volumeScale = 1f) { if (c == null) return; clip = c; Play(); }
 
 		void ITick.Tick(float dt)
 		{
 			if (!_playing || !enabled) return;
-			time += dt * pitch;
+			time += dt;
 			if (time < clip.length) return;
 			if (loop) time -= clip.length;
 			else Stop();

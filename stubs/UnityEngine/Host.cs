@@ -77,10 +77,9 @@ namespace UnityEngine
 		public static RuntimePlatform platform = RuntimePlatform.LinuxPlayer;
 		public static SystemLanguage systemLanguage = SystemLanguage.English;
 		public static string dataPath { get { return Environment.CurrentDirectory; } }
-		public static readonly List<string> openedURLs = new List<string>();
 		public static bool quitRequested;
 
-		public static void OpenURL(string url) { openedURLs.Add(url); Debug.Log("OpenURL " + url); }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
 		public static void Quit() { quitRequested = true; }
 	}
 
@@ -89,8 +88,6 @@ namespace UnityEngine
 		/// <summary>Where the log lines go; the host prints them.</summary>
 		public static Action<string> output = Console.WriteLine;
 		public static void Log(object message) { output(message == null ? "Null" : message.ToString()); }
-		public static void LogWarning(object message) { Log(message); }
-		public static void LogError(object message) { Log(message); }
 	}
 
 	/// <summary>Kept in the file at PlayerPrefs.path, read on first use, written by Save and at quit.</summary>
@@ -126,9 +123,7 @@ namespace UnityEngine
 		public static int GetInt(string key, int defaultValue = 0) { object v; return Values.TryGetValue(key, out v) && v is int ? (int)v : defaultValue; }
 		public static float GetFloat(string key, float defaultValue = 0f) { object v; return Values.TryGetValue(key, out v) && v is float ? (float)v : defaultValue; }
 		public static string GetString(string key, string defaultValue = "") { object v; return Values.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 
 		public static void Save()
 		{

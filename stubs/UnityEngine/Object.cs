@@ -150,7 +150,6 @@ namespace UnityEngine
 	public class Behaviour : Component
 	{
 		public bool enabled = true;
-		public bool isActiveAndEnabled { get { return enabled && _gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -186,10 +185,6 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName)
 		{
 			foreach (Coroutine c in _coroutines.ToArray()) if (c._method == methodName) StopCoroutine(c);
-		}
-		public void StopAllCoroutines()
-		{
-			foreach (Coroutine c in _coroutines.ToArray()) StopCoroutine(c);
 		}
 	}
 
@@ -244,5 +239,4 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)] public sealed class RequireComponent : Attribute { public RequireComponent(Type t) { } }
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public float orthographicSize = 5f;
-		public bool orthographic = true;
 		public int cullingMask = -1;
 		public CameraClearFlags clearFlags = CameraClearFlags.SolidColor;
 		public Color backgroundColor = Color.black;
@@ -70,7 +69,6 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public int sortingOrder;
-		public string sortingLayerName = "Default";
 		public Material sharedMaterial;
 		public Material material { get { return sharedMaterial; } set { sharedMaterial = value; } }
 	}
@@ -90,7 +88,6 @@ namespace UnityEngine
 		public string text = "";
 		public Color color = Color.white;
 		public float characterSize = 1f;
-		public int fontSize;
 	}
 
 	public class Light : Behaviour
@@ -112,7 +109,6 @@ namespace UnityEngine
 		bool _paused;
 
 		public bool isPlaying { get { return _playing && !_paused; } }
-		public bool isPaused { get { return _paused; } }
 		public void Play() { _playing = true; _paused = false; }
 		public void Pause() { _paused = true; }
 		public void Stop() { _playing = false; _paused = false; }

@@ -13,7 +13,6 @@ namespace UnityEngine
 		public Vector3 localScale = Vector3.one;
 
 		public Transform parent { get { return _parent; } set { SetParent(value, true); } }
-		public Transform root { get { return _parent == null ? this : _parent.root; } }
 		public int childCount { get { return _children.Count; } }
 		public Transform GetChild(int index) { return _children[index]; }
 
@@ -45,7 +44,6 @@ namespace UnityEngine
 		}
 
 		public Vector3 TransformPoint(Vector3 p) { return position + Vector3.Scale(lossyScale, p); }
-		public Vector3 TransformVector(Vector3 v) { return Vector3.Scale(lossyScale, v); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return InverseTransformVector(p - position); }
 		public Vector3 InverseTransformVector(Vector3 v)
 		{
@@ -69,12 +67,6 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild(string path) { return Find(path); }
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t._parent) if (t == p) return true;
-			return false;
-		}
 
 		public IEnumerator GetEnumerator() { return _children.ToArray().GetEnumerator(); }
 	}
