@@ -230,11 +230,13 @@ public static class Scene
 		Add<SepiaTone>(main).enabled = false;
 		Add<Grayscale>(main).enabled = false;
 		Add<NoiseAndGrain>(main).enabled = false;
+		Clip(Add<Animation>(main), "camera_main_noise");	// the sad end's noise (Event.SetCameraNoise)
 
 		GameObject bg = new GameObject("CameraBg");
 		bg.transform.position = new Vector3(0f, 0f, -10f);
 		Camera cbg = Add<Camera>(bg);
 		cbg.backgroundColor = new Color(0.05f, 0.05f, 0.1f, 1f);
+		Add<Animation>(bg);	// the true end's morning sky (Event.CastleMorning plays its default clip)
 
 		GameObject cui = new GameObject("CameraUI");
 		cui.transform.position = new Vector3(0f, 0f, -10f);
@@ -554,6 +556,7 @@ public static class Scene
 		}
 
 		BuildBox();
+		BuildEffects();
 
 		Resources.Add("Materials/main", new Material("main"));
 		Resources.Add("Materials/light", new Material("light"));
@@ -720,6 +723,80 @@ public static class Scene
 			Resources.Add("Materials/" + name, new Material(name));
 	}
 
+	//------------------------------------------------------------------------
+	// The effects that the events, the hero and the mobs load: the registration box (its arrow_bg is tapped to go
+	// on), the animations they play by name, the states of the animators, the texts they read.
+	//------------------------------------------------------------------------
+
+	static void BuildEffects()
+	{
+		// 図鑑登録: "box_register" plays forward to show (0.6 s, as BoxRegister plays it back from 0.6 to hide)
+		GameObject reg = Prefab("box_register");
+		Add<BoxRegister>(reg);
+		Clip(Add<Animation>(reg), "box_register", null, 0.6f);
+		Add<SpriteRenderer>(Node(reg.transform, "sprite"));
+		Text(Node(reg.transform, "name"));
+		Text(Node(reg.transform, "desc"));
+		GameObject reg_arrow = Button(reg.transform, "arrow_bg", 3f, -3f, 10);
+		Add<Animation>(Node(reg_arrow.transform, "arrow"));
+		Node(reg.transform, "particle");
+		Node(reg.transform, "particle_back");
+
+		// Animation: the prefab, then its clips (the first is the default); before the name "+": a sprite on the root,
+		// "*": a SpecificPrefab (it plays the clip and goes when it ends)
+		foreach (string[] e in new string[][] {
+			new string[] { "+sp_disp_cover", "disp_cover_white", "disp_cover_black", "disp_cover_white_fadeout", "disp_cover_black_fadeout" },
+			new string[] { "sp_last_light", "sp_last_light", "sp_last_light_destroy" },
+			new string[] { "sp_asmodeus_burn", "asmodeus_burn", "asmodeus_burn_destroy" },
+			new string[] { "sp_castle_morning", "castle_morning", "castle_sad_end" },
+			new string[] { "sp_magic_area", "magic_area_start", "magic_area_1", "magic_area_2", "magic_area_3" },
+			new string[] { "+sp_queen_boat", "queen_boat", "queen_boat_last" },
+			new string[] { "sp_drop_ax", "drop_ax" },
+			new string[] { "op_opening_fog", "opening_fog", "opening_fog_stay" },
+			new string[] { "+op_bad_end_fog", "opening_fog", "opening_fog_stay" },
+			new string[] { "op_glitter", "op_glitter" },
+			new string[] { "*sp_spend_light_other_1", "sp_spend_light_other_1" },
+			new string[] { "*sp_spend_light_other_2", "sp_spend_light_other_2" },
+			new string[] { "*sp_spend_light_other_3", "sp_spend_light_other_3" },
+			new string[] { "*sp_spend_light_other_4", "sp_spend_light_other_4" },
+			new string[] { "*sp_slash_sword", "sp_slash_sword" } })
+		{
+			GameObject go = Prefab(e[0].TrimStart('+', '*'));
+			if (e[0][0] == '+') Add<SpriteRenderer>(go);
+			if (e[0][0] == '*') Add<SpecificPrefab>(go);
+			Anim(go, e[1..]);
+		}
+		Add<SpriteRenderer>(Node(((GameObject)Resources.Load("prefabs/op_bad_end_fog")).transform, "fog"));
+		GameObject doc = Node(((GameObject)Resources.Load("prefabs/sp_magic_area")).transform, "doc");
+		Add<SpriteRenderer>(doc);
+		doc.SetActive(false);	// SetMagicArea(5) shows it
+
+		// Animator: the prefab, then its states; "+" before the name: the "curse" sprite under it
+		foreach (string[] e in new string[][] {
+			new string[] { "sp_asmodeus_noise", "demon_asmodeus_destroy_stay", "demon_asmodeus_destroy", "demon_asmodeus_destroy_2" },
+			new string[] { "sp_curse_end", "curse_end" },
+			new string[] { "+sp_curse_off", "curse_off" },
+			new string[] { "+sp_curse_on", "curse_on" } })
+		{
+			GameObject go = Prefab(e[0].TrimStart('+'));
+			Animator animator = Add<Animator>(go);
+			animator.runtimeAnimatorController = new RuntimeAnimatorController();
+			animator.runtimeAnimatorController.animationClips = Array.ConvertAll(e[1..], n => new AnimationClip(n));
+			if (e[0][0] == '+') Add<SpriteRenderer>(Node(go.transform, "curse"));
+		}
+
+		foreach (string name in new string[] { "op_hero_bed", "op_magic_area_blur", "op_noma" }) Add<SpriteRenderer>(Prefab(name));
+		foreach (string name in new string[] { "cat_vases_text", "sp_queen_voice", "sp_last_agreement", "sp_endroll" }) Text(Prefab(name));
+	}
+
+	/// <summary>A new root registered as the prefab "prefabs/name".</summary>
+	static GameObject Prefab(string name)
+	{
+		GameObject go = new GameObject(name);
+		Resources.Add("prefabs/" + name, go);
+		return go;
+	}
+
 	/// <summary>A tappable part: a sprite with a collider on the UI layer at (x, y) under its parent.</summary>
 	static GameObject Button(Transform parent, string path, float x, float y, int order = 0)
 	{
@@ -773,6 +850,7 @@ public static class Scene
 	{
 		ts.narration_data = new TextSet.NarrationData[51];	// narration ids 0..50 (Event / Area)
 		ts.tips_data = new TextSet.TipsData[(int)Data.eHELP.MAX];
+		ts.vases_text = new TextSet.VasesTextData[18];		// ids 0..17 (subtitles, end roll, the box's notes)
 		ts.title = new TextSet.TitleData[0];				// the opening roll's lines (read while i < Length; each blank
 														// line would add 8 s of empty roll)
 		ts.title_en = new TextSet.TitleData[0];
@@ -844,9 +922,9 @@ public static class Scene
 		c.offset = offset;
 	}
 
-	static void Clip(Animation anim, string name, string end_event = null)
+	static void Clip(Animation anim, string name, string end_event = null, float length = AnimationClip.PLACEHOLDER_LENGTH)
 	{
-		AnimationClip clip = new AnimationClip(name);
+		AnimationClip clip = new AnimationClip(name, length);
 		if (end_event != null)
 		{
 			AnimationEvent e = new AnimationEvent();
