@@ -642,7 +642,7 @@ public class TextSet : MonoBehaviour {
         if (o.d.lang == Data.eLANG.JA) {
             return key[(int)id].size[0];
         } else {
-            return key[(int)id].size[0];
+            return key[(int)id].size[1];
         }
     }
     public string HintText(Data.eEVENT id) {

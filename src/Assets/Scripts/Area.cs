@@ -1023,7 +1023,7 @@ public class Area : Module
 				{
 					for (int i = 1; i < via_inspector.Length; i++)
 					{
-						if (i == via_inspector.Length) AddVia(ch._ad, via_inspector[i], Via.eDIR.S_TO_B, change);
+						if (i == via_inspector.Length - 1) AddVia(ch._ad, via_inspector[i], Via.eDIR.S_TO_B, change);
 						else AddVia(ch._ad, via_inspector[i], Via.eDIR.S_TO_B, call_in);
 					}
 					return true;

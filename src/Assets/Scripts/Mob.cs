@@ -758,9 +758,9 @@ public class Mob : Character
                 {
                     Utils.Mirror(this, false);
                 }
-                else if (meta_text.talk_animation.dir == MetaText.TalkAnimation.eDIR.LEFT)
+                else if (meta_text.talk_animation.dir == MetaText.TalkAnimation.eDIR.RIGHT)
                 {
-                    Utils.Mirror(this, false);
+                    Utils.Mirror(this, true);
                 }
 
                 if (meta_text.talk_animation.clip != null)

@@ -2499,8 +2499,8 @@ public class Map : Module {
 		R,
 		RR,
 		MAX,
-		NORMAL,	// 通常 (保存の既定値).
 		MELTED,
+		NORMAL = L,	// 通常 (保存の既定値).
 	};
 
 	public static readonly float[,] tLATERAL_BORDER = {

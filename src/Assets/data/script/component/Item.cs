@@ -596,7 +596,7 @@ public class Item : Module
 		{
 			if (clip_index != -1)
 			{
-				_animation[_animation_clip[clip_index].name].time = _animation.clip.length;
+				_animation[_animation_clip[clip_index].name].time = _animation_clip[clip_index].length;
 				_animation[_animation_clip[clip_index].name].speed = 1;
 				_animation.Play(_animation_clip[clip_index].name);
 			}
