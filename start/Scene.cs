@@ -922,6 +922,13 @@ public static class Scene
 		c.offset = offset;
 	}
 
+	/// <summary>
+	/// A clip of the Animation (the first is the default); end_event: the method that the clip calls at its end. Events
+	/// are wired where the code tells the clip and the point (the title's EndTitle). The first commit's other event
+	/// targets (Hero's boat, ax, buoy, queen's name, Scorch, SetForceFlipX, SetSpriteOIL; Mob.SetGlitter; Item.SoundOn,
+	/// SetVasesOIL; UI.FirstBoxIcon) hang on clips that only the inspector names (route steps, area vias, talk and item
+	/// clips) or on an object that the code does not animate (UI is on "Manager"): not wired.
+	/// </summary>
 	static void Clip(Animation anim, string name, string end_event = null, float length = AnimationClip.PLACEHOLDER_LENGTH)
 	{
 		AnimationClip clip = new AnimationClip(name, length);
