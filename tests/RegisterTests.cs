@@ -15,19 +15,7 @@ public class RegisterTests : GameTest
 	/// <summary>Boots with the mob beside the hero, a collider on it and no talk lines (as the inspector holds it), into GAME.</summary>
 	void BootToGameWithMob()
 	{
-		Engine.Reset();
-		Engine.Load(() =>
-		{
-			Scene.Build();
-			GameObject go = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/" + MOB.ToString().ToLower()).gameObject;
-			BoxCollider2D c = go.AddComponent<BoxCollider2D>();
-			c.size = new Vector2(2f, 4f);
-			c.offset = new Vector2(0f, 2f);
-			Scene.manager.GetComponent<Data>().tPOS_INITIAL_VALUE[(int)MOB] = AT;
-			go.GetComponent<Mob>()._via = new Character.Via[] { Scene.Finish(AT) };
-		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
-		mob = (Mob)o.character[(int)MOB];
+		mob = BootToGameWithMob(MOB, AT, m => m._via = new Character.Via[] { Scene.Finish(AT) });
 	}
 
 	void TapMob()

@@ -17,23 +17,13 @@ public class SpeechTests : GameTest
 	/// </summary>
 	void BootToGame(Character.TalkData talk, params Character.Via[] route)
 	{
-		Engine.Reset();
-		Engine.Load(() =>
+		mob = BootToGameWithMob(MOB, AT, m =>
 		{
-			Scene.Build();
-			GameObject go = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/" + MOB.ToString().ToLower()).gameObject;
-			BoxCollider2D c = go.AddComponent<BoxCollider2D>();
-			c.size = new Vector2(2f, 4f);
-			c.offset = new Vector2(0f, 2f);
-			Scene.manager.GetComponent<Data>().tPOS_INITIAL_VALUE[(int)MOB] = AT;
 			TextSet ts = Scene.manager.GetComponent<TextSet>();
 			ts.serif[(int)MOB].data = ts.serif_en[(int)MOB].data = new TextSet.Serif.Data[] { Serif("one"), Serif("two two") };
-			Mob m = go.GetComponent<Mob>();
 			if (talk != null) m._talk_data = new Character.TalkData[] { talk };
 			m._via = route;
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
-		mob = (Mob)o.character[(int)MOB];
 		text = mob.transform.Find("speech/text").GetComponent<TextMesh>();
 		frame = mob.transform.Find("speech/frame").GetComponent<SpriteRenderer>();
 	}
