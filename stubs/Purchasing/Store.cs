@@ -112,11 +112,7 @@ namespace UnityEngine.Purchasing
 
 		IEnumerator AnswerLater(System.Action answer)
 		{
-			int frame = Time.frameCount;
-			while (Time.frameCount == frame)
-			{
-				yield return null;
-			}
+			yield return null;
 			answer();
 		}
 	}

@@ -122,11 +122,7 @@ sealed class WebMediatorAds : MonoBehaviour
 
 	IEnumerator AnswerLater(System.Action change, string callback)
 	{
-		int frame = Time.frameCount;
-		while (Time.frameCount == frame)
-		{
-			yield return null;
-		}
+		yield return null;
 		if (change != null)
 		{
 			change();
