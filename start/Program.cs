@@ -7,7 +7,7 @@
 // --trace also prints a line at each change of the game's mode. The exit code is 1 if a game callback threw.
 // A first run (1334x750): the title's opening roll ends near frame 425; a tap in the middle readies the title and a
 // second one starts the game: --tap 667,375@450 --tap 667,375@480 (TITLE_TO_GAME at 481, OPENING at 741, GAME at
-// 1001). In the game the hero stands at (667,210); --tap 900,210@1100 walks it right along the road.
+// 1002). In the game the hero stands at (667,210); --tap 900,210@1100 walks it right along the road.
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -130,18 +130,24 @@ public static class Scene
 
 	/// <summary>
 	/// From the title into the game as a player does: taps the middle of the screen when the title takes a tap
-	/// (its logo shown: Ready; ready: start), then runs until the game is in GAME or the frame limit.
+	/// (its logo shown: Ready; ready: start), then runs until the game is in GAME with its prologue over, or the frame limit.
 	/// </summary>
 	public static bool PlayToGame(int limit)
 	{
 		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
-		while (Engine.frameCount < limit && o.d.mode != Data.eMODE.GAME)
+		while (Engine.frameCount < limit && !InGame())
 		{
 			Title title = o.camera_ui.GetComponentInChildren<Title>();
 			if (title != null && (title.state == Title.eSTATE.TITLE || title.state == Title.eSTATE.READY)) Tap(center);
 			else Engine.Frame();
 		}
-		return o.d.mode == Data.eMODE.GAME;
+		return InGame();
+	}
+
+	// In GAME, with the opening's last step (the prologue) over.
+	static bool InGame()
+	{
+		return o.d.mode == Data.eMODE.GAME && o.d.Event(Data.eEVENT.PROLOGUE) == Data.ON && !o.events.IsOccuringEvent();
 	}
 
 	/// <summary>A tap on the road, dx screen pixels beside the hero.</summary>
@@ -422,11 +428,12 @@ public static class Scene
 			}
 			else if (type == Character.eTYPE.HERO)
 			{
-				// Waits for the witch's trigger, walks a little and takes the camera, then starts the game.
+				// Waits for the witch's trigger, starts (the prologue), walks a little and takes the camera, then starts the game.
 				Hero hero = (Hero)mob;
 				Vector2 to = start + new Vector2(HERO_WALK, 0f);
 				hero._via = new Character.Via[] {
 					Step(Character.Via.eTYPE.MONITOR, Character.Via.eACTION.NONE, start, 0f),
+					Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.HERO_START, start, 0f),
 					Step(Character.Via.eTYPE.WALK, Character.Via.eACTION.TARGET, to, -1f),
 					Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.GAME_START, to, 1f),
 					Finish(to),

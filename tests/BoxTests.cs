@@ -41,8 +41,6 @@ public class BoxTests : GameTest
 	[Fact]
 	public void FastForwardPlaysTheRegisteredAnimationsAtItsSpeedThenAtNormalSpeed()
 	{
-		// a player back after the prologue: the opening leaves the fast-forward button on
-		PlayerPrefs.SetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.PROLOGUE, Data.ON);
 		BootToGame();
 		Animator hero = o.GetHero().GetComponent<Animator>();
 		Input.mousePosition = Scene.UIScreen(GameObject.Find("first_forward"));
