@@ -109,45 +109,33 @@ public class AnimationManager : MonoBehaviour
 	// 登録中のものを止める（TimeMng の許可リストにあるキャラクターは止めない）
 	public void Pause()
 	{
-		for (int i = 0; i < _animator_list.Count; i++)
-		{
-			AnimatorData data = _animator_list[i];
-			if (data.pause || data.animator == null || TimeMng.IsArrow(data.type))
-				continue;
-			Sync(data);
-			data.pause = true;
-			Apply(data);
-		}
-		for (int i = 0; i < _animation_list.Count; i++)
-		{
-			AnimationData data = _animation_list[i];
-			if (data.pause || data.animation == null)
-				continue;
-			Sync(data);
-			data.pause = true;
-			Apply(data);
-		}
+		SetPause(true);
 	}
 
 	// Pause() で止めたものを動かす
 	public void Resume()
 	{
+		SetPause(false);
+	}
+
+	void SetPause(bool pause)
+	{
 		for (int i = 0; i < _animator_list.Count; i++)
 		{
 			AnimatorData data = _animator_list[i];
-			if (!data.pause || data.animator == null)
+			if (data.pause == pause || data.animator == null || (pause && TimeMng.IsArrow(data.type)))
 				continue;
 			Sync(data);
-			data.pause = false;
+			data.pause = pause;
 			Apply(data);
 		}
 		for (int i = 0; i < _animation_list.Count; i++)
 		{
 			AnimationData data = _animation_list[i];
-			if (!data.pause || data.animation == null)
+			if (data.pause == pause || data.animation == null)
 				continue;
 			Sync(data);
-			data.pause = false;
+			data.pause = pause;
 			Apply(data);
 		}
 	}

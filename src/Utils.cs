@@ -416,22 +416,7 @@ public static class Utils
 	//--------------------------
 	public static bool IsValidEvent(List<Data.eEVENT> list)
 	{
-		if (list == null)
-		{
-			return true;
-		}
-		for (int i = 0; i < list.Count; i++)
-		{
-			if (list[i] == Data.eEVENT.NONE)
-			{
-				continue;
-			}
-			if (o.d.Event(list[i]) != Data.ON)
-			{
-				return false;
-			}
-		}
-		return true;
+		return IsAllEvent(list, Data.ON);
 	}
 
 	//--------------------------
@@ -439,17 +424,19 @@ public static class Utils
 	//--------------------------
 	public static bool IsInValidEvent(List<Data.eEVENT> list)
 	{
+		return IsAllEvent(list, Data.OFF);
+	}
+
+	// 並んだイベント(NONEは除く)が全てその状態か.
+	static bool IsAllEvent(List<Data.eEVENT> list, int state)
+	{
 		if (list == null)
 		{
 			return true;
 		}
 		for (int i = 0; i < list.Count; i++)
 		{
-			if (list[i] == Data.eEVENT.NONE)
-			{
-				continue;
-			}
-			if (o.d.Event(list[i]) != Data.OFF)
+			if (list[i] != Data.eEVENT.NONE && o.d.Event(list[i]) != state)
 			{
 				return false;
 			}
