@@ -705,14 +705,14 @@ public static class Scene
 		Button(donation.transform, "b_cancel", 6f, -3f, 10);
 		Button(PromptPrefab("box_purchase_success", "box_show_purchases_success").transform, "exit", 5f, -4f, 10);
 
-		// ヘルプの丸 (placed on the part it points at, scaled down: its collider covers the part), ヒントの説明 (a tap
-		// anywhere goes on), アイテムの個数
-		foreach (string name in new string[] { "box_help", "box_help_retry" })
-		{
-			GameObject help = Button(null, name, 0f, 0f, 10);
-			help.GetComponent<BoxCollider2D>().size = new Vector2(8f, 8f);
-			Resources.Add("prefabs/" + name, help);
-		}
+		// ヘルプの丸 (placed on the part it points at, scaled down: its collider covers the part; the retry's circle only
+		// points at b_retry, no collider: the tap goes to the button), ヒントの説明 (a tap anywhere goes on), アイテムの個数
+		GameObject help = Button(null, "box_help", 0f, 0f, 10);
+		help.GetComponent<BoxCollider2D>().size = new Vector2(8f, 8f);
+		Resources.Add("prefabs/box_help", help);
+		GameObject help_retry = Node(null, "box_help_retry");
+		Add<SpriteRenderer>(help_retry).sortingOrder = 10;
+		Resources.Add("prefabs/box_help_retry", help_retry);
 		GameObject tips = Node(null, "box_tips");
 		tips.layer = UI_L;
 		Add<Tips>(tips);
