@@ -1023,15 +1023,16 @@ public static class Scene
 
 /// <summary>
 /// What the hint row's clips key besides the art: the row's collider. "box_hint_parts" is held at the second of the
-/// row's state (BoxManager.CategoryKey.HintParts.Set): off at 0 (NONE, as HintParts.SetText turns it off), on at every
-/// other state; on while "box_hint_parts_open" plays. (Nothing else turns a row's collider back on.)
+/// row's state (BoxManager.CategoryKey.HintParts.Set): on at UNOPENED_VIDEO only, the one row whose tap the code takes
+/// (its video, or on Steam its open after the cooldown), off at every other state; off while "box_hint_parts_open"
+/// plays. (Nothing else turns a row's collider back on.)
 /// </summary>
 public class HintPartsClip : MonoBehaviour
 {
 	void LateUpdate()
 	{
 		Animation anim = GetComponent<Animation>();
-		if (anim.IsPlaying("box_hint_parts")) GetComponent<BoxCollider2D>().enabled = anim["box_hint_parts"].time > 0f;
-		else if (anim.IsPlaying("box_hint_parts_open")) GetComponent<BoxCollider2D>().enabled = true;
+		if (anim.IsPlaying("box_hint_parts")) GetComponent<BoxCollider2D>().enabled = anim["box_hint_parts"].time == (float)BoxManager.CategoryKey.HintParts.eSTATE.UNOPENED_VIDEO;
+		else if (anim.IsPlaying("box_hint_parts_open")) GetComponent<BoxCollider2D>().enabled = false;
 	}
 }

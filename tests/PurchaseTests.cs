@@ -1,4 +1,5 @@
-// Issue 9: the box's purchases (Purchaser on the billing stand-in) and its rewarded video (the ad plugin's stand-in).
+// Issue 9: the box's purchases (Purchaser on the billing stand-in) and its rewarded video (the ad plugin's stand-in);
+// the Steam build's hints, opened without a video, one per cooldown.
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -48,12 +49,13 @@ public class PurchaseTests : GameTest
 		Assert.Equal(Data.OFF, o.d.ads);
 	}
 
-	[Fact]
-	public void APlayedVideoOpensTheHintAfterTheKeyAndHintTips()
+	/// <summary>
+	/// Opens the box at the keys. The first time: the help mark on the first key opens its tips; after them, the mark on
+	/// the hints opens theirs.
+	/// </summary>
+	static void OpenKeysThroughTheirTips()
 	{
-		BootToGame();
 		Scene.OpenBox("key");
-		// first time: the help mark on the first key opens its tips; after them, the mark on the hints opens theirs
 		for (int i = 0; i < 2; i++)
 		{
 			Scene.TapUI(o.ui._box.help_obj);
@@ -63,6 +65,13 @@ public class PurchaseTests : GameTest
 		}
 		Assert.Equal(1, o.d.Help(Data.eHELP.KEY));
 		Assert.Equal(1, o.d.Help(Data.eHELP.HINT));
+	}
+
+	[Fact]
+	public void APlayedVideoOpensTheHintAfterTheKeyAndHintTips()
+	{
+		BootToGame();
+		OpenKeysThroughTheirTips();
 
 		// the first hint of the first key, with a video to open it
 		Data.eEVENT hint = o.d.GetHint(Data.eKEY.LEGEND, 0);
@@ -74,6 +83,34 @@ public class PurchaseTests : GameTest
 
 		// a watched video counts as the ad: no interstitial on closing
 		Assert.False(Scene.CloseBox());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void OnSteamAHintOpensWithoutAVideoThenNoneBeforeTheCooldownEnds()
+	{
+		// the Steam build: the inspector ticks Data.steam, and no video was ever loaded (a load lasts in the process)
+		o.complete_load_video = false;
+		Engine.Reset();
+		Engine.Load(() => { Scene.Build(); Scene.manager.GetComponent<Data>().steam = true; });
+		Assert.True(Scene.PlayToGame(3000), Scene.Status());
+		OpenKeysThroughTheirTips();
+
+		// the first hint of the first key opens on the prompt's button, and the 300 s cooldown starts
+		Data.eEVENT hint = o.d.GetHint(Data.eKEY.LEGEND, 0);
+		Scene.TapUI("category/key/hint/contents/hint_1");
+		Scene.TapUI("category/key/video/b_play");
+		Assert.Equal(1, o.d.Hint(hint));
+		Assert.False(o.d.SteamIsValidOpenHint());
+
+		// the next key's first hint, not offered during the cooldown: a tap on its row opens no prompt, no hint
+		Scene.TapUI("category/key/contents/parts_2");
+		Scene.Run(Engine.frameCount + 60);
+		Data.eEVENT next = o.d.GetHint(Data.eKEY.WITCH_TREASURE, 0);
+		Scene.TapUI("category/key/hint/contents/hint_1");
+		Scene.TapUI("category/key/video/b_play");
+		Scene.Run(Engine.frameCount + 30);
+		Assert.Equal(0, o.d.Hint(next));
 		Assert.Empty(Engine.exceptions);
 	}
 }
