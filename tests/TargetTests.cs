@@ -1,0 +1,51 @@
+// Switching the target in the box: the target mark on a registered character's description makes it the target when
+// the box closes: the camera goes to it and follows it, and the target is saved. While the hero walks a touched route
+// the mark is refused with the box's message and the target stays.
+using UnityEngine;
+using Xunit;
+
+public class TargetTests : GameTest
+{
+	const int L = Scene.START_LAYER;
+
+	static void TapWitchsTargetMark()
+	{
+		Scene.OpenBox("character");
+		Scene.TapUI("category/character/container/parts_2");	// the witch: registered from the start, after the hero
+		Scene.Run(Engine.frameCount + 60);
+		Scene.TapUI("category/character/container/desc/target_mark");
+		Scene.Run(Engine.frameCount + 60);
+	}
+
+	[Fact]
+	public void TargetMarkMakesTheCameraFollowTheCharacterAndIsSavedRefusedOnATouchedRoute()
+	{
+		Area path = null;
+		Level.BootToGame(() =>
+		{
+			TextSet.VasesTextData refused = Scene.manager.GetComponent<TextSet>().vases_text[17];
+			refused.str = refused.str_en = "not while walking";
+			path = Level.Touched(new GameObject("path"), L, Area.eTYPE.TOUCHED, 10f, Scene.ROAD_Y[L] + 5f, Level.Point(0f, 0f));
+		});
+		Hero hero = o.GetHero();
+		Character witch = o.character[(int)Character.eTYPE.WITCH];
+
+		Level.Tap(path);
+		Assert.True(hero._touched_route);
+		TapWitchsTargetMark();
+		Assert.Equal("not while walking", o.ui._box.transform.Find("category/character/message/prompt/desc").GetComponent<TextMesh>().text);
+		Scene.CloseBox();
+		Assert.Same(hero, o.map.Target());
+
+		Assert.True(Scene.RunUntil(() => hero._state == Character.eSTATE.STAY, Engine.frameCount + 1000), Scene.Status());
+		Assert.False(hero._touched_route);
+		TapWitchsTargetMark();
+		Scene.CloseBox();
+		Assert.True(Scene.RunUntil(() => o.map.Target() == witch, Engine.frameCount + 500), Scene.Status());
+		Assert.Equal(Screen.width / 2f, Camera.main.WorldToScreenPoint(witch.transform.position).x, 1);	// the map keeps the target in the middle
+		Assert.NotEqual(Screen.width / 2f, Scene.HeroScreen().x, 1);
+		Assert.Equal(Character.eTYPE.WITCH, o.d.target);
+		Assert.Equal((int)Character.eTYPE.WITCH, PlayerPrefs.GetInt(Data.eSAVE.TARGET.ToString(), -1));
+		Assert.Empty(Engine.exceptions);
+	}
+}
