@@ -27,4 +27,32 @@ public class StartTests : GameTest
 		Assert.Equal(Data.eMODE.GAME, o.d.mode);
 		Assert.Equal(x, o.GetHero().transform.localPosition.x, 2);
 	}
+
+	[Fact]
+	public void OpeningCentresATargetChosenAtTheTitleThenReachesTheGame()
+	{
+		// a player back after the prologue with the mother registered: the title shows the box icon
+		const Character.eTYPE MOB = Character.eTYPE.MATURE_MOTHER;
+		PlayerPrefs.SetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.PROLOGUE, Data.ON);
+		PlayerPrefs.SetInt(Data.eSAVE.CHARACTER_REG.ToString() + (int)MOB, Data.ON);
+		Scene.Boot();
+		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null
+			&& o.camera_ui.GetComponentInChildren<Title>().state == Title.eSTATE.TITLE, 3000));
+		Scene.OpenBox();
+		Scene.TapUI("category/character/container/parts_2");	// registered ones first: the hero, the mother
+		Scene.Run(Engine.frameCount + 30);
+		Scene.TapUI("category/character/container/desc/target_mark");
+		Scene.CloseBox();
+		Assert.Equal(MOB, o.map._target._type);
+
+		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
+		Scene.Tap(center);	// ready
+		Scene.Tap(center);	// start
+		Assert.Equal(Data.eMODE.TITLE_TO_GAME, o.d.mode);
+		Assert.True(Scene.RunUntil(Data.eMODE.OPENING, Engine.frameCount + 1000), Scene.Status());
+		// the pan brought it to where the map keeps its target
+		Assert.InRange(Vector2.Distance(o.map._character_set_pos, o.character[(int)MOB].transform.position), 0f, 0.1f);
+		Assert.True(Scene.PlayToGame(Engine.frameCount + 1000), Scene.Status());
+		Assert.Empty(Engine.exceptions);
+	}
 }

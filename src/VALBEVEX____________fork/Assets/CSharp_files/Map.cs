@@ -358,6 +358,7 @@ public class Map : Module {
 				UnityEngine.Vector2 ref_pos = pos;
                 float diff = Mathf.Abs(transform.position.x - pos.x);
                 pos = UnityEngine.Vector2.MoveTowards(transform.position, pos, Utils.Speed(TITLE_POS_SPEED + diff * 0.01f));
+				transform.position = new Vector3(pos.x, pos.y, transform.position.z);
 				// カメラ移動が終わりOPNINGに遷移するタイミングで
 				// レイヤー入りONにする
                 float cmp_size = OrthographicSize(Data.eMODE.GAME, eSPECIFIC_CAMERA.NONE, _specific_type, false);
