@@ -2082,7 +2082,7 @@ public class Data : MonoBehaviour
 		character_reg[(int)type] = value;
 
 		// 全部図鑑登録済み.
-		for (int i = 0; i < (int)Character.eTYPE.MAX; i++)
+		for (int i = (int)Character.eTYPE.HERO; i < (int)Character.eTYPE.MAX; i++)
 		{
 			if (character_reg[i] == OFF)
 			{

@@ -36,16 +36,24 @@ public class RegisterTests : GameTest
 	}
 
 	[Fact]
-	public void TappedMobIsRegisteredThroughTheRegisterEffectAndShowsInTheBox()
+	public void TappedLastMobIsRegisteredThroughTheRegisterEffectCompletesTheRegisterAndShowsInTheBox()
 	{
+		// every other character registered before: the mob is the last, which completes the register
+		for (Character.eTYPE type = Character.eTYPE.HERO; type < Character.eTYPE.MAX; type++)
+			if (type != MOB) PlayerPrefs.SetInt(Data.eSAVE.CHARACTER_REG.ToString() + (int)type, Data.ON);
 		BootToGameWithMob();
 		Assert.Equal(0, o.d.CharacterReg(MOB));
+		TextSet.InfoData info = o.ts.info[(int)Info.eINFO.ACHIEVEMENT];
+		info.str = info.str_en = "achievement";
 
 		TapMob();
 		TapThroughRegister();
 		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 50));
 		Assert.Equal(1, o.d.CharacterReg(MOB));
 		Assert.Equal(0, o.d.pause);
+		Assert.Equal(Data.ON, o.d.Achievement(Data.eACHIEVEMENT.CHARACTER_COMPLETE));
+		TextMesh shown_info = o.camera_ui.transform.Find("ui_info/info/text").GetComponent<TextMesh>();
+		Assert.True(Scene.RunUntil(() => shown_info.text == "achievement", Engine.frameCount + 300));
 
 		// registered: the next tap introduces it by name instead
 		Scene.Run(Engine.frameCount + 200);
