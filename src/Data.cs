@@ -1734,7 +1734,7 @@ public class Data : MonoBehaviour
 			PlayerPrefs.SetInt(eSAVE.VERSION.ToString(), version);
 
 			// セーブ
-			SaveData();
+			Save();
 		}
 	}
 

@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -54,5 +55,41 @@ public class StartTests : GameTest
 		Assert.InRange(Vector2.Distance(o.map._character_set_pos, o.character[(int)MOB].transform.position), 0f, 0.1f);
 		Assert.True(Scene.PlayToGame(Engine.frameCount + 1000), Scene.Status());
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ASaveOfTheVersionBeforeResumesWholeUnderTheNextAndAFirstRunUnderItReachesTheTitle()
+	{
+		BootToGame();	// the inspector's version 0
+		Scene.TapRoad(200f);
+		Scene.Run(Engine.frameCount + 300);
+		float x = o.GetHero().transform.localPosition.x;
+		int minutes = o.d.time.hour * 60 + o.d.time.minute;
+		Engine.Quit();
+
+		BootVersion(2);
+		Scene.Run(10);
+		Assert.Equal(Data.eMODE.GAME, o.d.mode);
+		Assert.Equal(x, o.GetHero().transform.localPosition.x, 2);
+		Assert.Equal(minutes, o.d.time.hour * 60 + o.d.time.minute);
+		Assert.Equal(2, PlayerPrefs.GetInt(Data.eSAVE.VERSION.ToString()));
+		Assert.Empty(Engine.exceptions);
+
+		File.Delete(prefs);
+		PlayerPrefs.path = prefs;	// a first run: no prefs
+		BootVersion(2);
+		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null
+			&& o.camera_ui.GetComponentInChildren<Title>().state == Title.eSTATE.TITLE, 3000));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	static void BootVersion(int version)
+	{
+		Engine.Reset();
+		Engine.Load(() =>
+		{
+			Scene.Build();
+			Scene.manager.GetComponent<Data>().version = version;
+		});
 	}
 }
