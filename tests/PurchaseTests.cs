@@ -80,6 +80,9 @@ public class PurchaseTests : GameTest
 		Scene.TapUI("category/key/hint/contents/hint_1");
 		Scene.TapUI("category/key/video/b_play");
 		Assert.True(Scene.RunUntil(() => o.d.Hint(hint) == 1, Engine.frameCount + 10));
+		// the prompt plays its hide out, then is off (its state back to NONE)
+		GameObject prompt = o.ui._box.transform.Find("category/key/video").gameObject;
+		Assert.True(Scene.RunUntil(() => !prompt.activeSelf, Engine.frameCount + 60));
 
 		// a watched video counts as the ad: no interstitial on closing
 		Assert.False(Scene.CloseBox());

@@ -1457,6 +1457,7 @@ public partial class BoxManager : Module {
 		{
 			this.hint_contents.Update ();
 			this.key_desc.Update ();
+			this.video.Update ();
 			if (this.state == eSTATE.RUN && this.to != null) {
 				this.contents.transform.localPosition = Vector2.MoveTowards (this.contents.transform.localPosition, this.to.pos, 0.5f);
 				if (!this.b_updown.isPlaying && Utils.Approximately (this.contents.transform.localPosition, this.to.pos)) {
