@@ -562,11 +562,15 @@ public static class Utils
 
 	//--------------------------
 	// インタースティシャル広告を出せるか.
-	// タイトル中、広告削除購入後、STEAM版は出さない. BOXを開いた回数が間隔に達するごとに出す.
+	// タイトル中、広告削除購入後、STEAM版、BOXのカテゴリーが許さない時は出さない. BOXを開いた回数が間隔に達するごとに出す.
 	//--------------------------
 	public static bool IsPossibleShowInterstitial()
 	{
 		if (o.d.mode == Data.eMODE.TITLE)
+		{
+			return false;
+		}
+		if (o.ui._box.state == BoxManager.eSTATE.RUN && !o.ui._box.IsPossibleShowInterstitial())
 		{
 			return false;
 		}

@@ -58,7 +58,7 @@ public class BoxTests : GameTest
 	}
 
 	[Fact]
-	public void InterstitialNeverOnTheTitleThenAtEveryThirdOpeningOfTheBox()
+	public void InterstitialNeverOnTheTitleThenAtEveryThirdOpeningOfTheBoxUnlessAPurchasePromptIsOpen()
 	{
 		// a player back after the prologue: the title shows the box icon
 		PlayerPrefs.SetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.PROLOGUE, Data.ON);
@@ -78,11 +78,16 @@ public class BoxTests : GameTest
 			Scene.OpenBox();
 			Assert.True(++opened <= 3);
 		} while (!Scene.CloseBox());
-		foreach (bool interstitial in new bool[] { false, false, true })
+		foreach (bool interstitial in new bool[] { false, false, true, false, false })
 		{
 			Scene.OpenBox();
 			Assert.Equal(interstitial, Scene.CloseBox());
 		}
+		// the next third, closed while the purchase prompt is open: none
+		Scene.OpenBox("setting");
+		Scene.TapUI("category/setting/ads/b_off");
+		Assert.NotNull(o.camera_ui.transform.Find("box_ads(Clone)"));
+		Assert.False(Scene.CloseBox());
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -389,6 +389,11 @@ public partial class BoxManager : Module {
 		return false;
 	}
 
+	public bool IsPossibleShowInterstitial()
+	{
+		return this.category [(int)this.category_selector.current].IsPossibleShowInterstitial ();
+	}
+
 	public void ShowInterstitial()
 	{
 		if (!this.dont_show_intertitial) {
