@@ -78,7 +78,6 @@ public class SoundListener : MonoBehaviour
 	AudioSource _system;	// PlaySystem 用 (1 音、次の再生で差し替え)
 	AudioSource[] _effect_source;
 
-	bool _reverb = false;
 	Character _listener_target;
 
 	void Awake()
@@ -98,6 +97,7 @@ public class SoundListener : MonoBehaviour
 		{
 			_bgm_source[i] = CreateSource("bgm_" + i);
 			_bgm_source[i].loop = true;
+			_bgm_source[i].gameObject.AddComponent<AudioReverbFilter>();
 		}
 		_box_source = CreateSources("box", typeof(eBOX_SE));
 		_system_source = CreateSources("system", typeof(eSYSTEM_SE));
@@ -128,7 +128,7 @@ public class SoundListener : MonoBehaviour
 		CreateAllSources();
 		StopBGM();
 		_system.Stop();
-		_reverb = false;
+		SetReverb(false);
 	}
 
 	void Update()
@@ -288,9 +288,12 @@ public class SoundListener : MonoBehaviour
 		transform.position = new Vector3(pos.x, pos.y, transform.position.z);
 	}
 
-	// 屋内・地下の残響 (代替エンジンには残響フィルタがないので状態のみ)
+	// 屋内・地下の残響 (BGM のソースの残響フィルタを入れ切り)
 	public void SetReverb(bool reverb)
 	{
-		_reverb = reverb;
+		for (int i = 0; i < _bgm_source.Length; i++)
+		{
+			_bgm_source[i].GetComponent<AudioReverbFilter>().enabled = reverb;
+		}
 	}
 }

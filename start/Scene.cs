@@ -361,7 +361,7 @@ public static class Scene
 		Collider(road, new Vector2(ROAD_X * 2f, 6f), new Vector2(0f, ROAD_Y[i]));
 	}
 
-	static Area.ViaInspector RoutePoint(float x, float y)
+	public static Area.ViaInspector RoutePoint(float x, float y)
 	{
 		Area.ViaInspector v = new Area.ViaInspector();
 		Serialize(v);

@@ -84,4 +84,46 @@ public class SoundTests : GameTest
 		Assert.Equal(11, PlayerPrefs.GetInt("BGM"));
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void BgmReverbIsOnDownTheWellAndOffBackOnTheRoad()
+	{
+		// the hero's road as the inspector holds a well on it: the way down at x 6, back up at x 8
+		float y = Scene.ROAD_Y[Scene.START_LAYER];
+		Engine.Reset();
+		Engine.Load(() =>
+		{
+			Scene.Build();
+			Area road = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/road").GetComponent<Area>();
+			Area.ViaInspector down = Scene.RoutePoint(6f, y), up = Scene.RoutePoint(8f, y);
+			down.chg_collider_area = Data.eAREA.WELL;
+			up.chg_collider_area = Data.eAREA.ROAD;
+			road.via_inspector = new Area.ViaInspector[] { road.via_inspector[0], down, up, road.via_inspector[1] };
+			road._category = Data.eAREA.ROAD | Data.eAREA.WELL;	// it takes taps in both
+		});
+		Assert.True(Scene.PlayToGame(3000), Scene.Status());
+		Assert.Equal(new[] { false, false }, Reverb());
+
+		Walk(3f);	// past the way down
+		Assert.Equal(Data.eAREA.WELL, o.d.Area(Character.eTYPE.HERO));
+		Assert.Equal(new[] { true, true }, Reverb());
+		Walk(3f);	// past the way up
+		Assert.Equal(Data.eAREA.ROAD, o.d.Area(Character.eTYPE.HERO));
+		Assert.Equal(new[] { false, false }, Reverb());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	// The reverb filter of each BGM source: on or off.
+	static bool[] Reverb()
+	{
+		return System.Array.ConvertAll(new[] { "bgm_0", "bgm_1" }, n => o.sound.transform.Find(n).GetComponent<AudioReverbFilter>().enabled);
+	}
+
+	// A tap on the road dx beside the hero, then the walk there.
+	static void Walk(float dx)
+	{
+		float x = o.GetHero().transform.localPosition.x + dx;
+		Scene.Tap(Camera.main.WorldToScreenPoint(o.GetHero().transform.position + new Vector3(dx, 0f, 0f)));
+		Assert.True(Scene.RunUntil(() => Mathf.Abs(o.GetHero().transform.localPosition.x - x) < 0.1f, Engine.frameCount + 1000), Scene.Status());
+	}
 }

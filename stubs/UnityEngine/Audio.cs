@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine's audio: no sound is made; a source plays its clip for the clip's length.
+// Stand-in for the Unity engine's audio: no sound is made; a source plays its clip for the clip's length; a reverb
+// filter is only on or off.
 namespace UnityEngine
 {
 	public class AudioClip : Object
@@ -33,6 +34,10 @@ namespace UnityEngine
 			if (loop) time -= clip.length;
 			else Stop();
 		}
+	}
+
+	public class AudioReverbFilter : Behaviour
+	{
 	}
 
 	public class AudioListener : Behaviour
