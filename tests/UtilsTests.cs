@@ -1,6 +1,6 @@
 // Issue 4: the rules that jobs rest on in Utils, through their callers: touch picking by layer mask (Manager; the UI
-// side is the notice arrow in EventTests), event validity (an item's touch data and marker), the layer next to the
-// hero's (the map).
+// side is the notice arrow in EventTests), event validity (an item's touch data and marker; a house's marker, which
+// also follows its resident's sleep), the layer next to the hero's (the map).
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
@@ -58,6 +58,33 @@ public class UtilsTests : GameTest
 
 		Tap(item);
 		Assert.Equal(1, o.d.Event(Data.eEVENT.INTO_LAKE));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void HouseMarkerShowsZzzWhileItsResidentSleepsAndGoesWhenItWakes()
+	{
+		// the mother lives in the first house of the hero's layer: asleep at once, up after 40 s
+		const Character.eTYPE MOB = Character.eTYPE.MATURE_MOTHER;
+		Vector2 at = new Vector2(-4f, Scene.ROAD_Y[Scene.START_LAYER]);
+		Area house = null;
+		BootToGameWithMob(MOB, at, m =>
+		{
+			m._via = new Character.Via[] {
+				Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.SLEEPING, at, 0f),
+				Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.NONE, at, 60f),
+				Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.WALK_UP, at, 0f),
+				Scene.Finish(at) };
+			house = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/house_" + (Scene.START_LAYER + 1) + "_1").GetComponent<Area>();
+			house._category = Data.eAREA.ROAD | Data.eAREA.HOUSE;	// on the road: it takes taps from there
+			house._area_marker = ((GameObject)Resources.Load("prefabs/marker")).GetComponent<Marker>();
+			house._area_marker_event_list = new List<Data.eEVENT>();
+			house.gameObject.AddComponent<BoxCollider2D>().size = new Vector2(2f, 2f);
+		});
+		Assert.Equal("op_building_zzz", house.GetComponentInChildren<Marker>().GetComponent<SpriteRenderer>().sprite.name);
+		Assert.True(Scene.RunUntil(() => o.d.AreaSleeping(Scene.START_LAYER, 0) == 0, Engine.frameCount + 3000));
+		Engine.Frame();
+		Assert.Null(house.GetComponentInChildren<Marker>());
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -2416,6 +2416,7 @@ public class Area : Module
 
 	public void SetSleeping(bool sleeping)
 	{
+		if (sleeping == false) DestroyMarker();
 		d.SetAreaSleeping(sleeping == true ? 1 : 0, _layer, _indoor_id);
 	}
 
