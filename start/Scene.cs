@@ -399,6 +399,7 @@ public static class Scene
 			mob._text_color = Color.white;
 			Add<Animator>(go);
 			Add<AudioSource>(go);
+			if (type != Character.eTYPE.HERO) Collider(go, new Vector2(2f, 4f), new Vector2(0f, 2f));
 			Add<SpriteRenderer>(Node(go.transform, "sprite"));
 			Add<Speech>(Node(go.transform, "speech"));
 			Add<SpriteRenderer>(Node(go.transform, "speech/frame"));

@@ -24,7 +24,7 @@ public abstract class GameTest : IDisposable
 	}
 
 	/// <summary>
-	/// Boots with what the inspector holds for a mob: its place, a collider and what inspector sets on it, into GAME.
+	/// Boots with what the inspector holds for a mob: its place and what inspector sets on it, into GAME.
 	/// </summary>
 	protected static Mob BootToGameWithMob(Character.eTYPE type, Vector2 at, Action<Mob> inspector)
 	{
@@ -33,9 +33,6 @@ public abstract class GameTest : IDisposable
 		{
 			Scene.Build();
 			GameObject go = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/" + type.ToString().ToLower()).gameObject;
-			BoxCollider2D c = go.AddComponent<BoxCollider2D>();
-			c.size = new Vector2(2f, 4f);
-			c.offset = new Vector2(0f, 2f);
 			Scene.manager.GetComponent<Data>().tPOS_INITIAL_VALUE[(int)type] = at;
 			inspector(go.GetComponent<Mob>());
 		});

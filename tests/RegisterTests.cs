@@ -12,7 +12,7 @@ public class RegisterTests : GameTest
 
 	Mob mob;
 
-	/// <summary>Boots with the mob beside the hero, a collider on it and no talk lines (as the inspector holds it), into GAME.</summary>
+	/// <summary>Boots with the mob beside the hero and no talk lines (as the inspector holds it), into GAME.</summary>
 	void BootToGameWithMob()
 	{
 		mob = BootToGameWithMob(MOB, AT, m => m._via = new Character.Via[] { Scene.Finish(AT) });

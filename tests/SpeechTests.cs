@@ -12,7 +12,7 @@ public class SpeechTests : GameTest
 	SpriteRenderer frame;
 
 	/// <summary>
-	/// Boots the scene with what the inspector holds for the mob (its place beside the hero, a collider, two serifs,
+	/// Boots the scene with what the inspector holds for the mob (its place beside the hero, two serifs,
 	/// the talk data and the route given) and plays into GAME.
 	/// </summary>
 	void BootToGame(Character.TalkData talk, params Character.Via[] route)
