@@ -563,6 +563,19 @@ public static class Scene
 			Resources.Add("prefabs/" + name, marker);
 		}
 
+		// アイテム: one bare item per name that Item.Instantiate loads (NONE and MAX aside), on the ITEM layer
+		foreach (Type e in new Type[] { typeof(Data.eITEM), typeof(Data.eITEM_SUB), typeof(Data.eITEM_ROPE) })
+			foreach (object v in Enum.GetValues(e))
+			{
+				if (v.ToString() == "NONE" || v.ToString() == "MAX") continue;
+				GameObject item = Sprite(null, (e == typeof(Data.eITEM_ROPE) ? "item_rope_" : "item_") + v.ToString().ToLower());
+				Resources.Add("prefabs/" + item.name, item);
+				item.layer = LayerMask.NameToLayer("ITEM");
+				Add<BoxCollider2D>(item);
+				Anim(item, item.name);
+				Add<Item>(item);
+			}
+
 		BuildBox();
 		BuildEffects();
 
