@@ -300,7 +300,7 @@ public static class Scene
 			l.house = new Area[Layer.BUILDING_MAX[i]];
 			for (int j = 0; j < l.house.Length; j++)
 			{
-				GameObject house = Sprite(layer.transform, "house_" + (i + 1) + "_" + (j + 1));
+				GameObject house = Sprite(layer.transform, i == 2 && j == 6 ? "house_7_storage" : "house_" + (i + 1) + "_" + (j + 1));
 				Area a = Add<Area>(house);
 				a._type = Area.eTYPE.BUILDING;
 				a._category = Data.eAREA.HOUSE;
@@ -345,6 +345,8 @@ public static class Scene
 		a_secret._disagreement_event = Data.eEVENT.NONE;
 		Add<AudioSource>(Sprite(map, "Layer_4/secret/fog_secret"));
 		Add<AudioSource>(Sprite(map, "Layer_4/secret/island_side"));
+		// 岩の前: the hero's area after THIEF_IN_SEASIDE (Event.SetArea)
+		Add<Area>(Sprite(map, "Layer_1/rock_R/rock_front"));
 	}
 
 	// 道: a fixed route along the layer, its collider on the AREA layer (the area turns it on for the hero's layer)
@@ -407,7 +409,7 @@ public static class Scene
 			mob.audio_stay_clip = Sounds(type + "_stay", 4);
 			mob.audio_walk_clip = Sounds(type + "_walk", 4);
 			mob.audio_fishing_clip = Sounds(type + "_fishing", 4);
-			mob.audio_action_clip = Sounds(type + "_action", 4);
+			mob.audio_action_clip = Sounds(type + "_action", 11);	// Event.SwordSound plays the hero's 10th
 			// TRIGGER_n / REFFER_n name step n of the route
 			for (int t = 0; t < mob.tTRIGGER_ID.Length; t++) mob.tTRIGGER_ID[t] = t;
 			for (int t = 0; t < mob.tREFFER_ID.Length; t++) mob.tREFFER_ID[t] = t;
@@ -893,7 +895,8 @@ public static class Scene
 		tc.size = new float[] { 1f, 1f };
 		foreach (FieldInfo f in tc.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
 		{
-			if (f.FieldType == typeof(string[])) f.SetValue(tc, new string[] { "" });
+			if (f.FieldType == typeof(string)) f.SetValue(tc, " ");	// CustomText.Read takes no empty text
+			if (f.FieldType == typeof(string[])) f.SetValue(tc, new string[] { " " });
 			if (f.FieldType == typeof(TextSet.Serif.Data[])) f.SetValue(tc, new TextSet.Serif.Data[] { new TextSet.Serif.Data() });
 		}
 	}

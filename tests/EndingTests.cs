@@ -14,7 +14,6 @@ public class EndingTests : GameTest
 		PlayerPrefs.SetInt(Data.eSAVE.TIME_H.ToString(), 27);
 		PlayerPrefs.SetInt(Data.eSAVE.TIME_M.ToString(), 59);
 		Scene.Boot();
-		foreach (TextSet.VasesTextData t in o.ts.vases_text) t.str = t.str_en = "...";	// the subtitles' texts
 		Assert.True(Scene.RunUntil(Data.eMODE.GAME, 10));
 
 		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
