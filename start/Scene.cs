@@ -574,8 +574,11 @@ public static class Scene
 				Resources.Add("prefabs/" + item.name, item);
 				item.layer = LayerMask.NameToLayer("ITEM");
 				Add<BoxCollider2D>(item);
-				Anim(item, item.name);
-				Add<Item>(item);
+				// its clips by the index the events play (0..4, the first is the default), no specific prefab
+				Animation clips = Anim(item, item.name, item.name + "_1", item.name + "_2", item.name + "_3", item.name + "_4");
+				Item it = Add<Item>(item);
+				it._animation_clip = clips.clips.ToArray();
+				it._specific_prefab = new SpecificPrefab[clips.clips.Count];
 			}
 
 		BuildBox();

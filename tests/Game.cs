@@ -1,7 +1,10 @@
 // Tests share the game's static state (o, PlayerPrefs, the engine): one collection, never in parallel.
 // Each boots a fresh scene (start/Scene.cs) on its own PlayerPrefs file.
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -11,9 +14,28 @@ public abstract class GameTest : IDisposable
 {
 	protected readonly string prefs = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N") + ".prefs");
 
+	// What a new process of the game starts with in its static fields that hold a value or nothing yet (Utils'
+	// count of box openings, o.complete_load_video...): taken once, given back before each test, a new run.
+	static readonly List<KeyValuePair<FieldInfo, object>> start = new List<KeyValuePair<FieldInfo, object>>();
+
+	static GameTest()
+	{
+		foreach (Type t in typeof(o).Assembly.GetTypes())
+		{
+			if (t.ContainsGenericParameters) continue;
+			RuntimeHelpers.RunClassConstructor(t.TypeHandle);
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				object v = f.GetValue(null);
+				if (!f.IsLiteral && !f.IsInitOnly && (v == null || v is ValueType || v is string)) start.Add(new KeyValuePair<FieldInfo, object>(f, v));
+			}
+		}
+	}
+
 	protected GameTest()
 	{
 		PlayerPrefs.path = prefs;
+		foreach (KeyValuePair<FieldInfo, object> f in start) f.Key.SetValue(null, f.Value);
 	}
 
 	/// <summary>A fresh scene, booted and played from the title into GAME.</summary>

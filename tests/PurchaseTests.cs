@@ -92,8 +92,7 @@ public class PurchaseTests : GameTest
 	[Fact]
 	public void OnSteamAHintOpensWithoutAVideoThenNoneBeforeTheCooldownEnds()
 	{
-		// the Steam build: the inspector ticks Data.steam, and no video was ever loaded (a load lasts in the process)
-		o.complete_load_video = false;
+		// the Steam build: the inspector ticks Data.steam
 		Engine.Reset();
 		Engine.Load(() => { Scene.Build(); Scene.manager.GetComponent<Data>().steam = true; });
 		Assert.True(Scene.PlayToGame(3000), Scene.Status());
