@@ -1,20 +1,37 @@
 // Reaching an ending: the night runs out (4:00) with the hero as the target, the game occurs BAD_END, runs its queue
-// to the end roll and records the ending; the next start is at the title with the ending's achievements. Or the box's
-// retry (tapped through the help circle over it, then confirmed) brings the title back for a second night.
+// to the end roll and records the ending; the next start is at the title with the ending's achievements. Or the hero
+// walks onto the road's ending point (ENDING) and the keys pick the end: with the diary's at 100, its sad end. Or the
+// box's retry (tapped through the help circle over it, then confirmed) brings the title back for a second night.
+using System;
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class EndingTests : GameTest
 {
-	/// <summary>A player back to a game saved at 3:59: the night runs out, the bad end plays to its end.</summary>
-	void PlayToBadEnd()
+	/// <summary>A player back to a game saved with what save sets; the level holds what inspector gives it.</summary>
+	void BootToSavedGame(Action save, Action inspector)
 	{
 		BootToGame();
 		Engine.Quit();
-		PlayerPrefs.SetInt(Data.eSAVE.TIME_H.ToString(), 27);
-		PlayerPrefs.SetInt(Data.eSAVE.TIME_M.ToString(), 59);
-		Scene.Boot();
+		save();
+		Engine.Reset();
+		Engine.Load(() =>
+		{
+			Scene.Build();
+			inspector();
+		});
 		Assert.True(Scene.RunUntil(Data.eMODE.GAME, 10));
+	}
+
+	/// <summary>A player back to a game saved at 3:59: the night runs out, the bad end plays to its end.</summary>
+	void PlayToBadEnd()
+	{
+		BootToSavedGame(() =>
+		{
+			PlayerPrefs.SetInt(Data.eSAVE.TIME_H.ToString(), 27);
+			PlayerPrefs.SetInt(Data.eSAVE.TIME_M.ToString(), 59);
+		}, () => { });
 
 		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
 		Assert.Equal(Data.eEVENT.BAD_END, o.events.queue_set[0].events);
@@ -22,15 +39,15 @@ public class EndingTests : GameTest
 		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 3000), Scene.Status());
 	}
 
-	[Fact]
-	public void NightRunningOutPlaysTheBadEndToItsRollThenRecordsItAndStartsAtTheTitle()
+	/// <summary>The ending played to its end roll and is recorded (its event and achievement saved); the next run starts
+	/// at the title at 22:00, with the achievement.</summary>
+	static void AssertRecordedAndNextRunAtTheTitle(string roll, Data.eEVENT ending, Data.eACHIEVEMENT achievement)
 	{
-		PlayToBadEnd();
-		Assert.Equal("BAD END", Event.endroll_text.GetComponent<TextMesh>().text);
+		Assert.Equal(roll, Event.endroll_text.GetComponent<TextMesh>().text);
 		Assert.Equal(Data.eMODE.TITLE, o.d.mode);
-		Assert.Equal(1, o.d.Event(Data.eEVENT.BAD_END));
-		Assert.Equal(1, PlayerPrefs.GetInt(Data.eSAVE.EVENT.ToString() + (int)Data.eEVENT.BAD_END, 0));
-		Assert.Equal(1, PlayerPrefs.GetInt(Data.eSAVE.ACHIEVEMENT.ToString() + (int)Data.eACHIEVEMENT.BAD_END, 0));
+		Assert.Equal(1, o.d.Event(ending));
+		Assert.Equal(1, PlayerPrefs.GetInt(Data.eSAVE.EVENT.ToString() + (int)ending, 0));
+		Assert.Equal(1, PlayerPrefs.GetInt(Data.eSAVE.ACHIEVEMENT.ToString() + (int)achievement, 0));
 		Assert.Empty(Engine.exceptions);
 
 		Engine.Quit();
@@ -38,7 +55,14 @@ public class EndingTests : GameTest
 		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null, 100));
 		Assert.Equal(Data.eMODE.TITLE, o.d.mode);
 		Assert.Equal(22, o.d.time.hour);
-		Assert.Equal(1, o.d.Achievement(Data.eACHIEVEMENT.BAD_END));
+		Assert.Equal(1, o.d.Achievement(achievement));
+	}
+
+	[Fact]
+	public void NightRunningOutPlaysTheBadEndToItsRollThenRecordsItAndStartsAtTheTitle()
+	{
+		PlayToBadEnd();
+		AssertRecordedAndNextRunAtTheTitle("BAD END", Data.eEVENT.BAD_END, Data.eACHIEVEMENT.BAD_END);
 		Assert.Equal(1, o.d.Achievement(Data.eACHIEVEMENT.FIRST_CLEAR));
 		Assert.Empty(Engine.exceptions);
 	}
@@ -60,6 +84,38 @@ public class EndingTests : GameTest
 		// a second night, open to an ending again
 		Assert.True(Scene.PlayToGame(Engine.frameCount + 3000), Scene.Status());
 		Assert.False(o.map._ending);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void WalkingOntoTheEndingPointWithTheDiaryKeyPlaysItsSadEndThenRecordsItAndStartsAtTheTitle()
+	{
+		BootToSavedGame(() => PlayerPrefs.SetInt(Data.eSAVE.KEY.ToString() + (int)Data.eKEY.DIARY, 100), () =>
+		{
+			// the road's ending point right of the hero; the sad end's trigger routes of the hero and the witch (one step back)
+			Transform layer = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1));
+			float y = Scene.ROAD_Y[Scene.START_LAYER];
+			Area.ViaInspector ending = Scene.RoutePoint(Scene.HERO_WALK + 3f, y);
+			ending.via_type = Area.Via.eTYPE.ENDING;
+			layer.Find("road").GetComponent<Area>().via_inspector =
+				new Area.ViaInspector[] { Scene.RoutePoint(-Scene.ROAD_X, y), ending, Scene.RoutePoint(Scene.ROAD_X, y) };
+			foreach (Character.eTYPE type in new[] { Character.eTYPE.HERO, Character.eTYPE.WITCH })
+			{
+				Mob m = layer.Find(type.ToString().ToLower()).GetComponent<Mob>();
+				Character.Via back = Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.NONE, Vector2.zero, 0f);
+				back.back_to_before_trigger = true;
+				m._via = new List<Character.Via>(m._via) { back }.ToArray();
+				foreach (Character.eTRIGGER_ID t in new[] { Character.eTRIGGER_ID.TRIGGER_2, Character.eTRIGGER_ID.TRIGGER_3,
+					Character.eTRIGGER_ID.TRIGGER_9, Character.eTRIGGER_ID.SAD_END_1, Character.eTRIGGER_ID.SAD_END_2, Character.eTRIGGER_ID.SAD_END_3 })
+					m.tTRIGGER_ID[(int)t] = m._via.Length - 1;
+			}
+		});
+		Scene.Run(1);	// the first frame brings the camera to the hero
+		Scene.TapRoad(200f);
+		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
+		Assert.Equal(Data.eEVENT.ENDING, o.events.queue_set[0].events);
+		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 5000), Scene.Status());
+		AssertRecordedAndNextRunAtTheTitle("SAD END", Data.eEVENT.SAD_END_2, Data.eACHIEVEMENT.SAD_END_2);
 		Assert.Empty(Engine.exceptions);
 	}
 }
