@@ -1,7 +1,8 @@
 // Reaching an ending: the night runs out (4:00) with the hero as the target, the game occurs BAD_END, runs its queue
 // to the end roll and records the ending; the next start is at the title with the ending's achievements. Or the hero
 // walks onto the road's ending point (ENDING) and the keys pick the end: with the diary's at 100, its sad end. Or the
-// box's retry (tapped through the help circle over it, then confirmed) brings the title back for a second night.
+// box's retry (tapped through the help circle over it, then confirmed) brings the title back for a second night; during
+// a night it asks too (cancel keeps the night), then starts the night again: items and keys reset, registrations kept.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -22,6 +23,7 @@ public class EndingTests : GameTest
 			inspector();
 		});
 		Assert.True(Scene.RunUntil(Data.eMODE.GAME, 10));
+		Scene.Run(1);	// the first frame places the camera on the hero and the UI on the screen
 	}
 
 	/// <summary>A player back to a game saved at 3:59: the night runs out, the bad end plays to its end.</summary>
@@ -110,12 +112,46 @@ public class EndingTests : GameTest
 					m.tTRIGGER_ID[(int)t] = m._via.Length - 1;
 			}
 		});
-		Scene.Run(1);	// the first frame brings the camera to the hero
 		Scene.TapRoad(200f);
 		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
 		Assert.Equal(Data.eEVENT.ENDING, o.events.queue_set[0].events);
 		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 5000), Scene.Status());
 		AssertRecordedAndNextRunAtTheTitle("SAD END", Data.eEVENT.SAD_END_2, Data.eACHIEVEMENT.SAD_END_2);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void TheBoxsRetryDuringANightCancelledChangesNothingConfirmedStartsTheNightAgainKeepingTheRegistered()
+	{
+		BootToSavedGame(() =>
+		{
+			PlayerPrefs.SetInt(Data.eSAVE.TIME_H.ToString(), 24);
+			PlayerPrefs.SetInt(Data.eSAVE.TIME_M.ToString(), 30);
+			PlayerPrefs.SetInt(Data.eSAVE.ITEM.ToString() + (int)Data.eITEM.STICK, 1);
+			PlayerPrefs.SetInt(Data.eSAVE.KEY.ToString() + (int)Data.eKEY.DIARY, 50);
+			PlayerPrefs.SetInt(Data.eSAVE.CHARACTER_REG.ToString() + (int)Character.eTYPE.WITCH, 1);
+		}, () => { });
+		Scene.OpenBox();
+		Scene.TapUI("category/character/retry_area/b_retry");
+		Scene.Run(Engine.frameCount + 30);
+		Scene.TapUI("category/character/retry_area/b_cancel");
+		Scene.Run(Engine.frameCount + 30);
+		Assert.NotNull(o.ui._box);
+		Assert.Equal(Data.eMODE.GAME, o.d.mode);
+		Assert.Equal(30, o.d.time.minute);
+		Assert.Equal(1, o.d.Item(Data.eITEM.STICK));
+		Assert.Equal(50, o.d.Key(Data.eKEY.DIARY));
+
+		Scene.TapUI("category/character/retry_area/b_retry");
+		Scene.Run(Engine.frameCount + 30);
+		Scene.TapUI("category/character/retry_area/b_retry");
+		Assert.True(Scene.RunUntil(() => o.ui._box == null && o.camera_ui.GetComponentInChildren<Title>() != null, Engine.frameCount + 100));
+		Assert.Equal(Data.eMODE.TITLE, o.d.mode);
+		Assert.Equal(22, o.d.time.hour);
+		Assert.Equal(0, o.d.time.minute);
+		Assert.Equal(0, o.d.Item(Data.eITEM.STICK));
+		Assert.Equal(0, o.d.Key(Data.eKEY.DIARY));
+		Assert.Equal(1, o.d.CharacterReg(Character.eTYPE.WITCH));
 		Assert.Empty(Engine.exceptions);
 	}
 }
