@@ -28,11 +28,16 @@ public static class Scene
 	// Host
 	//------------------------------------------------------------------------
 
-	/// <summary>A fresh engine, the scene built and loaded: Map.Awake boots the game (o.Init).</summary>
-	public static void Boot()
+	/// <summary>A fresh engine, the scene built (then what the level holds, given as the inspector would) and loaded:
+	/// Map.Awake boots the game (o.Init).</summary>
+	public static void Boot(Action level = null)
 	{
 		Engine.Reset();
-		Engine.Load(Build);
+		Engine.Load(() =>
+		{
+			Build();
+			level?.Invoke();
+		});
 	}
 
 	/// <summary>A tap at screen (x, y): pressed at the coming frame, released at the one after.</summary>

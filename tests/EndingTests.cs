@@ -16,12 +16,7 @@ public class EndingTests : GameTest
 		BootToGame();
 		Engine.Quit();
 		save();
-		Engine.Reset();
-		Engine.Load(() =>
-		{
-			Scene.Build();
-			inspector();
-		});
+		Scene.Boot(inspector);
 		Assert.True(Scene.RunUntil(Data.eMODE.GAME, 10));
 		Scene.Run(1);	// the first frame places the camera on the hero and the UI on the screen
 	}

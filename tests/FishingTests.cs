@@ -13,7 +13,7 @@ public class FishingTests : GameTest
 	public void OnTheSpotATapBeforeTheBiteFailsAfterItCatchesAFishATapElsewhereEndsFishing()
 	{
 		Area spot = null;
-		Level.BootToGame(() =>
+		BootToGame(() =>
 		{
 			// the road links to the spot at X
 			spot = Level.Touched(new GameObject("fishing"), L, Area.eTYPE.TOUCHED, X, Scene.ROAD_Y[L] + 5f,
@@ -37,9 +37,7 @@ public class FishingTests : GameTest
 		Assert.True(Scene.RunUntil(() => hero._fishing == Hero.eFISHING.HIT, Engine.frameCount + 1000), Scene.Status());
 		Level.Tap(spot);
 		Assert.Equal(Hero.eFISHING.SUCCESS, hero._fishing);
-		Assert.True(Scene.RunUntil(() => BoxRegister.box_register != null, Engine.frameCount + 500));
-		Scene.Run(Engine.frameCount + 100);
-		Scene.TapUI(BoxRegister.box_register.transform.Find("arrow_bg").gameObject);
+		TapThroughRegister();
 		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 200));
 		Assert.Equal(1, o.d.Item(Data.eITEM.FISH_FAT));
 		Scene.OpenBox("item");

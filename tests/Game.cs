@@ -38,10 +38,11 @@ public abstract class GameTest : IDisposable
 		foreach (KeyValuePair<FieldInfo, object> f in start) f.Key.SetValue(null, f.Value);
 	}
 
-	/// <summary>A fresh scene, booted and played from the title into GAME.</summary>
-	protected void BootToGame()
+	/// <summary>A fresh scene with what the level holds (level: given inside Engine.Load, after the scene is built),
+	/// booted and played from the title into GAME.</summary>
+	protected static void BootToGame(Action level = null)
 	{
-		Scene.Boot();
+		Scene.Boot(level);
 		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 	}
 
@@ -50,16 +51,25 @@ public abstract class GameTest : IDisposable
 	/// </summary>
 	protected static Mob BootToGameWithMob(Character.eTYPE type, Vector2 at, Action<Mob> inspector)
 	{
-		Engine.Reset();
-		Engine.Load(() =>
+		BootToGame(() =>
 		{
-			Scene.Build();
 			GameObject go = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/" + type.ToString().ToLower()).gameObject;
 			Scene.manager.GetComponent<Data>().tPOS_INITIAL_VALUE[(int)type] = at;
 			inspector(go.GetComponent<Mob>());
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 		return (Mob)o.character[(int)type];
+	}
+
+	/// <summary>The register effect shows (after the camera's move for a character), stays until the tap on its
+	/// arrow, then plays out and is gone.</summary>
+	protected static void TapThroughRegister()
+	{
+		Assert.True(Scene.RunUntil(() => BoxRegister.box_register != null, Engine.frameCount + 500), Scene.Status());
+		Scene.Run(Engine.frameCount + 100);
+		Assert.NotNull(BoxRegister.box_register);
+		Assert.True(o.events.IsOccuringEvent());
+		Scene.TapUI(BoxRegister.box_register.transform.Find("arrow_bg").gameObject);
+		Assert.True(Scene.RunUntil(() => BoxRegister.box_register == null, Engine.frameCount + 100));
 	}
 
 	public void Dispose()

@@ -9,17 +9,14 @@ public class InfoTests : GameTest
 	[Fact]
 	public void InfosRaisedWithinAFewFramesShowOneAtATimeInOrder()
 	{
-		Engine.Reset();
-		Engine.Load(() =>
+		BootToGame(() =>
 		{
-			Scene.Build();
 			TextSet ts = Scene.manager.GetComponent<TextSet>();
 			ts.info[(int)Info.eINFO.ITEM].str_en = "New item";
 			ts.info[(int)Info.eINFO.KEY].str_en = "Key up";
 			ts.key[(int)Data.eKEY.RING].str_en = "Ring";
 			ts.key[(int)Data.eKEY.DIARY].str_en = "Diary";
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 		Animation info = o.camera_ui.transform.Find("ui_info/info").GetComponent<Animation>();
 		TextMesh text = info.transform.Find("text").GetComponent<TextMesh>();
 

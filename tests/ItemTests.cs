@@ -10,7 +10,7 @@ public class ItemTests : GameTest
 	/// <summary>Boots with what the inspector holds for the box's words: the failure words and a three-page diary, into GAME.</summary>
 	void BootToGameWithWords()
 	{
-		Level.BootToGame(() =>
+		BootToGame(() =>
 		{
 			TextSet ts = Scene.manager.GetComponent<TextSet>();
 			TextSet.FailedItem here = ts.failed_item[(int)Item.eUSE_ITEM_RESULT.FAILED_HERE];
@@ -38,9 +38,7 @@ public class ItemTests : GameTest
 		foreach (Data.eEVENT get in new Data.eEVENT[] { Data.eEVENT.GET_STICK, Data.eEVENT.GET_DIARY })
 		{
 			o.events.OccurEvent(get);
-			Assert.True(Scene.RunUntil(() => BoxRegister.box_register != null, Engine.frameCount + 500));
-			Scene.Run(Engine.frameCount + 100);
-			Scene.TapUI(BoxRegister.box_register.transform.Find("arrow_bg").gameObject);
+			TapThroughRegister();
 			Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 200));
 		}
 

@@ -1,33 +1,15 @@
 // What a level holds, given by a test inside Engine.Load as the inspector holds it; here the areas that a tap walks
 // the hero to (stairs, houses, paths, fishing spots): the area on the AREA layer with its collider, and its route
 // from the road.
-using System;
 using UnityEngine;
-using Xunit;
 
 public static class Level
 {
-	/// <summary>A fresh scene with what the level holds (level: given inside Engine.Load, after the scene is built),
-	/// booted and played from the title into GAME.</summary>
-	public static void BootToGame(Action level)
-	{
-		Engine.Reset();
-		Engine.Load(() =>
-		{
-			Scene.Build();
-			level();
-		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
-	}
-
 	/// <summary>A route point, blank as the inspector's new entry but for where it is and what it does there.</summary>
 	public static Area.ViaInspector Point(float x, float y, Area.Via.eTYPE type = Area.Via.eTYPE.NORMAL)
 	{
-		Area.ViaInspector v = new Area.ViaInspector();
-		v.route_pos = new Vector2(x, y);
+		Area.ViaInspector v = Scene.RoutePoint(x, y);
 		v.via_type = type;
-		v.bgm = SoundListener.eBGM.NONE;
-		v.character_material = Data.eMATERIAL.IGNORE;
 		return v;
 	}
 

@@ -93,9 +93,7 @@ public class PurchaseTests : GameTest
 	public void OnSteamAHintOpensWithoutAVideoThenNoneBeforeTheCooldownEnds()
 	{
 		// the Steam build: the inspector ticks Data.steam
-		Engine.Reset();
-		Engine.Load(() => { Scene.Build(); Scene.manager.GetComponent<Data>().steam = true; });
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
+		BootToGame(() => Scene.manager.GetComponent<Data>().steam = true);
 		OpenKeysThroughTheirTips();
 
 		// the first hint of the first key opens on the prompt's button, and the 300 s cooldown starts

@@ -23,18 +23,6 @@ public class RegisterTests : GameTest
 		Scene.Tap(Camera.main.WorldToScreenPoint(mob.transform.position + new Vector3(0f, 1f, 0f)));
 	}
 
-	/// <summary>The register effect shows (after the camera's move for a character), stays until the tap on its
-	/// arrow, then plays out and is gone.</summary>
-	static void TapThroughRegister()
-	{
-		Assert.True(Scene.RunUntil(() => BoxRegister.box_register != null, Engine.frameCount + 500), Scene.Status());
-		Scene.Run(Engine.frameCount + 100);
-		Assert.NotNull(BoxRegister.box_register);
-		Assert.True(o.events.IsOccuringEvent());
-		Scene.TapUI(BoxRegister.box_register.transform.Find("arrow_bg").gameObject);
-		Assert.True(Scene.RunUntil(() => BoxRegister.box_register == null, Engine.frameCount + 100));
-	}
-
 	[Fact]
 	public void TappedLastMobIsRegisteredThroughTheRegisterEffectCompletesTheRegisterAndShowsInTheBox()
 	{

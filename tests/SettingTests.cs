@@ -7,15 +7,12 @@ public class SettingTests : GameTest
 	/// <summary>Boots with the setting category's name as the level holds it (Japanese and English), into GAME.</summary>
 	static void BootWithCategoryName()
 	{
-		Engine.Reset();
-		Engine.Load(() =>
+		BootToGame(() =>
 		{
-			Scene.Build();
 			TextSet ts = Scene.manager.GetComponent<TextSet>();
 			ts.box_category[(int)BoxManager.eCATEGORY.SETTING].name = "設定";
 			ts.box_category_en[(int)BoxManager.eCATEGORY.SETTING].name = "Settings";
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 	}
 
 	static string CategoryName()

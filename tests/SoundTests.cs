@@ -90,10 +90,8 @@ public class SoundTests : GameTest
 	{
 		// the hero's road as the inspector holds a well on it: the way down at x 6, back up at x 8
 		float y = Scene.ROAD_Y[Scene.START_LAYER];
-		Engine.Reset();
-		Engine.Load(() =>
+		BootToGame(() =>
 		{
-			Scene.Build();
 			Area road = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/road").GetComponent<Area>();
 			Area.ViaInspector down = Scene.RoutePoint(6f, y), up = Scene.RoutePoint(8f, y);
 			down.chg_collider_area = Data.eAREA.WELL;
@@ -101,7 +99,6 @@ public class SoundTests : GameTest
 			road.via_inspector = new Area.ViaInspector[] { road.via_inspector[0], down, up, road.via_inspector[1] };
 			road._category = Data.eAREA.ROAD | Data.eAREA.WELL;	// it takes taps in both
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 		Assert.Equal(new[] { false, false }, Reverb());
 
 		Walk(3f);	// past the way down

@@ -85,11 +85,6 @@ public class StartTests : GameTest
 
 	static void BootVersion(int version)
 	{
-		Engine.Reset();
-		Engine.Load(() =>
-		{
-			Scene.Build();
-			Scene.manager.GetComponent<Data>().version = version;
-		});
+		Scene.Boot(() => Scene.manager.GetComponent<Data>().version = version);
 	}
 }

@@ -21,7 +21,7 @@ public class TargetTests : GameTest
 	public void TargetMarkMakesTheCameraFollowTheCharacterAndIsSavedRefusedOnATouchedRoute()
 	{
 		Area path = null;
-		Level.BootToGame(() =>
+		BootToGame(() =>
 		{
 			TextSet.VasesTextData refused = Scene.manager.GetComponent<TextSet>().vases_text[17];
 			refused.str = refused.str_en = "not while walking";

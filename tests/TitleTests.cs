@@ -23,10 +23,8 @@ public class TitleTests : GameTest
 		Application.systemLanguage = device;
 		try
 		{
-			Engine.Reset();
-			Engine.Load(() =>
+			Scene.Boot(() =>
 			{
-				Scene.Build();
 				TextSet ts = Scene.manager.GetComponent<TextSet>();
 				ts.title = Lines(JA);
 				ts.title_en = Lines(EN);

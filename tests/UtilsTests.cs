@@ -36,10 +36,9 @@ public class UtilsTests : GameTest
 	[Fact]
 	public void RoadListingAnItemAndASubItemShowsBothAndATapReachesTheItem()
 	{
-		Engine.Reset();
-		Engine.Load(() =>
+		BootToGame(() =>
 		{
-			Scene.Build();	// the level: the hero's road lists the stick and the goddess; the stick, beside it, occurs OCCUR
+			// the level: the hero's road lists the stick and the goddess; the stick, beside it, occurs OCCUR
 			Area road = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/road").GetComponent<Area>();
 			road._item.Add(Data.eITEM.STICK);
 			road._item_sub.Add(Data.eITEM_SUB.GODDESS);
@@ -47,7 +46,6 @@ public class UtilsTests : GameTest
 			stick.transform.localPosition = new Vector3(2f, 0f, 0f);
 			stick.GetComponent<Item>()._data = new Item.SimpleData[] { Touch(null, OCCUR) };
 		});
-		Assert.True(Scene.PlayToGame(3000), Scene.Status());
 		Transform placed = o.a_road[Scene.START_LAYER].transform;
 		Item item = placed.Find("item_stick(Clone)").GetComponent<Item>();
 		Assert.Equal(UI.LAYER_ITEM, item.gameObject.layer);

@@ -12,7 +12,7 @@ public class WalkTests : GameTest
 	public void StairsTakeTheHeroToTheNextLayersRoadAHouseThereTakesTheHeroIndoors()
 	{
 		Area stairs = null, house = null;
-		Level.BootToGame(() =>
+		BootToGame(() =>
 		{
 			Area.ViaInspector top = Level.Point(0f, 0f, Area.Via.eTYPE.CHG_FOCUS);
 			top.chg_focus = L + 1;
