@@ -112,6 +112,27 @@ public class SpeechTests : GameTest
 	}
 
 	[Fact]
+	public void TappedMobWhoseOnlyTalkWaitsForAnEventSaysNothingUntilItHappens()
+	{
+		Character.TalkData talk = Talk();
+		talk.events = new System.Collections.Generic.List<Data.eEVENT> { Data.eEVENT.TWO_MOTHER_STATUE };
+		BootToGame(talk, Finish());
+
+		// bounded: the search for the talk must end
+		Assert.True(System.Threading.Tasks.Task.Run(Tap).Wait(10000), "the tap does not return");
+		Assert.False(mob._talking);
+		Run(1f);
+		Assert.Null(Shown());
+
+		o.d.SetEvent(Data.ON, Data.eEVENT.TWO_MOTHER_STATUE, false);
+		Tap();
+		Assert.True(mob._talking, Scene.Status());
+		Run(1f);
+		Assert.Equal("one", Shown());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void RouteTalkShowsEachSerifAloneForItsLimitThenWaitsItsGuardAndTheHerosTalkCutsIn()
 	{
 		Character.Via talk = Step(Character.Via.eTYPE.TALK);

@@ -48,4 +48,29 @@ public class TargetTests : GameTest
 		Assert.Equal((int)Character.eTYPE.WITCH, PlayerPrefs.GetInt(Data.eSAVE.TARGET.ToString(), -1));
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void TargetIndoorsThroughASideDoorMakesItsHousesInteriorWhenTheBoxCloses()
+	{
+		Area house = null;
+		BootToGame(() =>
+		{
+			// the second house of the hero's layer is a side door of the first, whose interior is a prefab
+			Transform layer = Scene.manager.transform.Find("Layer_" + (L + 1));
+			house = layer.Find("house_" + (L + 1) + "_1").GetComponent<Area>();
+			GameObject indoor = new GameObject("house_indoor");
+			indoor.AddComponent<SpriteRenderer>();
+			house._indoor_prefab = indoor.AddComponent<Area>();
+			layer.Find("house_" + (L + 1) + "_2").GetComponent<Area>()._regular_entrance = house;
+		});
+		Character witch = o.character[(int)Character.eTYPE.WITCH];
+		o.d.SetArea(Data.eAREA.INDOOR, Character.eTYPE.WITCH);	// the witch is in it
+		o.d.SetIndoorId(1, Character.eTYPE.WITCH);
+
+		TapWitchsTargetMark();
+		Scene.CloseBox();
+		Assert.True(Scene.RunUntil(() => o.map.Target() == witch, Engine.frameCount + 500), Scene.Status());
+		Assert.Empty(Engine.exceptions);
+		Assert.NotNull(house._indoor);
+	}
 }

@@ -87,6 +87,24 @@ public class UtilsTests : GameTest
 	}
 
 	[Fact]
+	public void SceneItemStartedByItselfPlaysItsClipToItsEnd()
+	{
+		BootToGame();
+		Item item = AddItem(new Vector2(3f, 1f));
+		Animation anim = item.gameObject.AddComponent<Animation>();
+		AnimationClip clip = new AnimationClip("open");
+		anim.AddClip(clip, clip.name);
+		item._animation_clip = new AnimationClip[] { clip };
+		item._specific_prefab = new SpecificPrefab[1];
+		Engine.Frame();							// Start -> Init
+
+		item.PlayAnimation(null, -1, 0);		// as an event's ITEM_ANIMATION step
+		Assert.True(anim.IsPlaying("open"));
+		Assert.True(Scene.RunUntil(() => !anim.isPlaying, Engine.frameCount + 500));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
 	public void HouseMarkerShowsZzzWhileItsResidentSleepsAndGoesWhenItWakes()
 	{
 		// the mother lives in the first house of the hero's layer: asleep at once, up after 40 s

@@ -1585,7 +1585,7 @@ public class Area : Module
 		else
 		{
 			_regular_entrance.ExecuteEnterIndoor(ch, force, 0.5f, _regular_entrance._indoor_id);
-			if (_enter_other_room == -1)
+			if (_enter_other_room == -1 && ch != null)
 			{
 				d.SetIndoorId(_regular_entrance._indoor_id, ch._type);
 				indoor_id = _regular_entrance._indoor_id;
@@ -2328,7 +2328,7 @@ public class Area : Module
 	{
 		for (int i = 0; i < _item.Count; i++)
 		{
-			if (_item[i] == Data.eITEM.NONE) break;
+			if (_item[i] == Data.eITEM.NONE) continue;
 
 			int item_index = (int)_item[i];
 			if (item_area[item_index].item != null)

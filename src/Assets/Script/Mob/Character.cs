@@ -168,6 +168,8 @@ public class Character : Module
         {
             dst.pos = this.pos;
             dst.type = this.type;
+            dst.trigger_route_id = this.trigger_route_id;
+            dst.reffer_route_id = this.reffer_route_id;
             dst.time = this.time;
             dst.action = this.action;
             dst.value = new int[this.value.Length];
@@ -196,6 +198,7 @@ public class Character : Module
             dst.reffer_ch = this.reffer_ch;
             dst.reffer_id = this.reffer_id;
             dst.order_in_layer = this.order_in_layer;
+            dst.focus_chg_oil = this.focus_chg_oil;
             dst.building = this.building;
             dst.building_indoor = this.building_indoor;
             dst.mirror = this.mirror;
@@ -220,6 +223,8 @@ public class Character : Module
             }
 
             dst.material = this.material;
+            dst.chg_area = this.chg_area;
+            dst.subtitles = this.subtitles;
         }
     }
 
@@ -288,6 +293,7 @@ public class Character : Module
             data.occur_event = new List<Data.eEVENT>(this.occur_event);
             data.talk_sounds = this.talk_sounds;
             data.talk_animation = this.talk_animation;
+            data.narration_id = this.narration_id;
             return data;
         }
     }
@@ -958,6 +964,9 @@ public class Character : Module
                 break;
             }
             list.Clear();
+            if (talk_pri == _talk_data[i].priority) { // 配列の終わりに達したとき
+                break;
+            }
             talk_pri = _talk_data[i].priority;
             i--;
         }

@@ -81,6 +81,8 @@ public class Item : Module
 	public void Init()
 	{
 		_sprite = GetComponent<SpriteRenderer>();
+		_animation = GetComponent<Animation>();
+		_animator = GetComponent<Animator>();
 		if (_add_sprite_in_layer)
 		{
 			Utils.AddSpriteInLayer(o.sil[_layer].data, _sprite);
