@@ -972,7 +972,7 @@ public static class Scene
 			clip.AddEvent(e);
 		}
 		anim.AddClip(clip, name);
-		if (anim.clip == null || anim.clip.name == anim.name) anim.clip = clip;
+		if (anim.defaultClip == null) anim.clip = clip;
 	}
 
 	static AudioClip[] Sounds(string name, int count)

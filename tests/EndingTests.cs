@@ -1,6 +1,7 @@
 // Reaching an ending: the night runs out (4:00) with the hero as the target, the game occurs BAD_END, runs its queue
 // to the end roll and records the ending; the next start is at the title with the ending's achievements. Or the hero
-// walks onto the road's ending point (ENDING) and the keys pick the end: with the diary's at 100, its sad end. Or the
+// walks onto the road's ending point (ENDING) and the keys pick the end: with the diary's at 100, its sad end; with none,
+// the lonely sad end, whose second roll line types out letter by letter after the first faded out. Or the
 // box's retry (tapped through the help circle over it, then confirmed) brings the title back for a second night; during
 // a night it asks too (cancel keeps the night), then starts the night again: items and keys reset, registrations kept.
 using System;
@@ -84,34 +85,54 @@ public class EndingTests : GameTest
 		Assert.Empty(Engine.exceptions);
 	}
 
+	/// <summary>The road's ending point right of the hero; the sad ends' trigger routes of the hero and the witch (one step back).</summary>
+	static void EndingPoint()
+	{
+		Transform layer = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1));
+		float y = Scene.ROAD_Y[Scene.START_LAYER];
+		Area.ViaInspector ending = Scene.RoutePoint(Scene.HERO_WALK + 3f, y);
+		ending.via_type = Area.Via.eTYPE.ENDING;
+		layer.Find("road").GetComponent<Area>().via_inspector =
+			new Area.ViaInspector[] { Scene.RoutePoint(-Scene.ROAD_X, y), ending, Scene.RoutePoint(Scene.ROAD_X, y) };
+		foreach (Character.eTYPE type in new[] { Character.eTYPE.HERO, Character.eTYPE.WITCH })
+		{
+			Mob m = layer.Find(type.ToString().ToLower()).GetComponent<Mob>();
+			Character.Via back = Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.NONE, Vector2.zero, 0f);
+			back.back_to_before_trigger = true;
+			m._via = new List<Character.Via>(m._via) { back }.ToArray();
+			foreach (Character.eTRIGGER_ID t in new[] { Character.eTRIGGER_ID.TRIGGER_2, Character.eTRIGGER_ID.TRIGGER_3,
+				Character.eTRIGGER_ID.TRIGGER_9, Character.eTRIGGER_ID.SAD_END_1, Character.eTRIGGER_ID.SAD_END_2, Character.eTRIGGER_ID.SAD_END_3 })
+				m.tTRIGGER_ID[(int)t] = m._via.Length - 1;
+		}
+	}
+
 	[Fact]
 	public void WalkingOntoTheEndingPointWithTheDiaryKeyPlaysItsSadEndThenRecordsItAndStartsAtTheTitle()
 	{
-		BootToSavedGame(() => PlayerPrefs.SetInt(Data.eSAVE.KEY.ToString() + (int)Data.eKEY.DIARY, 100), () =>
-		{
-			// the road's ending point right of the hero; the sad end's trigger routes of the hero and the witch (one step back)
-			Transform layer = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1));
-			float y = Scene.ROAD_Y[Scene.START_LAYER];
-			Area.ViaInspector ending = Scene.RoutePoint(Scene.HERO_WALK + 3f, y);
-			ending.via_type = Area.Via.eTYPE.ENDING;
-			layer.Find("road").GetComponent<Area>().via_inspector =
-				new Area.ViaInspector[] { Scene.RoutePoint(-Scene.ROAD_X, y), ending, Scene.RoutePoint(Scene.ROAD_X, y) };
-			foreach (Character.eTYPE type in new[] { Character.eTYPE.HERO, Character.eTYPE.WITCH })
-			{
-				Mob m = layer.Find(type.ToString().ToLower()).GetComponent<Mob>();
-				Character.Via back = Scene.Step(Character.Via.eTYPE.STOP, Character.Via.eACTION.NONE, Vector2.zero, 0f);
-				back.back_to_before_trigger = true;
-				m._via = new List<Character.Via>(m._via) { back }.ToArray();
-				foreach (Character.eTRIGGER_ID t in new[] { Character.eTRIGGER_ID.TRIGGER_2, Character.eTRIGGER_ID.TRIGGER_3,
-					Character.eTRIGGER_ID.TRIGGER_9, Character.eTRIGGER_ID.SAD_END_1, Character.eTRIGGER_ID.SAD_END_2, Character.eTRIGGER_ID.SAD_END_3 })
-					m.tTRIGGER_ID[(int)t] = m._via.Length - 1;
-			}
-		});
+		BootToSavedGame(() => PlayerPrefs.SetInt(Data.eSAVE.KEY.ToString() + (int)Data.eKEY.DIARY, 100), EndingPoint);
 		Scene.TapRoad(200f);
 		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
 		Assert.Equal(Data.eEVENT.ENDING, o.events.queue_set[0].events);
 		Assert.True(Scene.RunUntil(() => !o.events.IsOccuringEvent(), Engine.frameCount + 5000), Scene.Status());
 		AssertRecordedAndNextRunAtTheTitle("SAD END", Data.eEVENT.SAD_END_2, Data.eACHIEVEMENT.SAD_END_2);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void WalkingOntoTheEndingPointWithNoKeyPlaysTheLonelySadEndItsSecondRollTypedOutAfterTheFirstFades()
+	{
+		BootToSavedGame(() => { }, () =>
+		{
+			EndingPoint();
+			TextSet.VasesTextData[] roll = Scene.manager.GetComponent<TextSet>().vases_text;
+			roll[10].str = roll[10].str_en = "alone";
+			roll[11].str = roll[11].str_en = "0123456789";
+		});
+		Scene.TapRoad(200f);
+		Assert.True(Scene.RunUntil(() => Event.endroll_text != null && Event.endroll_text.GetComponent<TextMesh>().text.StartsWith("0"),
+			Engine.frameCount + 5000), Scene.Status());
+		Scene.Run(Engine.frameCount + 1);	// the first line faded out before: the second starts again one letter at a time
+		Assert.True(Event.endroll_text.GetComponent<TextMesh>().text.Trim().Length <= 2, Event.endroll_text.GetComponent<TextMesh>().text);
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -1,6 +1,6 @@
 // Using and reading items from the box: the item's "use" on the road shows its failure words in the box; the diary
 // (DIARY, used: zoomed in) reads page by page by next and prev, and the tap after its last page closes the box and
-// fires READ_DIARY.
+// fires READ_DIARY. An item the road lists is placed playing its first clip, the default.
 using System;
 using UnityEngine;
 using Xunit;
@@ -65,6 +65,16 @@ public class ItemTests : GameTest
 		Scene.TapUI("category/item/word/b_back");	// any tap on the box
 		Assert.True(Scene.RunUntil(() => o.ui._box == null, Engine.frameCount + 100));
 		Assert.Contains(o.events.queue_set, q => q.events == Data.eEVENT.READ_DIARY);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void ItemListedOnTheRoadPlaysItsFirstClipWhenPlaced()
+	{
+		Scene.Boot(() => Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/road").GetComponent<Area>()._item.Add(Data.eITEM.STICK));
+		Animation stick = o.a_road[Scene.START_LAYER].transform.Find("item_stick(Clone)").GetComponent<Animation>();
+		Assert.True(stick.IsPlaying("item_stick"));
+		Assert.False(stick.IsPlaying("item_stick_1"));
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -195,6 +195,7 @@ public class CustomText : Module
         _text_mesh.text = GetText(0, _full_text, 1);        
         _str_index = 1;
         _limit = GetLimit(_str_index);
+        _elapsed_time = 0;
         _fadein = false;
         _state = eSTATE.READ;
     }
