@@ -1625,6 +1625,7 @@ public class Data : MonoBehaviour
 		// 時間.
 		PlayerPrefs.DeleteKey(eSAVE.TIME_H.ToString());
 		PlayerPrefs.DeleteKey(eSAVE.TIME_M.ToString());
+		PlayerPrefs.DeleteKey(eSAVE.ELAPSED_TIME.ToString());
 
 		// ポーズ.
 		PlayerPrefs.DeleteKey(eSAVE.POSE.ToString());
@@ -1691,6 +1692,7 @@ public class Data : MonoBehaviour
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.NORMAL_END);
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.TRUE_END);
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.HEAR_RESIDENT);
+		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.THIEF_FIRST_TALK_SKIP);
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.TOUCH_LIGHT_TO_STORAGE);
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.MOUSE_WHERE_FROM);
 		PlayerPrefs.DeleteKey(eSAVE.EVENT.ToString() + (int)eEVENT.PILLER_ROOM);

@@ -32,7 +32,7 @@ public class Fire : MonoBehaviour {
     {
         for(int i = 0; i < list.Count; i++)
         {
-            list[i].Stop();
+            list[i].Pause();
         }
     }
 
@@ -40,7 +40,7 @@ public class Fire : MonoBehaviour {
     {
         for (int i = 0; i < list.Count; i++)
         {
-            list[i].Play();
+            list[i].UnPause();
         }
     }
 }

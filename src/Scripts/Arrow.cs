@@ -31,7 +31,7 @@ public class Arrow : MonoBehaviour {
 
     public bool IsPlaying()
     {
-        return arrow.gameObject.activeSelf;
+        return playing;
     }
 
     public void SetVisibility(bool visible)

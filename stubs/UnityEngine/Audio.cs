@@ -19,12 +19,15 @@ namespace UnityEngine
 		public float maxDistance = 500f;
 		[System.NonSerialized] public float time;
 		[System.NonSerialized] bool _playing;
+		[System.NonSerialized] bool _paused;
 
 		public bool isPlaying { get { return _playing; } }
 
-		public void Play() { if (clip == null) return; time = 0f; _playing = true; }
-		public void Stop() { _playing = false; time = 0f; }
-		public void Pause() { _playing = false; }
+		public void Play() { if (clip == null) return; time = 0f; _playing = true; _paused = false; }
+		public void Stop() { _playing = false; _paused = false; time = 0f; }
+		public void Pause() { _paused |= _playing; _playing = false; }
+		/// <summary>Goes on from where Pause left it; a source not paused stays as it is.</summary>
+		public void UnPause() { if (_paused) { _paused = false; _playing = true; } }
 
 		void ITick.Tick(float dt)
 		{
