@@ -263,7 +263,7 @@ public static void SetHideAllCharacter(Data.eEVENT events, int queue_ind, int va
 }
 public static void HideAllSpeech(Data.eEVENT events, int queue_index, int value) {
     for(int cnt = 1; cnt < 36; cnt++) {
-        o.character[cnt].HideSpeech();
+        if( o.character[cnt] != null ) o.character[cnt].HideSpeech();
     }
 }
 public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int value) {
