@@ -90,4 +90,26 @@ public class BoxTests : GameTest
 		Assert.False(Scene.CloseBox());
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void KeysScrolledDownThenShownAgainHaveTheFirstKeyTappable()
+	{
+		// after the normal end: seven keys, scrolled by their button; the key and hint tips already seen
+		PlayerPrefs.SetInt(Data.eSAVE.ACHIEVEMENT.ToString() + (int)Data.eACHIEVEMENT.NORMAL_END, Data.ON);
+		PlayerPrefs.SetInt(Data.eSAVE.HELP.ToString() + (int)Data.eHELP.KEY, Data.ON);
+		PlayerPrefs.SetInt(Data.eSAVE.HELP.ToString() + (int)Data.eHELP.HINT, Data.ON);
+		BootToGame();
+		Scene.OpenBox("key");
+		// a tap on the scroll button (the stand-in's fast-forward button lies over its screen point)
+		o.ui._box.Touched(o.ui._box.transform.Find("category/key/b_updown").gameObject);
+		Scene.Run(Engine.frameCount + 30);
+		Scene.TapUI("category_selector/item");
+		Scene.Run(Engine.frameCount + 30);
+
+		Scene.TapUI("category_selector/key");
+		Scene.Run(Engine.frameCount + 30);
+		Scene.TapUI("category/key/contents/parts_1");
+		Assert.True(o.ui._box.transform.Find("category/key/contents/select_bg").gameObject.activeSelf);
+		Assert.Empty(Engine.exceptions);
+	}
 }

@@ -46,6 +46,7 @@ public class ScreenTests : GameTest
 			Assert.Equal(0, Bands("op_ui_band_vertical"));
 			Assert.Equal(2, Bands("op_ui_band_horizontal"));
 			AssertIconInView(0f, Band(o.dm.band_2).y);
+			Assert.Equal(Screen.width / 2f, Band(o.dm.band_1).x, 1);	// centred
 			Scene.OpenBox();
 			Scene.CloseBox();
 			Assert.Empty(Engine.exceptions);
@@ -79,8 +80,34 @@ public class ScreenTests : GameTest
 			BackKey();
 			Assert.True(Scene.RunUntil(() => o.ui._box == null, Engine.frameCount + 100));
 			Assert.False(Application.quitRequested);
+			// the menu key held a moment closes the box only
+			Scene.OpenBox();
+			Input.SetKey(KeyCode.Menu, true);
+			Scene.Run(Engine.frameCount + 100);
+			Input.SetKey(KeyCode.Menu, false);
+			Assert.True(Scene.RunUntil(() => o.ui._box == null, Engine.frameCount + 100));
+			Assert.False(Application.quitRequested);
 			BackKey();
 			Assert.True(Application.quitRequested);
+			Assert.Empty(Engine.exceptions);
+		}
+		finally
+		{
+			Application.platform = RuntimePlatform.LinuxPlayer;
+		}
+	}
+
+	[Fact]
+	public void OnAndroidTheBackKeyClosesTheSettingsOfTheSteamBuild()
+	{
+		// the Steam build: the inspector ticks Data.steam (no purchase prompts)
+		BootToGame(() => Scene.manager.GetComponent<Data>().steam = true);
+		Scene.OpenBox("setting");
+		try
+		{
+			Application.platform = RuntimePlatform.Android;
+			BackKey();
+			Assert.True(Scene.RunUntil(() => o.ui._box == null, Engine.frameCount + 100));
 			Assert.Empty(Engine.exceptions);
 		}
 		finally

@@ -130,8 +130,8 @@ public class DispManager : Module
 			band_2 = ins.GetComponent<SpriteRenderer>();	
 
 			band_1.flipY = true;
-			band_1.transform.position = new Vector3( (ScreenRightBottom.y-ScreenLeftTop.y)/2, ScreenLeftTop.y, 0 );
-			band_2.transform.position = new Vector3( (ScreenRightBottom.y-ScreenLeftTop.y)/2, ScreenRightBottom.y, 0 );
+			band_1.transform.position = new Vector3( (ScreenLeftTop.x+ScreenRightBottom.x)/2, ScreenLeftTop.y, 0 );
+			band_2.transform.position = new Vector3( (ScreenLeftTop.x+ScreenRightBottom.x)/2, ScreenRightBottom.y, 0 );
 		}
 		else if( Band == eBAND.VERTICAL )
 		{
@@ -176,6 +176,11 @@ public class DispManager : Module
 	// イベント用帯
 	public void AppearBand()
 	{
+		if( event_band_top != null )
+		{
+			Destroy( event_band_top.gameObject );
+			Destroy( event_band_bottom.gameObject );
+		}
 		GameObject obj = Resources.Load( "prefabs/sp_event_band") as GameObject;
 			
 		GameObject ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;

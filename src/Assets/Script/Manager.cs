@@ -24,7 +24,7 @@ public class Manager : Module {
 	}
 	void BackKey(){
 		if(Application.platform==RuntimePlatform.Android){
-			if (Input.GetKeyUp (KeyCode.Escape)||Input.GetKey(KeyCode.Menu)) {
+			if (Input.GetKeyUp (KeyCode.Escape)||Input.GetKeyUp(KeyCode.Menu)) {
 				if(!o.ui.BackKey()){
 					Log ("QUIT");
 					Application.Quit ();

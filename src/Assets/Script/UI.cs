@@ -680,10 +680,10 @@ public class UI :Module
 		TextMesh m = introduct.transform.FindChild("text").GetComponent<TextMesh>();
 		m.text = name;
 		m.characterSize = size;
+		if(coroutine_finished_ch!=null)StopCoroutine(coroutine_finished_ch);
+		if(coroutine_start_end_ch!=null)StopCoroutine(coroutine_start_end_ch);
 		//時間指定なら、時間で消去開始のプロセスを行う
 			if(limit>0){
-				if(coroutine_finished_ch!=null)StopCoroutine(coroutine_finished_ch);
-				if(coroutine_start_end_ch!=null)StopCoroutine(coroutine_start_end_ch);
 				coroutine_start_end_ch  = StartCoroutine(StartEndAnimation(limit,eINTRODUCT.CHARACTER ));
 			}
 	}

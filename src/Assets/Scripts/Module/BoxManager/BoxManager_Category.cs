@@ -1411,6 +1411,8 @@ public partial class BoxManager : Module {
 			this.select_bg.gameObject.SetActive (false);
 			if (this.b_updown.gameObject.activeSelf) {
 				this.b_updown_sprite.flipY = true;
+				this.key_contents [0].SetCollider (true);
+				this.key_contents [6].SetCollider (false);
 			}
 		}
 
@@ -2885,14 +2887,14 @@ public partial class BoxManager : Module {
 
 		public override bool BackKey()
 		{
-			if (this.ads_prompt.IsOpenPrompt ()) {
+			if (!o.d.steam && this.ads_prompt.IsOpenPrompt ()) {
 				o.sound.BoxOneShot (SoundListener.eBOX_SE.ERROR);
 				this.ads_prompt.HideAds ();
 				o.d.SetAds (1);
 				this.ads.Set (1, 0);
 				return true;
 			}
-			if (this.donation_prompt.IsOpenPrompt ()) {
+			if (!o.d.steam && this.donation_prompt.IsOpenPrompt ()) {
 				o.sound.BoxOneShot (SoundListener.eBOX_SE.ERROR);
 				this.donation_prompt.HideAds ();
 				this.donation.Undo ();
