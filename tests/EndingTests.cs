@@ -22,14 +22,16 @@ public class EndingTests : GameTest
 		Scene.Run(1);	// the first frame places the camera on the hero and the UI on the screen
 	}
 
-	/// <summary>A player back to a game saved at 3:59: the night runs out, the bad end plays to its end.</summary>
-	void PlayToBadEnd()
+	/// <summary>A player back to a game saved at 3:59 (and with what save sets; the level holds what inspector gives
+	/// it): the night runs out, the bad end plays to its end.</summary>
+	void PlayToBadEnd(Action save = null, Action inspector = null)
 	{
 		BootToSavedGame(() =>
 		{
 			PlayerPrefs.SetInt(Data.eSAVE.TIME_H.ToString(), 27);
 			PlayerPrefs.SetInt(Data.eSAVE.TIME_M.ToString(), 59);
-		}, () => { });
+			save?.Invoke();
+		}, inspector ?? (() => { }));
 
 		Assert.True(Scene.RunUntil(() => o.events.IsOccuringEvent(), Engine.frameCount + 600), Scene.Status());
 		Assert.Equal(Data.eEVENT.BAD_END, o.events.queue_set[0].events);
@@ -63,6 +65,17 @@ public class EndingTests : GameTest
 		AssertRecordedAndNextRunAtTheTitle("BAD END", Data.eEVENT.BAD_END, Data.eACHIEVEMENT.BAD_END);
 		Assert.Equal(1, o.d.Achievement(Data.eACHIEVEMENT.FIRST_CLEAR));
 		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void NightRunningOutWhileSwimmingPlaysTheSwimmingBadEndThenRecordsItsAchievement()
+	{
+		PlayToBadEnd(() => PlayerPrefs.SetInt(Data.eSAVE.POSE.ToString(), (int)Data.ePOSE.SWIMMING), () =>
+		{
+			Hero hero = Scene.manager.transform.Find("Layer_" + (Scene.START_LAYER + 1) + "/hero").GetComponent<Hero>();
+			hero._clip_bad_end = hero._clip_bad_end[..3];	// stay - climb - swimming, as Hero declares them
+		});
+		AssertRecordedAndNextRunAtTheTitle("BAD END", Data.eEVENT.BAD_END, Data.eACHIEVEMENT.SWIM_DIE);
 	}
 
 	[Fact]

@@ -160,4 +160,18 @@ public class SpeechTests : GameTest
 		Assert.Null(Shown());
 		Assert.Empty(Engine.exceptions);
 	}
+
+	[Fact]
+	public void RouteTriggerStepWithTheFinishIdEndsTheRoute()
+	{
+		Character.Via finish = Step(Character.Via.eTYPE.TRIGGER);
+		finish.trigger_ch = MOB;
+		finish.trigger_id = Character.eTRIGGER_ID.FINISH;
+		BootToGame(Talk(), Finish(), finish, Finish());
+
+		mob.Trigger(1);							// as an event's TRIGGER step
+		Run(1f);
+		Assert.Equal(-1, o.d.ViaIndex(MOB));
+		Assert.Empty(Engine.exceptions);
+	}
 }

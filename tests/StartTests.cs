@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -80,6 +81,24 @@ public class StartTests : GameTest
 		BootVersion(2);
 		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null
 			&& o.camera_ui.GetComponentInChildren<Title>().state == Title.eSTATE.TITLE, 3000));
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void OpeningWithTheHeroAsTargetLeavesTheLayersColoursWhole()
+	{
+		// until the witch's opening ends, the opening's camera size is the one the title's roll ends at
+		Scene.Boot();
+		Assert.True(Scene.RunUntil(() => o.camera_ui.GetComponentInChildren<Title>() != null
+			&& o.camera_ui.GetComponentInChildren<Title>().state == Title.eSTATE.TITLE, 3000));
+		Vector2 center = new Vector2(Screen.width / 2, Screen.height / 2);
+		Scene.Tap(center);	// ready
+		Scene.Tap(center);	// start
+		Assert.True(Scene.RunUntil(Data.eMODE.OPENING, Engine.frameCount + 1000), Scene.Status());
+		Func<bool> nan = () => Array.Exists(o.sil, s => s.data.Exists(d => float.IsNaN(d.sprite.color.r)));
+		Assert.True(Scene.RunUntil(() => nan() || o.d.mode != Data.eMODE.OPENING, Engine.frameCount + 3000), Scene.Status());
+		Assert.False(nan());
+		Assert.True(Scene.PlayToGame(Engine.frameCount + 1000), Scene.Status());
 		Assert.Empty(Engine.exceptions);
 	}
 

@@ -1,6 +1,7 @@
 // Walking between areas: a tap on stairs walks the hero along the road to their foot and up them; at their top the
 // hero changes layer (CHG_FOCUS) onto the next layer's road. There a tap on a house with an interior walks the hero to
-// its door (INDOOR), where the interior is made and the hero is indoors.
+// its door (INDOOR), where the interior is made and the hero is indoors. Standing, the hero plays a stay clip again
+// at its end (also its only one); characters above the hero on its road sort behind it, the nearest first.
 using UnityEngine;
 using Xunit;
 
@@ -41,6 +42,36 @@ public class WalkTests : GameTest
 		Assert.Equal(Data.eAREA.INDOOR, o.d.Area(Character.eTYPE.HERO));
 		Assert.NotNull(house._indoor);
 		Assert.Same(house._indoor, hero._ad.current);
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void AHeroWithOneStayClipPlaysItAgainWhileStanding()
+	{
+		BootToGame(() =>
+		{
+			Hero h = Scene.manager.transform.Find("Layer_" + (L + 1) + "/hero").GetComponent<Hero>();
+			h._clip_stay = h._clip_stay[..1];
+			h._clip_stay_wind = h._clip_stay_wind[..1];
+		});
+		Hero hero = o.GetHero();
+		Assert.True(Scene.RunUntil(() => hero._animator.GetCurrentAnimatorStateInfo(0).IsName(hero._clip_stay[0].name), Engine.frameCount + 500), Scene.Status());
+		Scene.Run(Engine.frameCount + 200);	// its end and the next
+		Assert.True(hero._animator.GetCurrentAnimatorStateInfo(0).IsName(hero._clip_stay[0].name), Scene.Status());
+		Assert.Empty(Engine.exceptions);
+	}
+
+	[Fact]
+	public void CharactersAboveTheHeroSortBehindItTheNearestFirst()
+	{
+		BootToGame();
+		Hero hero = o.GetHero();
+		Character near = o.character[(int)Character.eTYPE.MATURE_MOTHER], far = o.character[(int)Character.eTYPE.WOODCUTTER];
+		near.transform.localPosition = hero.transform.localPosition + new Vector3(1f, 1f, 0f);
+		far.transform.localPosition = hero.transform.localPosition + new Vector3(2f, 2f, 0f);
+		o.layer[L].Sort();	// no caller in the scripts: called as the scene's own hook would
+		Assert.Equal(hero._sprite.sortingOrder - 1, near._sprite.sortingOrder);
+		Assert.Equal(hero._sprite.sortingOrder - 2, far._sprite.sortingOrder);
 		Assert.Empty(Engine.exceptions);
 	}
 }

@@ -151,7 +151,7 @@ public class Layer : Module {
 				list.Sort((x, y) => new yComper().Compare(x, y));
 				list2.Sort((x, y) => new yComper().Compare(x, y));
 				for(int i=0;i<list.Count;i++){
-					list[i]._sprite.sortingOrder = o.GetHero()._sprite.sortingOrder-(i+1);
+					list[i]._sprite.sortingOrder = o.GetHero()._sprite.sortingOrder-(list.Count-i);
 				}
 				for(int i=0;i<list2.Count;i++){
 					list2[i]._sprite.sortingOrder = o.GetHero()._sprite.sortingOrder+(i+1);

@@ -275,7 +275,7 @@ public class Mob : Character
 
                     Speech.Talking(_speech);
 
-                    if (num < _via.Length)
+                    if (num != -1 && num < _via.Length)
                     {
                         if ((_via[num].trigger_route_id != Character.eTRIGGER_ID.FINISH) && IsHeroTalking() == false)
                         {

@@ -144,7 +144,7 @@ public class Hero : Mob
 
             if (found == false)
             {
-                SearchCurrentArea(child);
+                found = SearchCurrentArea(child);
             }
         }
 
@@ -478,7 +478,7 @@ public class Hero : Mob
             }
         }
 
-        AnimationClip clip = array[Random.Range(0, new_index)];
+        AnimationClip clip = new_index == 0 ? stay[0] : array[Random.Range(0, new_index)];
         return clip;
     }
 
@@ -938,7 +938,7 @@ public class Hero : Mob
     {
         if (o.d.pose == Data.ePOSE.SWIMMING)
         {
-            Utils.Play(o.GetHero()._animator, o.GetHero()._clip_bad_end[3].name);
+            Utils.Play(o.GetHero()._animator, o.GetHero()._clip_bad_end[2].name);
         }
     }
 

@@ -488,7 +488,7 @@ public class Map : Module {
 			if (_target._type == Character.eTYPE.HERO || _target._type == Character.eTYPE.WITCH) {
 				float start_ort = OrthographicSize(Data.eMODE.TITLE_TO_GAME, eSPECIFIC_CAMERA.NONE, eSPECIFIC_CAMERA_TYPE.TALKING, false);
 				float range_ort = start_ort - OrthographicSize(Data.eMODE.OPENING, eSPECIFIC_CAMERA.NONE, eSPECIFIC_CAMERA_TYPE.TALKING, false);
-				float per = 1f - (start_ort - UnityEngine.Camera.main.orthographicSize) / range_ort;
+				float per = range_ort == 0f ? 1f : 1f - (start_ort - UnityEngine.Camera.main.orthographicSize) / range_ort;
 				for (int layer = 0; layer < 8; layer++)
 					ChangeSpriteColor(o.sil[layer], UnityEngine.Color.white * per, new string[] { }, per, true);
 			}
