@@ -1,5 +1,5 @@
-// Issue 8: the box pauses the animations that the game registers (o.am) and the fast-forward plays them at its speed;
-// issue 4's interstitial rule, through the box's opening and closing.
+// The box pauses the animations that the game registers (o.am) and the fast-forward plays them at its speed;
+// the interstitial ad at every third opening, through the box's opening and closing.
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;

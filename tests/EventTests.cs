@@ -1,4 +1,4 @@
-// Issue 7: the event queue shows text through Narration and Notice and goes on when they report back.
+// The event queue shows text through Narration and Notice and goes on when they report back.
 using UnityEngine;
 using Xunit;
 

@@ -1,4 +1,4 @@
-// Issue 9: the box's purchases (Purchaser on the billing stand-in) and its rewarded video (the ad plugin's stand-in);
+// The box's purchases (Purchaser on the billing stand-in) and its rewarded video (the ad plugin's stand-in);
 // the Steam build's hints, opened without a video, one per cooldown.
 using UnityEngine;
 using UnityEngine.Purchasing;

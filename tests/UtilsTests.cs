@@ -1,4 +1,4 @@
-// Issue 4: the rules that jobs rest on in Utils, through their callers: touch picking by layer mask (Manager; the UI
+// The rules that jobs rest on in Utils, through their callers: touch picking by layer mask (Manager; the UI
 // side is the notice arrow in EventTests), event validity (an item's touch data and marker; a house's marker, which
 // also follows its resident's sleep), the layer next to the hero's (the map).
 using System.Collections.Generic;
