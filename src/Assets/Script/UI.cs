@@ -327,7 +327,7 @@ public class UI :Module
 		for(int i=0;i<o.item_rope_area.Length;i++)
 			if(o.item_rope_area[i]!=null)
 				o.item_rope_area[i].Clear();
-		for(int i=0;i<8;i++)
+		for(int i=0;i<Map.LAYER_MAX;i++)
 			for(int j=0;j<o.layer[i].house.Length;j++)
 				o.layer[i].house[j].Clear();
 
@@ -335,7 +335,7 @@ public class UI :Module
 		Character hero = o.map._target;
 		if(_box != null)
 			hero = _box.GetTarget();
-		for(int i=0;i<36;i++)
+		for(int i=0;i<(int)Character.eTYPE.MAX;i++)
 		if(o.character[i] != null){
 			Character.eTYPE type = (Character.eTYPE)i;
 			if(type != hero._type)

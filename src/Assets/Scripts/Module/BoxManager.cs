@@ -18,13 +18,13 @@ public partial class BoxManager : Module {
 	Animation anim;
 
 	[HideInInspector]
-	public AnimationList[] animation_list = new AnimationList[36];
-	public Sprite[] character_sprite = new Sprite[36];
+	public AnimationList[] animation_list = new AnimationList[(int)Character.eTYPE.MAX];
+	public Sprite[] character_sprite = new Sprite[(int)Character.eTYPE.MAX];
 
 	public Sprite hint_open;
-	public Sprite[] item_zoom_sprite = new Sprite[18];
+	public Sprite[] item_zoom_sprite = new Sprite[(int)Data.eITEM.MAX];
 	public Sprite[] item_rope = new Sprite[5];
-	public Sprite[] key_icon_sprite = new Sprite[7];
+	public Sprite[] key_icon_sprite = new Sprite[(int)Data.eKEY.MAX];
 	public GameObject help_obj;
 	public GameObject help_obj_retry;
 	public Data.eHELP help;
@@ -75,7 +75,7 @@ public partial class BoxManager : Module {
 	public void Hide()
 	{
 		RemovePurchasesSuccess();
-		var category = this.category[0] as CategoryCharacter;
+		var category = this.category[(int)eCATEGORY.CHARACTER] as CategoryCharacter;
 		category.SetNormalMaterial();
 		state = eSTATE.HIDE;
 		this.anim["box_show"].time = this.anim.clip.length;
@@ -170,7 +170,7 @@ public partial class BoxManager : Module {
 		if (WebMediator.no_native) {
 			StartCoroutine ("loadVideo");
 		} else if (state == eSTATE.RUN) {
-			var ck = category [2] as CategoryKey;
+			var ck = category [(int)eCATEGORY.KEY] as CategoryKey;
 			ck.LoadVideo ();
 		}
 	}
@@ -178,13 +178,13 @@ public partial class BoxManager : Module {
 	IEnumerator loadVideo()
 	{
 		yield return new WaitForSeconds (2.0f);
-		var ck = category [2] as CategoryKey;
+		var ck = category [(int)eCATEGORY.KEY] as CategoryKey;
 		ck.LoadVideo ();
 	}
 
 	public void videoAdPlayed() {
 		if(this.category_selector.current == eCATEGORY.KEY) {
-			var ck = category[2] as CategoryKey;
+			var ck = category[(int)eCATEGORY.KEY] as CategoryKey;
 			ck.VideoAdPlayed();
 			o.manager.LoadVideo();
 		}
@@ -250,7 +250,7 @@ public partial class BoxManager : Module {
 	public void EndTips(Data.eHELP help)
 	{
 		if(help == Data.eHELP.HINT) {
-			var ck = category[2] as CategoryKey;
+			var ck = category[(int)eCATEGORY.KEY] as CategoryKey;
 			ck.ShowHintContents();
 		}
 		o.ui._box.target_desc = eTARGET_DESC.NONE;
@@ -259,7 +259,7 @@ public partial class BoxManager : Module {
 	public void DecideNoAds()
 	{
 		if(this.category_selector.current == eCATEGORY.SETTING) {
-			var st = category[4] as CategorySetting;
+			var st = category[(int)eCATEGORY.SETTING] as CategorySetting;
 			st.DecideNoAds();
 			if (o.purchaser.m_PurchaseProcessing) {
 				this.dont_show_intertitial = true;
@@ -274,7 +274,7 @@ public partial class BoxManager : Module {
 	public void DecideDonation(Purchaser.eTYPE type)
 	{
 		if(this.category_selector.current == eCATEGORY.SETTING) {
-			var st = category[4] as CategorySetting;
+			var st = category[(int)eCATEGORY.SETTING] as CategorySetting;
 			st.DecideDonation(type);
 			if (o.purchaser.m_PurchaseProcessing) {
 				this.dont_show_intertitial = true;
@@ -330,7 +330,7 @@ public partial class BoxManager : Module {
 	{
 		if (o.purchaser.m_PurchaseProcessing) {
 			if (this.category_selector.current == eCATEGORY.SETTING) {
-				var st = category [4] as CategorySetting;
+				var st = category [(int)eCATEGORY.SETTING] as CategorySetting;
 				st.FailurePurchase ();
 			}
 			CustomText text = this.SetPurchasesPromptObj ();
@@ -350,7 +350,7 @@ public partial class BoxManager : Module {
 			} else if (obj == this.help_obj) {
 				o.sound.BoxOneShot (SoundListener.eBOX_SE.ERROR);
 				if (this.help == Data.eHELP.KEY) {
-					var ck = category [2] as CategoryKey;
+					var ck = category [(int)eCATEGORY.KEY] as CategoryKey;
 					ck.EnabledKeyTips ();
 				}
 				this.HideHelp ();
@@ -362,7 +362,7 @@ public partial class BoxManager : Module {
 					o.d.SetHelp (this.help, 1);
 					this.tips = null;
 					if (this.help == Data.eHELP.KEY) {
-						var ck = category [2] as CategoryKey;
+						var ck = category [(int)eCATEGORY.KEY] as CategoryKey;
 						ck.ShowHintHelp ();
 					}
 				}

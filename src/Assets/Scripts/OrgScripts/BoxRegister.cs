@@ -9,8 +9,8 @@ public class BoxRegister : Module {
 	[HideInInspector] public int m_SortingOrderBackup;
 	public Material m_RegCharacterMaterial;
 
-	public Sprite[] m_ItemSprite = new Sprite[18];
-	public float[] m_ChOffsetY = new float[36];
+	public Sprite[] m_ItemSprite = new Sprite[(int)eITEM.MAX];
+	public float[] m_ChOffsetY = new float[(int)Character.eTYPE.MAX];
 
 	public enum eSTATE {
 		NONE = -1,

@@ -117,7 +117,7 @@ public partial class BoxManager : Module {
 			Character.eTYPE.WITCH,
 		};
 
-		ContentsCharacter[] contents = new ContentsCharacter[36];
+		ContentsCharacter[] contents = new ContentsCharacter[(int)Character.eTYPE.MAX];
 
 		Dictionary<Character.eTYPE, int> dictionary_character_type_to_index = new Dictionary<Character.eTYPE, int>();
 		Dictionary<GameObject, Character.eTYPE> dictionary_obj_to_character_type = new Dictionary<GameObject, Character.eTYPE>();
@@ -337,7 +337,7 @@ public partial class BoxManager : Module {
 			}
 			// 下移動
 			else if (obj == this.b_down.gameObject) {
-				if (this.to == null && current_line < LINE - 3) {
+				if (this.to == null && current_line < LINE - VALID_LINE) {
 					this.anim_b_down.Play ();
 					this.SetAlignment (current_line + 1);
 					if (this.select_character != Character.eTYPE.IGNORE) {
@@ -457,7 +457,7 @@ public partial class BoxManager : Module {
 			if(visible) {
 				this.b_up.color = Color.white;
 				this.b_down.color = Color.white;
-				if (this.current_line == this.LINE - 3) {
+				if (this.current_line == this.LINE - VALID_LINE) {
 					this.b_down.color = Utils.Alpha (this.b_down.color, 0.1f);
 				} else if (this.current_line == 0) {
 					this.b_up.color = Utils.Alpha (this.b_up.color, 0.1f);
@@ -535,7 +535,7 @@ public partial class BoxManager : Module {
 			}
 
 			// middle area
-			for(int to = index + (COL * 3); index < to && index < this.contents.Length - 1; index++) {
+			for(int to = index + (COL * VALID_LINE); index < to && index < this.contents.Length - 1; index++) {
 				this.contents [index].SetMaterial (this.normal_material, true);
 				this.contents [index].sprite.color = GetSpriteColor (this.contents [index].type, 1.0f);
 			}
@@ -551,7 +551,7 @@ public partial class BoxManager : Module {
 
 		bool IsValidLowerLine(int line)
 		{
-			if(line - this.current_line >= 3) {
+			if(line - this.current_line >= VALID_LINE) {
 				return true;
 			}
 			return false;
@@ -2013,7 +2013,7 @@ public partial class BoxManager : Module {
 
 			public Data.eEVENT TouchedHint(GameObject obj)
 			{
-				for (int i = this.top_hint; i < this.top_hint + 5; i++) {
+				for (int i = this.top_hint; i < this.top_hint + VALID_LINE; i++) {
 					if (this.hint_parts [i].root.gameObject == obj) {
 						Data.eEVENT event_id = o.d.GetHint (this.current_key, i);
 						return event_id;
@@ -2030,7 +2030,7 @@ public partial class BoxManager : Module {
 				}
 				else if (obj == this.b_down.gameObject) {
 					int hints_length = o.d.GetHintLength (current_key);
-					if (this.to == null && top_hint < hints_length - 5) {
+					if (this.to == null && top_hint < hints_length - VALID_LINE) {
 						this.anim_b_down.Play ();
 						this.b_up.color = Utils.Alpha (this.b_up.color, 0.1f);
 						top_hint++;
@@ -2099,7 +2099,7 @@ public partial class BoxManager : Module {
 						steam_open = o.d.SteamIsValidOpenHint ();
 					}
 					for (int i = 0; i < this.hint_parts.Count; i++) {
-						if (o.d.Help(Data.eHELP.HINT) == 1 && i < hints_length && this.top_hint <= i && this.top_hint + 5 > i) {
+						if (o.d.Help(Data.eHELP.HINT) == 1 && i < hints_length && this.top_hint <= i && this.top_hint + VALID_LINE > i) {
 							Data.eEVENT hint = o.d.GetHint(key, i);
 							if (o.d.Hint (hint) == 1) {
 								if (o.d.Event (hint) == 1) {
@@ -2128,7 +2128,7 @@ public partial class BoxManager : Module {
 					}
 				} else {
 					for (int i = 0; i < this.hint_parts.Count; i++) {
-						if (i < hints_length && this.top_hint <= i && this.top_hint + 5 > i) {
+						if (i < hints_length && this.top_hint <= i && this.top_hint + VALID_LINE > i) {
 							this.hint_parts [i].Set (HintParts.eSTATE.HIDDEN, Data.eEVENT.NONE);
 						} else {
 							this.hint_parts [i].Set (HintParts.eSTATE.NONE, Data.eEVENT.NONE);
@@ -2140,10 +2140,10 @@ public partial class BoxManager : Module {
 			void SetUpDownButtonVisibility(bool visible)
 			{
 				int hints_length = o.d.GetHintLength (current_key);
-				if(o.d.Help(Data.eHELP.HINT) == 1 && visible && hints_length > 5) {
+				if(o.d.Help(Data.eHELP.HINT) == 1 && visible && hints_length > VALID_LINE) {
 					this.b_up.color = Color.white;
 					this.b_down.color = Color.white;
-					if (this.top_hint == hints_length - 5) {
+					if (this.top_hint == hints_length - VALID_LINE) {
 						this.b_down.color = Utils.Alpha (this.b_down.color, 0.1f);
 					} else if (this.top_hint == 0) {
 						this.b_up.color = Utils.Alpha (this.b_up.color, 0.1f);
@@ -2313,7 +2313,7 @@ public partial class BoxManager : Module {
 			}
 			this.contents = new Contents[contents_length];
 
-			for(int i = 0; i < 15; i++) {
+			for(int i = 0; i < (int)Data.eACHIEVEMENT.MAX; i++) {
 				this.contents [i] = new Contents ();
 				this.contents [i].Init (this.root, i);
 				Data.eACHIEVEMENT achievement = (Data.eACHIEVEMENT)i;
@@ -2336,7 +2336,7 @@ public partial class BoxManager : Module {
 				}
 				this.contents [i].line = LINE;
 			}
-			for(int i = 15; i < this.contents.Length; i++) {
+			for(int i = (int)Data.eACHIEVEMENT.MAX; i < this.contents.Length; i++) {
 				this.contents [i] = new Contents ();
 				this.contents [i].Ignore (this.root, i);
 			}
@@ -2352,7 +2352,7 @@ public partial class BoxManager : Module {
 			this.contents_move_info = new ContentsMoveInfo ();
 			this.desc.Clear ();
 			this.title_only.Clear ();
-			for (int i = 0; i < 15; i++) {
+			for (int i = 0; i < (int)Data.eACHIEVEMENT.MAX; i++) {
 				this.contents [i].Clear ();
 			}
 		}
@@ -2361,7 +2361,7 @@ public partial class BoxManager : Module {
 		{
 			bool state = true;
 			if (achievement == Data.eACHIEVEMENT.HINT_ALL) {
-				for(int i = 0; i < 7; i++) {
+				for(int i = 0; i < (int)Data.eKEY.MAX; i++) {
 					int hints_length = o.d.GetHintLength ((Data.eKEY)i);
 					for(int j = 0; j < hints_length; j++) {
 						if (o.d.Hint (o.d.GetHint ((Data.eKEY)i, j)) == 0) {
@@ -2416,7 +2416,7 @@ public partial class BoxManager : Module {
 
 		public override bool Touched(GameObject obj)
 		{
-			for (int i = 0; i < 15; i++) {
+			for (int i = 0; i < (int)Data.eACHIEVEMENT.MAX; i++) {
 				if (this.contents [i].frame_sprite.gameObject == obj) {
 					Data.eACHIEVEMENT achievement = (Data.eACHIEVEMENT)i;
 					if (achievement == this.select_achievement) {
@@ -3210,7 +3210,7 @@ public partial class BoxManager : Module {
 	{
 		public eCATEGORY current;
 		public eCATEGORY prev;
-		SpriteRenderer[] parts = new SpriteRenderer[5];
+		SpriteRenderer[] parts = new SpriteRenderer[(int)eCATEGORY.MAX];
 
 		public CategorySelector(GameObject category_selector)
 		{
