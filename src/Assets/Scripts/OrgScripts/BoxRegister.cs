@@ -76,9 +76,7 @@ public class BoxRegister : Module {
 		m_Desc.Init();
 
 		m_Arrow = transform.Find("arrow_bg").gameObject.GetComponent<SpriteRenderer>();
-		GameObject arrow;
-		arrow = m_Arrow.transform.Find("arrow").gameObject;
-		m_ArrowAnimation = arrow.GetComponent<Animation>();
+		m_ArrowAnimation = m_Arrow.transform.Find("arrow").gameObject.GetComponent<Animation>();
 		m_ArrowAnimation.Stop();
 		m_Animation = GetComponent<Animation>();
 		m_Animation["box_register"].time = 0f;

@@ -2015,8 +2015,7 @@ public partial class BoxManager : Module {
 			{
 				for (int i = this.top_hint; i < this.top_hint + VALID_LINE; i++) {
 					if (this.hint_parts [i].root.gameObject == obj) {
-						Data.eEVENT event_id = o.d.GetHint (this.current_key, i);
-						return event_id;
+						return o.d.GetHint (this.current_key, i);
 					}
 				}
 				return Data.eEVENT.NONE;
@@ -2686,9 +2685,7 @@ public partial class BoxManager : Module {
 
 		void InitTitle(GameObject obj, string title_name, CategorySetting.Setting.eTYPE type)
 		{
-			CustomText title;
-			title = obj.transform.FindChild (title_name).GetComponent<CustomText> ();
-			title.Init ();
+			obj.transform.FindChild (title_name).GetComponent<CustomText> ().Init ();
 			if (type == CategorySetting.Setting.eTYPE.ADS) {
 				this.SetAdsTitle ();
 			}
@@ -2973,7 +2970,7 @@ public partial class BoxManager : Module {
 
 			public void Set(int index, int start_frame)
 			{
-				Utils.Play (this.animator, this.button[index].anim_name, 1.0f, (float)start_frame);
+				Utils.Play (this.animator, this.button[index].anim_name, 1.0f, start_frame);
 			}
 
 			List<Button> button = new List<Button> ();
@@ -2993,8 +2990,7 @@ public partial class BoxManager : Module {
 			public Donation(GameObject obj)
 			{
 				this.animator = obj.GetComponent<Animator> ();
-				var k = obj.transform.FindChild ("b_do");
-				button = k.gameObject;
+				button = obj.transform.FindChild ("b_do").gameObject;
 				this.animator = obj.GetComponent<Animator> ();
 				this.title = obj.transform.FindChild ("title").GetComponent<CustomText> ();
 				this.title.Init ();

@@ -51,7 +51,7 @@ public partial class BoxManager : Module {
 		{
 			this.contents [A_ZOOM_NAME].time = 0.0f;
 			this.contents [A_ZOOM_NAME].speed = 1.0f;
-			this.zoom_sprite.sprite = o.ui._box.item_zoom_sprite [(int)current];
+			this.zoom_sprite.sprite = o.ui._box.item_zoom_sprite [current];
 			this.contents.Play (A_ZOOM_NAME);
 			zoom = true;
 		}

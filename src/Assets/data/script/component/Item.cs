@@ -176,8 +176,7 @@ public class Item : Module
 			{
 				if (!title_img)
 				{
-					var data = o.d.GetTexture("map_thief_boat_title");
-					_sprite.sprite = data;
+					_sprite.sprite = o.d.GetTexture("map_thief_boat_title");
 					title_img = true;
 				}
 			}
