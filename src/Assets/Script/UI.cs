@@ -332,16 +332,16 @@ public class UI :Module
 				o.layer[i].house[j].Clear();
 
 		//アクティブキャラクターの書き換え
-		Character hero = o.map._target;
+		Character target = o.map._target;
 		if(_box != null)
-			hero = _box.GetTarget();
+			target = _box.GetTarget();
 		for(int i=0;i<(int)Character.eTYPE.MAX;i++)
 		if(o.character[i] != null){
 			Character.eTYPE type = (Character.eTYPE)i;
-			if(type != hero._type)
+			if(type != target._type)
 			o.character[i].Clear();
 		}
-		o.character[(int)hero._type].Clear();
+		o.character[(int)target._type].Clear();
 
 		o.map.Clear();
 		o.narration.Clear();

@@ -1731,8 +1731,8 @@ public partial class BoxManager : Module {
 					if (o.d.Key (Data.eKEY.WITCH_TREASURE) < 100) {
 						var icon = this.contents.transform.FindChild ("icon").GetComponent<SpriteRenderer>();
 						icon.color = Utils.Alpha (icon.color, 0.2f);
-						var hero = this.contents.GetComponent<SpriteRenderer>();
-						hero.color = Utils.Alpha (hero.color, 0.2f);
+						var frame_sprite = this.contents.GetComponent<SpriteRenderer>();
+						frame_sprite.color = Utils.Alpha (frame_sprite.color, 0.2f);
 						var gauge_sprite = this.gauge.GetComponent<SpriteRenderer>();
 						gauge_sprite.color = Utils.Alpha (gauge_sprite.color, 0.2f);
 						this.name.SetColor (Utils.Alpha(this.name._text_mesh.color, 0.2f));
