@@ -1,9 +1,6 @@
 using UnityEngine;
 
 /// <summary>
-/// このAssetの名前空間です。
-/// </summary>
-/// <summary>
 /// イベントに関する機能を提供するモジュールです。
 /// </summary>
 public partial class Event : Module {
