@@ -98,10 +98,10 @@ public class TextSet : MonoBehaviour {
 
         public Data[] data;
     }
-    public CharacterData[] character_data = new CharacterData[36];
-    public CharacterData[] character_data_en = new CharacterData[36];
-    public Serif[] serif = new Serif[36];
-    public Serif[] serif_en = new Serif[36];
+    public CharacterData[] character_data = new CharacterData[(int)Character.eTYPE.MAX];
+    public CharacterData[] character_data_en = new CharacterData[(int)Character.eTYPE.MAX];
+    public Serif[] serif = new Serif[(int)Character.eTYPE.MAX];
+    public Serif[] serif_en = new Serif[(int)Character.eTYPE.MAX];
     public string CharacterName(Character.eTYPE type) {
         if (o.d.lang == Data.eLANG.JA) {
             return character_data[(int)type].name;
@@ -154,8 +154,8 @@ public class TextSet : MonoBehaviour {
             desc = string.Empty;
         }
     }
-    public ItemData[] item_data = new ItemData[18];
-    public ItemData[] item_data_en = new ItemData[18];
+    public ItemData[] item_data = new ItemData[(int)Data.eITEM.MAX];
+    public ItemData[] item_data_en = new ItemData[(int)Data.eITEM.MAX];
     public string ItemName(Data.eITEM item) {
         if (o.d.lang == Data.eLANG.JA) {
             return item_data[(int)item].name;
@@ -194,8 +194,8 @@ public class TextSet : MonoBehaviour {
             desc = string.Empty;
         }
     }
-    public BoxCategory[] box_category = new BoxCategory[5];
-    public BoxCategory[] box_category_en = new BoxCategory[5];
+    public BoxCategory[] box_category = new BoxCategory[(int)BoxManager.eCATEGORY.MAX];
+    public BoxCategory[] box_category_en = new BoxCategory[(int)BoxManager.eCATEGORY.MAX];
     [Serializable] public class RetryData : TextClass {
         public string str;
         public string str_en;
@@ -225,7 +225,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public FailedItem[] failed_item = new FailedItem[11];
+    public FailedItem[] failed_item = new FailedItem[(int)Item.eUSE_ITEM_RESULT.MAX];
     public string CategoryName(BoxManager.eCATEGORY category) {
         if (o.d.lang == Data.eLANG.JA) {
             return box_category[(int)category].name;
@@ -315,7 +315,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public InfoData[] info = new InfoData[6];
+    public InfoData[] info = new InfoData[(int)Info.eINFO.MAX];
     [Serializable] public class Diary : TextClass {
         public string text;
 
@@ -353,7 +353,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public KeyData[] key = new KeyData[7];
+    public KeyData[] key = new KeyData[(int)Data.eKEY.MAX];
     [Serializable] public class HintData : TextClass {
         public string str;
         public string str_en;
@@ -363,7 +363,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public HintData[] hint = new HintData[121];
+    public HintData[] hint = new HintData[(int)Data.eEVENT.MAX];
     [Serializable] public class AchievementData : TextClass {
         public string name;
         public string desc;
@@ -373,8 +373,8 @@ public class TextSet : MonoBehaviour {
             desc = string.Empty;
         }
     }
-    public AchievementData[] achievement = new AchievementData[15];
-    public AchievementData[] achievement_en = new AchievementData[15];
+    public AchievementData[] achievement = new AchievementData[(int)Data.eACHIEVEMENT.MAX];
+    public AchievementData[] achievement_en = new AchievementData[(int)Data.eACHIEVEMENT.MAX];
     [Serializable] public class NoticeData : TextClass {
         public string[] text;
         public string[] text_en;
@@ -409,7 +409,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public Spot[] spot = new Spot[32];
+    public Spot[] spot = new Spot[(int)Area.eSPOT.MAX];
     [Serializable] public class PurchaseData : TextClass {
         public enum eTYPE {
             ADS_DESC,
@@ -449,7 +449,7 @@ public class TextSet : MonoBehaviour {
             str_en = string.Empty;
         }
     }
-    public SteamData[] steam_text = new SteamData[2];
+    public SteamData[] steam_text = new SteamData[(int)SteamData.eTYPE.MAX];
 
     //--------------------------------------
 

@@ -219,7 +219,7 @@ public static void SetCameraNoise(Data.eEVENT events, int queue_inde, int value)
 }
 // ED1用
 public static void SetHideCharacter(Data.eEVENT events, int queue_inde, int value) {
-    for(int cnt = 1; cnt < 36; cnt++) {
+    for(int cnt = 1; cnt < (int)Character.eTYPE.MAX; cnt++) {
         Character.eTYPE type = (Character.eTYPE)cnt;
         if( o.character[cnt] != null ) {
             if( type != Character.eTYPE.HERO && type != Character.eTYPE.WITCH && type != Character.eTYPE.THIEF_2 && 
@@ -253,7 +253,7 @@ public static void ShowCharacterWithSpeech(Data.eEVENT events, int queue_inde, i
 }
 // ED2用.
 public static void SetHideAllCharacter(Data.eEVENT events, int queue_ind, int value) {
-    for(int cnt = value; cnt < 36; cnt++) {
+    for(int cnt = value; cnt < (int)Character.eTYPE.MAX; cnt++) {
         if( o.character[cnt] != null ) {
             o.character[cnt].Hide();
             o.layer[o.d.Focus((Character.eTYPE)cnt)].Hide( o.character[cnt].gameObject );
@@ -262,7 +262,7 @@ public static void SetHideAllCharacter(Data.eEVENT events, int queue_ind, int va
     }
 }
 public static void HideAllSpeech(Data.eEVENT events, int queue_index, int value) {
-    for(int cnt = 1; cnt < 36; cnt++) {
+    for(int cnt = 1; cnt < (int)Character.eTYPE.MAX; cnt++) {
         if( o.character[cnt] != null ) o.character[cnt].HideSpeech();
     }
 }
@@ -291,9 +291,9 @@ public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int va
 }
 public static void Retry(Data.eEVENT events, int queue_index, int value) {
     o.d.SaveInheritData();
-    int[] item = new int[18];
-    int[] key = new int[7];
-    int[] events_ = new int[121];
+    int[] item = new int[(int)Data.eITEM.MAX];
+    int[] key = new int[(int)Data.eKEY.MAX];
+    int[] events_ = new int[(int)Data.eEVENT.MAX];
     for(int cnt = 0; cnt < item.Length; cnt++) { item[cnt] = o.d.item[cnt]; }
     for(int cnt = 0; cnt < key.Length; cnt++) { key[cnt] = o.d.key[cnt]; }
     for(int cnt = 0; cnt < events_.Length; cnt++) { events_[cnt] = o.d.events[cnt]; }

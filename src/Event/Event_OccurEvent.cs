@@ -375,7 +375,7 @@ public partial class Event : Module
                     Add( new EventQueue( eTYPE.SET_EVENT, new SetData( Character.eTYPE.IGNORE,1, Data.eEVENT.NONE ) ), e );
                     if ( o.d.Event( Data.eEVENT.GET_DOC ) == 1 ) { Add( new EventQueue( eTYPE.REMOVE_ITEM, new RemoveItemData( Data.eITEM.NONE, Data.eITEM_SUB.THIEF_BOOK, -1 ) ), e ); }
                     Add( new EventQueue( eTYPE.SET_KEY, new KeyData( Data.eKEY.HOPE, 20 ) ), e );
-                    if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[24].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
+                    if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[(int)Character.eTYPE.WELL_OLD_MAN].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
                 }
                 break;
             case Data.eEVENT.STORAGE_WHEN_NO_FISHERMAN: // 漁表がない時の倉庫の説明
@@ -435,7 +435,7 @@ public partial class Event : Module
                     Add( new EventQueue( eTYPE.SET_EVENT, new SetData( Character.eTYPE.IGNORE,1, Data.eEVENT.NONE ) ), e );
                     Add( new EventQueue( eTYPE.DELAY, 1 ), e );
                     Add( new EventQueue( eTYPE.FUNC, new FuncData( new FuncData.Method( CreateSubtitles ), 6 ) ), e );
-                    if ( (int)o.d.lang == 0 ) { Add( new EventQueue( eTYPE.DELAY, 11 ), e ); } else { Add( new EventQueue( eTYPE.DELAY, 8 ), e ); }
+                    if ( o.d.lang == Data.eLANG.EN ) { Add( new EventQueue( eTYPE.DELAY, 11 ), e ); } else { Add( new EventQueue( eTYPE.DELAY, 8 ), e ); }
                     Add( new EventQueue( eTYPE.FUNC, new FuncData( new FuncData.Method( ClearSubtitles ), 2 ) ), e );
                     Add( new EventQueue( eTYPE.DELAY, 2 ), e );
                     Add( new EventQueue( eTYPE.FUNC, new FuncData( new FuncData.Method( DestroySubtitles ), 2 ) ), e );
@@ -533,7 +533,7 @@ public partial class Event : Module
                 Add( new EventQueue( eTYPE.FUNC, new FuncData( new FuncData.Method( RemoveDataItem ), 10 ) ), e );
                 Add( new EventQueue( eTYPE.ITEM, new ItemData( Data.eITEM.DEMON_SUMMON_DOC, Data.eITEM_ROPE.NONE, false, 1, true ) ), e );
                 Add( new EventQueue( eTYPE.SET_EVENT, new SetData( Character.eTYPE.IGNORE,1, Data.eEVENT.NONE ) ), e );
-                if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[24].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
+                if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[(int)Character.eTYPE.WELL_OLD_MAN].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
                 break;
             case Data.eEVENT.SECRET_OF_WITCH: // 魔女の秘密
                 if ( o.d.Event( Data.eEVENT.TRANSLATION_DOC ) == 1 ) {
@@ -616,7 +616,7 @@ public partial class Event : Module
                     Add( new EventQueue( eTYPE.REMOVE_ITEM, new RemoveItemData( Data.eITEM.DEMON_SUMMON_DOC, Data.eITEM_SUB.NONE, 0 ) ), e );
                     Add( new EventQueue( eTYPE.ITEM, new ItemData( Data.eITEM.DEMON_SUMMON_DOC, Data.eITEM_ROPE.NONE, false, 1, true ) ), e );
                     if ( o.d.Event( Data.eEVENT.QUEENS_MARK ) == 1 ) { Add( new EventQueue( eTYPE.REMOVE_ITEM, new RemoveItemData( Data.eITEM.NONE, Data.eITEM_SUB.THIEF_BOOK, -1 ) ), e ); }
-                    if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[24].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
+                    if ( o.d.ViaIndex( Character.eTYPE.WELL_OLD_MAN ) == o.character[(int)Character.eTYPE.WELL_OLD_MAN].GetTriggerID( Character.eTRIGGER_ID.TRIGGER_14 ) ) { Add( new EventQueue( eTYPE.TRIGGER, new TriggerData( Character.eTYPE.WELL_OLD_MAN, Character.eTRIGGER_ID.TRIGGER_15, false ) ), e ); }
                     Add( new EventQueue( eTYPE.SET_EVENT, new SetData( Character.eTYPE.IGNORE,1, Data.eEVENT.NONE ) ), e );
                     Add( new EventQueue( eTYPE.SET_KEY, new KeyData( Data.eKEY.DOC, 50 ) ), e );
                 }

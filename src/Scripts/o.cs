@@ -142,9 +142,9 @@ public static class o
 		}
 	}
 
-	public static ItemArea[] item_area = new ItemArea[18];
-	public static ItemArea[] item_sub_area = new ItemArea[45];
-	public static ItemArea[] item_rope_area = new ItemArea[5];
+	public static ItemArea[] item_area = new ItemArea[(int)Data.eITEM.MAX];
+	public static ItemArea[] item_sub_area = new ItemArea[(int)Data.eITEM_SUB.MAX];
+	public static ItemArea[] item_rope_area = new ItemArea[(int)Data.eITEM_ROPE.MAX];
 
 	public static Animator animator_bell;
 
@@ -211,11 +211,11 @@ public static class o
 			if(obj != null) character[i] = obj.GetComponent<Character>();
 		}
 
-		layer = new Layer[8];
-		fog   = new SpriteRenderer[8];
-		light = new Light[8,6];
-		sil = new SpriteInLayer[8];
-		for (int i = 0; i < 8; i++)
+		layer = new Layer[Map.LAYER_MAX];
+		fog   = new SpriteRenderer[Map.LAYER_MAX];
+		light = new Light[Map.LAYER_MAX,Map.LIGHT_MAX];
+		sil = new SpriteInLayer[Map.LAYER_MAX];
+		for (int i = 0; i < Map.LAYER_MAX; i++)
 		{
 			layer[i] = GameObject.Find("Layer_" + (i + 1)).GetComponent<Layer>();
 			layer[i].Init(i);
@@ -393,10 +393,10 @@ public static class o
 
     private static void SetAreaObject()
 	{
-		a_road         = new Area[8];
-		a_stairs_1     = new Area[8];
-		a_stairs_2     = new Area[8];
-		for (int i = 0; i < 8; i++)
+		a_road         = new Area[Map.LAYER_MAX];
+		a_stairs_1     = new Area[Map.LAYER_MAX];
+		a_stairs_2     = new Area[Map.LAYER_MAX];
+		for (int i = 0; i < Map.LAYER_MAX; i++)
 		{
 			a_road[i]        = GetAreaComponent(map.transform.FindChild("Layer_"+(i+1)+"/road"));
 			if(i==6)
