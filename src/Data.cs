@@ -757,7 +757,7 @@ public class Data : MonoBehaviour
 		}
 
 		// ボリュームを取得
-		AudioListener.volume = (float)PlayerPrefs.GetInt(eSAVE.VOLUME.ToString(), ON);
+		AudioListener.volume = PlayerPrefs.GetInt(eSAVE.VOLUME.ToString(), ON);
 
 		InitLang();
 
@@ -2321,7 +2321,7 @@ public class Data : MonoBehaviour
 	//-----------------------
 	public void SetVolume(int onoff)
 	{
-		AudioListener.volume = (float)onoff;
+		AudioListener.volume = onoff;
 		PlayerPrefs.SetInt(eSAVE.VOLUME.ToString(), (int)AudioListener.volume);
 	}
 

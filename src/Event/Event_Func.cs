@@ -175,16 +175,16 @@ public static void SpendLight(Data.eEVENT events, int queue_ind, int value) {
     UnityEngine.GameObject obj = null;
     if( value == 0 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_1");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false ) as UnityEngine.GameObject;
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false );
     } else if( value == 1 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_2");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false ) as UnityEngine.GameObject;
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false );
     } else if( value == 2 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_3");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false ) as UnityEngine.GameObject;
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false );
     } else {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_4");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false ) as UnityEngine.GameObject;
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false );
     }
     SpecificPrefab sp = obj.GetComponent<SpecificPrefab>();
     sp.Set(null, null);
@@ -192,7 +192,7 @@ public static void SpendLight(Data.eEVENT events, int queue_ind, int value) {
 public static void SlashEmeraldSword(Data.eEVENT events, int queue_ind, int value) {
     UnityEngine.GameObject obj = null;
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_slash_sword");
-    obj = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ) as UnityEngine.GameObject;
+    obj = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false );
     SpecificPrefab sp = obj.GetComponent<SpecificPrefab>();
     sp.Set(null, "sp_slash_sword");
 }
@@ -269,7 +269,7 @@ public static void HideAllSpeech(Data.eEVENT events, int queue_index, int value)
 public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int value) {
     if( cover_front == null ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_front = (UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false) as UnityEngine.GameObject).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         cover_front.sortingOrder = 11000;
         UnityEngine.Animation anim_cover = cover_front.GetComponent<UnityEngine.Animation>();
         anim_cover["disp_cover_white"].time = 0f;
@@ -277,7 +277,7 @@ public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int va
         anim_cover.Play("disp_cover_white");
 
         prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_back = (UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false) as UnityEngine.GameObject).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_back = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         anim_cover = cover_back.GetComponent<UnityEngine.Animation>();
         anim_cover["disp_cover_white"].time = 0f;
         anim_cover["disp_cover_white"].speed = 1f;
@@ -314,7 +314,7 @@ public static void SetLastLight(Data.eEVENT events, int queue_index, int value) 
         UnityEngine.Object.Destroy( last_light.gameObject );
     }
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_last_light");
-    last_light = (UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ) as UnityEngine.GameObject).GetComponent<UnityEngine.Animation>();
+    last_light = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ).GetComponent<UnityEngine.Animation>();
     last_light.Play("sp_last_light");
 }
 public static void DestroyLastLight(Data.eEVENT events, int queue_index, int value) {
@@ -322,7 +322,7 @@ public static void DestroyLastLight(Data.eEVENT events, int queue_index, int val
 }
 public static void SetAsmodeusBurn(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_asmodeus_burn");
-    last_light = (UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ) as UnityEngine.GameObject).GetComponent<UnityEngine.Animation>();
+    last_light = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ).GetComponent<UnityEngine.Animation>();
     last_light["asmodeus_burn"].normalizedTime = 0f;
     last_light["asmodeus_burn"].speed = 1f;
     last_light.Play("asmodeus_burn");
@@ -352,7 +352,7 @@ public static void SwordSound(Data.eEVENT events, int queue_index, int value) {
 // 魔女アクション
 public static void CastleMorning(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_castle_morning");
-    castle_morning = (UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false) as UnityEngine.GameObject).GetComponent<UnityEngine.Animation>();
+    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.Animation>();
     castle_morning.Play("castle_morning");
 
     o.IndoorArea(o.GetHero()).SetMorning();
@@ -363,7 +363,7 @@ public static void CastleMorning(Data.eEVENT events, int queue_index, int value)
 //城を消す
 public static void CastleSadEnd(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_castle_morning");
-    castle_morning = (UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false) as UnityEngine.GameObject).GetComponent<UnityEngine.Animation>();
+    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.Animation>();
     castle_morning.Play("castle_sad_end");
 }
 
@@ -384,7 +384,7 @@ public static void SetDispCoverWhiteFadeout(Data.eEVENT events, int queue_index,
 public static void SetDispCoverBlackFadein(Data.eEVENT events, int queue_index, int value) {//EscTimeAttackで使用する
     if( cover_front == null ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_front = (UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false) as UnityEngine.GameObject).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         cover_front.sortingOrder = 10000;
     }
 
@@ -396,7 +396,7 @@ public static void SetDispCoverBlackFadein(Data.eEVENT events, int queue_index, 
 public static void SetDispCoverClear(Data.eEVENT events, int queue_index, int value) {//EscTimeAttackで使用する
     UnityEngine.Animation anim_cover = cover_front.GetComponent<UnityEngine.Animation>();
     anim_cover["disp_cover_black_fadeout"].time = 0f;
-    anim_cover["disp_cover_black_fadeout"].speed = (float)value;
+    anim_cover["disp_cover_black_fadeout"].speed = value;
     anim_cover.Play("disp_cover_black_fadeout");
 }
 
@@ -408,7 +408,7 @@ public static void SetMagicArea(Data.eEVENT events, int queue_index, int value) 
     if( value == 0 ) {
         UnityEngine.GameObject obj = null;
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_magic_area");
-        obj = UnityEngine.Object.Instantiate( prefab, o.GetHero().transform, false ) as UnityEngine.GameObject;
+        obj = UnityEngine.Object.Instantiate( prefab, o.GetHero().transform, false );
         magic_area =  obj.GetComponent<UnityEngine.Animation>();
         magic_area["magic_area_start"].time = 0f;
         magic_area["magic_area_start"].speed = 1f;
@@ -440,7 +440,7 @@ public static void SetMagicArea(Data.eEVENT events, int queue_index, int value) 
 }
 public static void LastQueenBoat(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_queen_boat");
-    UnityEngine.Animation anim = (UnityEngine.Object.Instantiate( prefab, o.GetHero().transform, false ) as UnityEngine.GameObject).GetComponent<UnityEngine.Animation>();
+    UnityEngine.Animation anim = UnityEngine.Object.Instantiate( prefab, o.GetHero().transform, false ).GetComponent<UnityEngine.Animation>();
     anim.GetComponent<UnityEngine.SpriteRenderer>().material = o.character_light_material;
     anim.Play("queen_boat_last");
 }
@@ -524,7 +524,7 @@ public static void StartQuickBGM(Data.eEVENT events, int queue_index, int value)
 public static void CreateSubtitles(Data.eEVENT events, int queue_index, int value) {
     if( subtitles == null ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_free_subtitles");
-        subtitles = (UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ) as UnityEngine.GameObject).GetComponent<CustomText>();
+        subtitles = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false ).GetComponent<CustomText>();
         
         if( value == 7 ) {  // 上部.
             subtitles.transform.localPosition = new UnityEngine.Vector2(subtitles.transform.localPosition.x, 4f);

@@ -432,7 +432,7 @@ public partial class Event : Module
     public static void CreateLastAgreement(Data.eEVENT events, int queue_index, int value)
     {
         GameObject prefab = (GameObject)Resources.Load("prefabs/sp_last_agreement");
-        subtitles = (Instantiate(prefab, o.layer[3].transform, false) as GameObject).GetComponent<CustomText>();
+        subtitles = Instantiate(prefab, o.layer[3].transform, false).GetComponent<CustomText>();
         subtitles.Init();
         subtitles.Clear(0);
         subtitles.SetTiming(null, 0.1f, 0.5f, 0);
@@ -452,7 +452,7 @@ public partial class Event : Module
         if (endroll_text == null)
         {
             GameObject prefab = (GameObject)Resources.Load("prefabs/sp_endroll");
-            endroll_text = (Instantiate(prefab, o.camera_ui.transform, false) as GameObject).GetComponent<CustomText>();
+            endroll_text = Instantiate(prefab, o.camera_ui.transform, false).GetComponent<CustomText>();
             endroll_text.Init();
             endroll_text.Clear(0);
             default_endroll_text_pos = endroll_text.transform.localPosition;
@@ -532,7 +532,7 @@ public partial class Event : Module
         if (endroll_text == null)
         {
             GameObject prefab = (GameObject)Resources.Load("prefabs/sp_endroll");
-            endroll_text = (Instantiate(prefab, o.camera_ui.transform, false) as GameObject).GetComponent<CustomText>();
+            endroll_text = Instantiate(prefab, o.camera_ui.transform, false).GetComponent<CustomText>();
             default_endroll_text_pos = endroll_text.transform.localPosition;
             endroll_text.Init();
             endroll_text.Clear(0);
