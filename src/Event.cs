@@ -218,8 +218,7 @@ public partial class Event : Module {
 					break;
 				case eTYPE.SET_KEY:
 					KeyData key_data = queue.key_data;
-					int key_value = o.d.Key(key_data.key);
-					o.d.SetKey(key_value+key_data.per, key_data.key);
+					o.d.SetKey(o.d.Key(key_data.key)+key_data.per, key_data.key);
 					o.ui.SetInfo(key_data.key);
 					break;
 			 	case eTYPE.NARRATION:
@@ -233,8 +232,7 @@ public partial class Event : Module {
 					int value_old = o.d.Item(data.item);
 
 					if(data.add_value) {
-						int value_current = o.d.Item(data.item);
-						o.d.SetItem(value_current+data.value, data.item);
+						o.d.SetItem(o.d.Item(data.item)+data.value, data.item);
 					} else {
 						o.d.SetItem(data.value, data.item);
 					}

@@ -101,8 +101,7 @@ public static void SetSpeechColor(Data.eEVENT events, int queue_ind, int value) 
     o.character[(int)type].SetSpeechColor(tCHG_TEXT_COLOR[color_type]);
 }
 public static void InActiveObj(Data.eEVENT events, int queue_ind, int value) {
-    UnityEngine.GameObject obj = UnityEngine.GameObject.Find(tOBJ_NAME[value]);
-    obj.SetActive(false);
+    UnityEngine.GameObject.Find(tOBJ_NAME[value]).SetActive(false);
 }
 public static void SetMaterialOverlay(Data.eEVENT events, int queue_ind, int value) {
     UnityEngine.SpriteRenderer sp_renderer = UnityEngine.GameObject.Find(tOBJ_NAME[value]).GetComponent<UnityEngine.SpriteRenderer>();
@@ -110,12 +109,10 @@ public static void SetMaterialOverlay(Data.eEVENT events, int queue_ind, int val
     sp_renderer.material = o.character_overlay_material;
 }
 public static void SetMaterialUndo(Data.eEVENT events, int queue_ind, int value) {
-    UnityEngine.SpriteRenderer sp_renderer = UnityEngine.GameObject.Find(tOBJ_NAME[value]).GetComponent<UnityEngine.SpriteRenderer>();
-    sp_renderer.material = backup_material[value];
+    UnityEngine.GameObject.Find(tOBJ_NAME[value]).GetComponent<UnityEngine.SpriteRenderer>().material = backup_material[value];
 }
 public static void ColorWhiteObj(Data.eEVENT events, int queue_ind, int value) {
-    UnityEngine.GameObject obj = UnityEngine.GameObject.Find(tOBJ_NAME[value]);
-    UnityEngine.SpriteRenderer sp_renderer = obj.GetComponent<UnityEngine.SpriteRenderer>();
+    UnityEngine.SpriteRenderer sp_renderer = UnityEngine.GameObject.Find(tOBJ_NAME[value]).GetComponent<UnityEngine.SpriteRenderer>();
     sp_renderer.color = Utils.Alpha(sp_renderer.color, 1f);
 }
 public static void SetCharacterAnimation(Data.eEVENT events, int queue_ind, int value) {
@@ -144,8 +141,7 @@ public static void CharacterReg(Data.eEVENT events, int queue_ind, int value) {
     o.d.SetCharacterReg(1, (Character.eTYPE)value);
 }
 public static void SpeechClear(Data.eEVENT events, int queue_ind, int value) {
-     Character ch = o.character[value];
-     ch.SpeechClear();
+     o.character[value].SpeechClear();
 }
 public static void RemoveDataItem(Data.eEVENT events, int queue_ind, int value) {
     o.d.SetItem(0, (Data.eITEM)value);
@@ -186,15 +182,13 @@ public static void SpendLight(Data.eEVENT events, int queue_ind, int value) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_4");
         obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false );
     }
-    SpecificPrefab sp = obj.GetComponent<SpecificPrefab>();
-    sp.Set(null, null);
+    obj.GetComponent<SpecificPrefab>().Set(null, null);
 }
 public static void SlashEmeraldSword(Data.eEVENT events, int queue_ind, int value) {
     UnityEngine.GameObject obj = null;
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_slash_sword");
     obj = UnityEngine.Object.Instantiate( prefab, o.camera_ui.transform, false );
-    SpecificPrefab sp = obj.GetComponent<SpecificPrefab>();
-    sp.Set(null, "sp_slash_sword");
+    obj.GetComponent<SpecificPrefab>().Set(null, "sp_slash_sword");
 }
 
 // DUST_BOX用.
@@ -214,8 +208,7 @@ public static void SetUIBand(Data.eEVENT events, int queue_inde, int value) {
 }
 // コンフィグ用.
 public static void SetCameraNoise(Data.eEVENT events, int queue_inde, int value) {
-    UnityEngine.Animation anim_cam = UnityEngine.Camera.main.GetComponent<UnityEngine.Animation>();
-    anim_cam.Play("camera_main_noise");
+    UnityEngine.Camera.main.GetComponent<UnityEngine.Animation>().Play("camera_main_noise");
 }
 // ED1用
 public static void SetHideCharacter(Data.eEVENT events, int queue_inde, int value) {
@@ -357,8 +350,7 @@ public static void CastleMorning(Data.eEVENT events, int queue_index, int value)
 
     o.IndoorArea(o.GetHero()).SetMorning();
 
-    UnityEngine.Animation anim_cam = o.camera_bg.GetComponent<UnityEngine.Animation>();
-    anim_cam.Play();
+    o.camera_bg.GetComponent<UnityEngine.Animation>().Play();
 }
 //城を消す
 public static void CastleSadEnd(Data.eEVENT events, int queue_index, int value) {
@@ -453,27 +445,21 @@ public static void StopAudio(Data.eEVENT events, int queue_index, int value) {
 
 public static void StopFireAudio(Data.eEVENT events, int queue_index, int value) {
     if( value == 0 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>();
-        se.Stop();
+        o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>().Stop();
     } else if( value == 1 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.map.Target())._indoor.transform.FindChild("fire").GetComponent<UnityEngine.AudioSource>();
-        se.Stop();
+        o.IndoorArea(o.map.Target())._indoor.transform.FindChild("fire").GetComponent<UnityEngine.AudioSource>().Stop();
     } else if( value == 2 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>();
-        se.Stop();
+        o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>().Stop();
     }
 }
 
 public static void ResumeFireAudio(Data.eEVENT events, int queue_index, int value) {
     if( value == 0 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>();
-        se.Play();
+        o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>().Play();
     } else if( value == 1 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.map.Target())._indoor.transform.FindChild("fire").GetComponent<UnityEngine.AudioSource>();
-        se.Play();
+        o.IndoorArea(o.map.Target())._indoor.transform.FindChild("fire").GetComponent<UnityEngine.AudioSource>().Play();
     } else if( value == 2 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>();
-        se.Play();
+        o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>().Play();
     }
 }
 
@@ -487,14 +473,12 @@ public static void ResumeFireAll(Data.eEVENT events, int queue_index, int value)
 
 public static void VolumeDown(Data.eEVENT events, int queue_index, int value) {
     if( value == 0 ) {
-        UnityEngine.AudioSource se = o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>();
-        se.volume = 0.2f;
+        o.IndoorArea(o.map.Target())._indoor.GetComponent<UnityEngine.AudioSource>().volume = 0.2f;
     }
 }
 
 public static void StartFireAudio(Data.eEVENT events, int queue_index, int value) {
-    UnityEngine.AudioSource se = o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>();
-    se.Play();
+    o.IndoorArea(o.GetHero())._indoor.transform.FindChild("fire_1").GetComponent<UnityEngine.AudioSource>().Play();
 }
 
 public static void StartHeartBeat(Data.eEVENT events, int queue_index, int value) {

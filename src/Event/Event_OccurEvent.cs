@@ -1119,8 +1119,7 @@ public partial class Event : Module
         if ( e != -1 ) {
             if ( _invoker != null ) { Add( new EventQueue( eTYPE.INVOKE, _invoker ), e ); }
 
-            bool flag = Execute( e );
-            return flag;
+            return Execute( e );
         }
 
         return false;

@@ -385,8 +385,7 @@ public static class o
 	{
 		if(t != null)
 		{
-			Area area = t.GetComponent<Area>();
-			return area;
+			return t.GetComponent<Area>();
 		}
 		else return null;
 	}
