@@ -335,7 +335,7 @@ public static void SetDispCoverWhite(Data.eEVENT events, int queue_index, int va
     anim_cover["disp_cover_white"].speed = 1f;
     anim_cover.Play("disp_cover_white");
 }
-public static void SepiaOff(Data.eEVENT events, int queue_inde, int valuex) {
+public static void SepiaOff(Data.eEVENT events, int queue_inde, int value) {
     o.sepia_tone.enabled = false;
     o.grayscale.enabled = false;
 }

@@ -55,11 +55,11 @@ public partial class Event : Module
         public Data.eITEM_SUB item_sub;
         public bool last_frame;
         public int clip_index;
-        public AppearItemData(Data.eITEM _item = Data.eITEM.NONE, Data.eITEM_SUB _item_sub = Data.eITEM_SUB.NONE, bool _last_fame = false, int _clip_index = -1)
+        public AppearItemData(Data.eITEM _item = Data.eITEM.NONE, Data.eITEM_SUB _item_sub = Data.eITEM_SUB.NONE, bool _last_frame = false, int _clip_index = -1)
         {
             item = _item;
             item_sub = _item_sub;
-            last_frame = _last_fame;
+            last_frame = _last_frame;
             clip_index = _clip_index;
         }
     }
