@@ -133,7 +133,7 @@ public class Map : Module {
     public bool _tent_enabled;
 	private UnityEngine.Vector2 opening_offset = TITLE_OFFSET;
 	private eLATERAL work_lateral = eLATERAL.L;
-	private int[] _layer_backup = new int[36];
+	private int[] _layer_backup = new int[(int)Character.eTYPE.MAX];
 
 	private static int WOODCUTTER_POS = 7;
 	private static int NET_FISHING_POS = -50;
@@ -364,7 +364,7 @@ public class Map : Module {
                 float cmp_size = OrthographicSize(Data.eMODE.GAME, eSPECIFIC_CAMERA.NONE, _specific_type, false);
 				if (Utils.Approximately(ref_pos, pos) && UnityEngine.Camera.main.orthographicSize == cmp_size) {
 					o.ui.OpeningStart();
-					for (int index = 0; index < 36; index++) {
+					for (int index = 0; index < (int)Character.eTYPE.MAX; index++) {
 						if (o.character[index] != null)
 							o.character[index].OpeningStart();
 					}
@@ -388,7 +388,7 @@ public class Map : Module {
 					_witch_opening_end = false;
 					o.ui.OpeningFinish();
 
-					for (int index = 0; index < 36; index++) {
+					for (int index = 0; index < (int)Character.eTYPE.MAX; index++) {
 						if (o.character[index] != null)
 							o.character[index].OpeningFinish();
 					}
@@ -497,7 +497,7 @@ public class Map : Module {
 				if (_opening_elapse_time >= OPENING_TIME_LIMIT) {
 					OPENING_TIME_LIMIT = 0f;
 					o.ui.OpeningStart();
-					for (int index = 0; index < 36; index++) {
+					for (int index = 0; index < (int)Character.eTYPE.MAX; index++) {
 						if (index != (int)_target._type && o.character[index] != null)
 							o.character[index].OpeningStart();
 					}
@@ -1346,14 +1346,14 @@ public class Map : Module {
 			SetMapConstitution(_target._type, _old_target._type, false, false, false);
 		} else {
 			if (_target._type == Character.eTYPE.HERO || _target._type == Character.eTYPE.WITCH) {
-				for (int ii = 2; ii < 36; ii++) {
+				for (int ii = 2; ii < (int)Character.eTYPE.MAX; ii++) {
 					Character.eTYPE type = (Character.eTYPE)ii;
 					if (type != Character.eTYPE.WITCH) {
 						o.layer[o.d.Focus(type)].Hide(o.character[ii].gameObject);
 					}
 				}
 				o.layer[(int)eLAYER.LV2].Show(o.GetHero().gameObject);
-				o.layer[(int)eLAYER.LV2].Show(o.character[34].gameObject);
+				o.layer[(int)eLAYER.LV2].Show(o.character[(int)Character.eTYPE.WITCH].gameObject);
 			} else {
 				SetMapConstitution(_target._type, _old_target._type, false, true, false);
 			}
@@ -1481,7 +1481,7 @@ public class Map : Module {
 
 	// 所持品化したアイテムのコライダーを壊しておく
 	private void ClearItemAreaCollider() {
-		for (int ii = 1; ii < 36; ii++) {
+		for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
             (o.character[ii] as Mob).DestroyMarker();
 		}
 		for (int ii = 0; ii < 18; ii++) {
@@ -1698,7 +1698,7 @@ public class Map : Module {
 				}, false);
 			}
 			if (type == Character.eTYPE.HERO) {
-				for (int ii = 1; ii < 36; ii++) {
+				for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
 					Character.eTYPE set_type = (Character.eTYPE)ii;
 					if (o.d.Area(set_type) == Data.eAREA.WELL) {
 						if (o.d.passage_character == set_type) {
@@ -1912,8 +1912,7 @@ public class Map : Module {
 	// 引数で指定した配列内のカテゴリ内で指定した家カテゴリ  なら表示する
 	public void SetCharacterVisibility(Data.eAREA[] area_category, bool visibility, int house_category = -1) {
 		if (!_ending) {
-			int length = 36;
-			for (int ii = 1; ii < length; ii++) {
+			for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
 				if (o.character[ii] != null) {
 					Character.eTYPE set_type = (Character.eTYPE)ii;
 					bool is_found = false;
@@ -1964,7 +1963,7 @@ public class Map : Module {
 	}
 
 	private void SetOpeningCharacterVisibility(bool show) {
-		for (int ii = 1; ii < 36; ii++) {
+		for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
 			Character.eTYPE type = (Character.eTYPE)ii;
 			if (type != Character.eTYPE.HERO && type != Character.eTYPE.WITCH) {
 				if (show) {
@@ -2161,7 +2160,7 @@ public class Map : Module {
 			UnityEngine.Camera.main.backgroundColor = UnityEngine.Color.black;
 			UnityEngine.Camera.main.cullingMask = UnityEngine.LayerMask.GetMask("TENT") // 中にあるObjectは全て MAP layer だから、MAPレイヤーの中のレイヤはTENTとBUTTERFLYを指定する
 											 + UnityEngine.LayerMask.GetMask("CHARACTER"); // Witch Tentの黒以外は表示する
-			for (int ii = 1; ii < 36; ii++) {
+			for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
 				if (o.d.Focus((Character.eTYPE)ii) != (int)eLAYER.LV5) { // 黒魔女テントと蝶以外は全部消す
 					_layer_backup[ii] = o.character[ii].gameObject.layer;
 					o.layer[o.d.Focus((Character.eTYPE)ii)].Hide(o.character[ii].gameObject);
@@ -2175,7 +2174,7 @@ public class Map : Module {
 			UnityEngine.Camera.main.clearFlags = UnityEngine.CameraClearFlags.Skybox;
 			UnityEngine.Camera.main.backgroundColor = DEFAULT_BG_COLOR;
             UnityEngine.Camera.main.cullingMask = CULLING_MASK;
-			for (int ii = 1; ii < 36; ii++) {
+			for (int ii = 1; ii < (int)Character.eTYPE.MAX; ii++) {
 				if (_layer_backup[ii] != -1 && _layer_backup[ii] != UI.LAYER_IGNORE)
 					o.layer[o.d.Focus((Character.eTYPE)ii)].Show(o.character[ii].gameObject);
 				_layer_backup[ii] = -1;

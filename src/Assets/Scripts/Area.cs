@@ -628,14 +628,14 @@ public class Area : Module
 				}
 				else if (d.Key(Data.eKEY.RING) < 100)
 				{
-					character[34].SetMaterial(Data.eMATERIAL.DARK_RED);
-					Mob mob = character[34] as Mob;
+					character[(int)Character.eTYPE.WITCH].SetMaterial(Data.eMATERIAL.DARK_RED);
+					Mob mob = character[(int)Character.eTYPE.WITCH] as Mob;
 					mob.Trigger(mob.TriggerIDToIndex(Character.eTRIGGER_ID.TRIGGER_12), null, -1);
 				}
 				else
 				{
-					character[34].SetMaterial(Data.eMATERIAL.LIGHT);
-					Mob mob = character[34] as Mob;
+					character[(int)Character.eTYPE.WITCH].SetMaterial(Data.eMATERIAL.LIGHT);
+					Mob mob = character[(int)Character.eTYPE.WITCH] as Mob;
 					mob.Trigger(mob.TriggerIDToIndex(Character.eTRIGGER_ID.TRIGGER_12), null, -1);
 				}
 				break;
@@ -1563,7 +1563,7 @@ public class Area : Module
 				// 隠し部屋に入る
 				map.SetIsland(true);
 
-				for (int i = 0; i < 36; i++)
+				for (int i = 0; i < (int)Character.eTYPE.MAX; i++)
 				{
 					Character.eTYPE ch_type = (Character.eTYPE)i;
 					if (d.Area(ch_type) == Data.eAREA.INDOOR && d.Focus(ch_type) == 3)
