@@ -200,7 +200,7 @@ public class Map : Module {
 		o.cursor.MoveLayer(o.d.Focus(_target._type));
 
 		o.sound.SetListener(o.d.target);
-		for (int layer = 0; layer < 8; layer++)
+		for (int layer = 0; layer < LAYER_MAX; layer++)
 			ChangeSpriteColor(o.sil[layer], UnityEngine.Color.white, new string[] { }, 1f, true);
 		o.sound.SetReverb(false);
 
@@ -214,7 +214,7 @@ public class Map : Module {
 			transform.localPosition = new UnityEngine.Vector2(4.4f, -47.8f);
 			UnityEngine.Camera.main.orthographicSize = Map.OrthographicSize(o.d.mode, _specific, _specific_type, _opening_end);
 
-			for (int layer = 0; layer < 8; layer++) {
+			for (int layer = 0; layer < LAYER_MAX; layer++) {
 				o.layer[layer].transform.localPosition = new UnityEngine.Vector3(Map.tTITLE_POSITION[layer].x, Map.tTITLE_POSITION[layer].y, o.layer[layer].transform.localPosition.z);
 				o.layer[layer].transform.localScale = new UnityEngine.Vector3(Map.tTITLE_SCALE[layer], Map.tTITLE_SCALE[layer], 1f);
 			}
@@ -333,7 +333,7 @@ public class Map : Module {
 								if (OPENING_TIME_LIMIT == 0f) {
 									OPENING_TIME_LIMIT = 3f;
 
-									for (int layer = 0; layer < 8; layer++) {
+									for (int layer = 0; layer < LAYER_MAX; layer++) {
 										for (int house = 0; house < o.layer[layer].house.Length; house++) {
 											if (o.layer[layer].house[house] != null)
 												o.layer[layer].house[house].StopSteam();
@@ -489,7 +489,7 @@ public class Map : Module {
 				float start_ort = OrthographicSize(Data.eMODE.TITLE_TO_GAME, eSPECIFIC_CAMERA.NONE, eSPECIFIC_CAMERA_TYPE.TALKING, false);
 				float range_ort = start_ort - OrthographicSize(Data.eMODE.OPENING, eSPECIFIC_CAMERA.NONE, eSPECIFIC_CAMERA_TYPE.TALKING, false);
 				float per = range_ort == 0f ? 1f : 1f - (start_ort - UnityEngine.Camera.main.orthographicSize) / range_ort;
-				for (int layer = 0; layer < 8; layer++)
+				for (int layer = 0; layer < LAYER_MAX; layer++)
 					ChangeSpriteColor(o.sil[layer], UnityEngine.Color.white * per, new string[] { }, per, true);
 			}
 			if (OPENING_TIME_LIMIT > 0f) {
@@ -580,7 +580,7 @@ public class Map : Module {
 
 	public void SetPrologue(bool start) {
 		if (start) {
-			for (int layer = 0; layer < 8; layer++)
+			for (int layer = 0; layer < LAYER_MAX; layer++)
 				ChangeSpriteColor(o.sil[layer], UnityEngine.Color.black, new string[] { }, 0f, true);
 			_prologue = true;
 		} else {
@@ -592,7 +592,7 @@ public class Map : Module {
 		if (_prologue_end) {
 			_prologue_elapsed_time += UnityEngine.Time.deltaTime;
 			float per = _prologue_elapsed_time / 3f;
-			for (int layer = 0; layer < 8; layer++)
+			for (int layer = 0; layer < LAYER_MAX; layer++)
 				ChangeSpriteColor(o.sil[layer], UnityEngine.Color.white * per, new string[] { }, per, true);
 			if (per >= 1f) {
 				_prologue_end = false;
@@ -794,9 +794,9 @@ public class Map : Module {
 		if (src_layer != 0 && focus != 0) // LAYER0 は色処理しない
 			FirstSpriteColor(focus);
 
-		if (src_layer == 5 && UnityEngine.Camera.main.cullingMask != -1)
+		if (src_layer == (int)eLAYER.LV5 && UnityEngine.Camera.main.cullingMask != -1)
 			SetTentVisibility(false);
-		if (src_layer == 5 && focus == 5) {
+		if (src_layer == (int)eLAYER.LV5 && focus == (int)eLAYER.LV5) {
 			if (local_pos.x < L6_TENXT_X) {
 				if (o.d.Event(Data.eEVENT.QUEENS_NAME) == 1 && UnityEngine.Camera.main.cullingMask == CULLING_MASK) {
 					SetTentVisibility(true);
@@ -804,7 +804,7 @@ public class Map : Module {
 			} else if (UnityEngine.Camera.main.cullingMask != CULLING_MASK) {
 				SetTentVisibility(false);
 			}
-		} else if (src_layer == 7 && (o.d.Secret(_target._type) == 0)) {
+		} else if (src_layer == (int)eLAYER.LV7 && (o.d.Secret(_target._type) == 0)) {
 			if (local_pos.y > L8_WALL_Y) {
 				if (o.witch_wall.color.a != 0 && _L8_wall_transparent != eCTRL.ON) {
                     o.witch_wall_tree.gameObject.SetActive(false);
@@ -872,7 +872,7 @@ public class Map : Module {
 	}
 
 	private void SetMap(int focus, float x_per, float y_per, int next_layer, eLATERAL lateral, float x) {
-		next_layer = (next_layer >= 0 && next_layer < 8) ? next_layer : focus;
+		next_layer = (next_layer >= 0 && next_layer < LAYER_MAX) ? next_layer : focus;
 
 		// main camera orthographicSize
 		float cm_per = 0f;
@@ -1199,7 +1199,7 @@ public class Map : Module {
 			float cm_per = 1f - (orth_size / cm_title_game);
 
 			// 後ろにあるスプライトを白く
-			for (int ii = focus + 1; ii < 8; ii++) {
+			for (int ii = focus + 1; ii < LAYER_MAX; ii++) {
 				ChangeSpriteColor(o.sil[ii], UnityEngine.Color.white, new string[] { }, cm_per, true);
 				ChangeSpriteColorExclusiveFog(o.sil[ii], UnityEngine.Color.white, cm_per);
 			}
@@ -1207,7 +1207,7 @@ public class Map : Module {
 			if (focus > 0) // LV1<ソラ>は例外
 				ChangeSpriteColor(o.sil[focus - 1], UnityEngine.Color.white, new string[] { }, cm_per, true);
 		} else {
-			for (int ii = focus + 1; ii < 8; ii++) {
+			for (int ii = focus + 1; ii < LAYER_MAX; ii++) {
 				ChangeSpriteColorExclusiveFog(o.sil[ii], UnityEngine.Color.white, 1f);
 			}
 			if (o.d.Area(_target._type) == Data.eAREA.INDOOR && TargetFocus() == focus)
@@ -1307,7 +1307,7 @@ public class Map : Module {
 		o.layer[(int)eLAYER.LV0].Show();
 		o.layer[(int)eLAYER.LV1].Show();
 
-		for (int layer = 0; layer < 8; layer++) {
+		for (int layer = 0; layer < LAYER_MAX; layer++) {
 			for (int house = 0; house < o.layer[layer].house.Length; house++) {
 				if (o.layer[layer].house[house] != null)
 					o.layer[layer].house[house].PlaySteam();
@@ -1325,7 +1325,7 @@ public class Map : Module {
 	}
 
 	private void BackToOpening() {
-		for (int layer = 0; layer < 8; layer++) {
+		for (int layer = 0; layer < LAYER_MAX; layer++) {
 			for (int house = 0; house < o.layer[layer].house.Length; house++) {
 				if (o.layer[layer].house[house] != null)
 					o.layer[layer].house[house].StopSteam();
@@ -1363,7 +1363,7 @@ public class Map : Module {
 		if (o.d.Focus(person._type) > 0) {
 			ChangeSpriteColorExclusiveFog(o.sil[o.d.Focus(person._type)], UnityEngine.Color.white, 1f);
 		} else {
-			for (int ii = 1; ii < 8; ii++)
+			for (int ii = 1; ii < LAYER_MAX; ii++)
 				ChangeSpriteColorExclusiveFog(o.sil[ii], UnityEngine.Color.white, 1f);
 		}
 
@@ -1740,7 +1740,7 @@ public class Map : Module {
 	}
 
 	public void SetMapDefault() {
-		for (int ii = 0; ii < 8; ii++) {
+		for (int ii = 0; ii < LAYER_MAX; ii++) {
 			if (o.layer[ii].gameObject.layer == UI.LAYER_IGNORE) {
 				o.layer[ii].Show();
 			}

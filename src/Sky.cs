@@ -72,7 +72,7 @@ public class Sky : MonoBehaviour
 	// Map.MoveMap から：focus と lower_layer の間を per（focus の比率）で補間した位置へ
 	public void SetPos(int focus, int lower_layer, float per)
 	{
-		lower_layer = (lower_layer >= 0 && lower_layer < 8) ? lower_layer : focus;
+		lower_layer = (lower_layer >= 0 && lower_layer < Map.LAYER_MAX) ? lower_layer : focus;
 		Vector2 far = Map.tLAYER_POSITION[LATERAL_CENTER, focus, FAR_LAYER] * per
 					+ Map.tLAYER_POSITION[LATERAL_CENTER, lower_layer, FAR_LAYER] * (1f - per);
 		Vector2 origin = Map.tLAYER_POSITION[LATERAL_CENTER, (int)eLAYER.LV0, FAR_LAYER];

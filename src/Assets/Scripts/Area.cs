@@ -168,7 +168,7 @@ public class Area : Module
 
 	static public void InitAreaBuilding()
 	{
-		for (int layer_index = 0; layer_index < 8; layer_index++)
+		for (int layer_index = 0; layer_index < Map.LAYER_MAX; layer_index++)
 		{
 			for (int building_index = 0; building_index < Layer.BUILDING_MAX[layer_index]; building_index++)
 			{
@@ -1566,7 +1566,7 @@ public class Area : Module
 				for (int i = 0; i < (int)Character.eTYPE.MAX; i++)
 				{
 					Character.eTYPE ch_type = (Character.eTYPE)i;
-					if (d.Area(ch_type) == Data.eAREA.INDOOR && d.Focus(ch_type) == 3)
+					if (d.Area(ch_type) == Data.eAREA.INDOOR && d.Focus(ch_type) == (int)eLAYER.LV3)
 					{
 						Area ch_indoor = o.IndoorArea(character[i]);
 						if (ch_indoor != null && ch_indoor._category == Data.eAREA.SECRET)
@@ -1675,7 +1675,7 @@ public class Area : Module
 					}
 				}
 
-				if (_layer == 7)
+				if (_layer == (int)eLAYER.LV7)
 				{
 					fog[6].enabled = false;
 					fog[7].enabled = false;
@@ -1809,7 +1809,7 @@ public class Area : Module
 				}
 			}
 
-			if (_layer == 7)
+			if (_layer == (int)eLAYER.LV7)
 			{
 				fog[6].enabled = true;
 				fog[7].enabled = true;
