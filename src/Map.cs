@@ -1083,30 +1083,30 @@ public class Map : Module {
 
 	private UnityEngine.Vector2 GetLayerPosition(float x_per, int focus, eLATERAL lateral, int layer) {
 
-		UnityEngine.Vector2 layer_pos = tLAYER_POSITION[2, focus, layer];
+		UnityEngine.Vector2 layer_pos = tLAYER_POSITION[(int)eLATERAL.C, focus, layer];
 
 		if (lateral == eLATERAL.LL) {// LATERAL isType{Left, Right}×
 			                          // スケール処理
 			if (x_per != 1f) {
-				layer_pos = (tLAYER_POSITION[1, focus, layer] * x_per) + (tLAYER_POSITION[0, focus, layer] * (1f - x_per));
+				layer_pos = (tLAYER_POSITION[(int)eLATERAL.L, focus, layer] * x_per) + (tLAYER_POSITION[(int)eLATERAL.LL, focus, layer] * (1f - x_per));
 			} else if (x_per == 1f) {
 				// ポイント3の位置を代入
-				layer_pos = tLAYER_POSITION[1, focus, layer];
+				layer_pos = tLAYER_POSITION[(int)eLATERAL.L, focus, layer];
 			}
 		} else if (lateral == eLATERAL.L) { // LATERAL isType{Left, Right}
 			if (x_per != 1f) {
-				layer_pos = (tLAYER_POSITION[2, focus, layer] * x_per) + (tLAYER_POSITION[1, focus, layer] * (1f - x_per));
+				layer_pos = (tLAYER_POSITION[(int)eLATERAL.C, focus, layer] * x_per) + (tLAYER_POSITION[(int)eLATERAL.L, focus, layer] * (1f - x_per));
 			}
 		} else if (lateral == eLATERAL.R) {
 			if (x_per != 1f) {
-				layer_pos = (tLAYER_POSITION[2, focus, layer] * x_per) + (tLAYER_POSITION[3, focus, layer] * (1f - x_per));
+				layer_pos = (tLAYER_POSITION[(int)eLATERAL.C, focus, layer] * x_per) + (tLAYER_POSITION[(int)eLATERAL.R, focus, layer] * (1f - x_per));
 			}
 
 		} else if (lateral == eLATERAL.RR) {
 			if (x_per != 1f) {
-				layer_pos = (tLAYER_POSITION[3, focus, layer] * x_per) + (tLAYER_POSITION[4, focus, layer] * (1f - x_per));
+				layer_pos = (tLAYER_POSITION[(int)eLATERAL.R, focus, layer] * x_per) + (tLAYER_POSITION[(int)eLATERAL.RR, focus, layer] * (1f - x_per));
 			} else if (x_per == 1f) {
-				layer_pos = tLAYER_POSITION[3, focus, layer];
+				layer_pos = tLAYER_POSITION[(int)eLATERAL.R, focus, layer];
 			}
 		}
 
