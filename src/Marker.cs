@@ -21,7 +21,7 @@ public class Marker : MonoBehaviour
 
     public static Marker Set(Transform parent, Vector2 pos, Marker prefab)
     {
-        Marker marker = Instantiate(prefab, parent) as Marker;
+        Marker marker = Instantiate(prefab, parent);
         marker.Init(pos);
         marker.sprite = marker.GetSpriteRenderer();
         return marker;

@@ -59,7 +59,7 @@ public class Title : Module {
 
     public void OpeningRoll() {
         state = eSTATE.OPENING;
-        text = Instantiate(text_prefab, transform, false) as CustomText;
+        text = Instantiate(text_prefab, transform, false);
         text.Init();
         text.Clear(0);
         text.SetTiming(null, 0.1f, 0.1f);

@@ -124,9 +124,9 @@ public class DispManager : Module
 		{
 			GameObject obj = Resources.Load( "prefabs/op_ui_band_horizontal") as GameObject;
 			
-			GameObject ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;
+			GameObject ins = Instantiate( obj, o.camera_ui.transform, false );
 			band_1 = ins.GetComponent<SpriteRenderer>();	
-			ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;
+			ins = Instantiate( obj, o.camera_ui.transform, false );
 			band_2 = ins.GetComponent<SpriteRenderer>();	
 
 			band_1.flipY = true;
@@ -137,9 +137,9 @@ public class DispManager : Module
 		{
 			GameObject obj = Resources.Load( "prefabs/op_ui_band_vertical") as GameObject;
 
-			GameObject ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;
+			GameObject ins = Instantiate( obj, o.camera_ui.transform, false );
 			band_1 = ins.GetComponent<SpriteRenderer>();
-			ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;
+			ins = Instantiate( obj, o.camera_ui.transform, false );
 			band_2 = ins.GetComponent<SpriteRenderer>();	
 			
 			band_1.flipX = true;
@@ -183,9 +183,9 @@ public class DispManager : Module
 		}
 		GameObject obj = Resources.Load( "prefabs/sp_event_band") as GameObject;
 			
-		GameObject ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;
+		GameObject ins = Instantiate( obj, o.camera_ui.transform, false );
 		event_band_top = ins.GetComponent<Animation>();	
-		ins = Instantiate( obj, o.camera_ui.transform, false ) as GameObject;	
+		ins = Instantiate( obj, o.camera_ui.transform, false );	
 		event_band_bottom = ins.GetComponent<Animation>();
 
 		// 下はY位置を逆に

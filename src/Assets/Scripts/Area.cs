@@ -1611,7 +1611,7 @@ public class Area : Module
 			if (map.Target() == ch || (force == true && ch == null))
 			{
 				ClearIndoor();
-				_indoor = Instantiate(_indoor_prefab, transform, false) as Area;
+				_indoor = Instantiate(_indoor_prefab, transform, false);
 				_indoor.name = _indoor_prefab.name;
 				_indoor.Init();
 				_indoor._exterior = this;
