@@ -518,8 +518,7 @@ public class Map : Module {
 	private void SetCameraSize() {
 		if (o.d.mode != Data.eMODE.GAME
 			&& _target._type != Character.eTYPE.HERO && _target._type != Character.eTYPE.WITCH) {
-            float value = OrthographicSize(Data.eMODE.GAME, eSPECIFIC_CAMERA.NONE, _specific_type, false);
-            SetCameraOrhgraphicSize(value, Utils.Speed(TITLE_CAMERA_SPEED));
+            SetCameraOrhgraphicSize(OrthographicSize(Data.eMODE.GAME, eSPECIFIC_CAMERA.NONE, _specific_type, false), Utils.Speed(TITLE_CAMERA_SPEED));
 		} else {
             float size = OrthographicSize(o.d.mode, _specific, _specific_type, _opening_end);
 			if (!SetOpeningCameraSize()) {

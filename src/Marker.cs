@@ -29,16 +29,14 @@ public class Marker : MonoBehaviour
 
     public static Marker SetAreaMarker(Transform parent, Vector2 pos)
     {
-        string path = "prefabs/marker";
-        GameObject obj = Resources.Load(path) as GameObject;
+        GameObject obj = Resources.Load("prefabs/marker") as GameObject;
         return Set(parent, pos, obj.GetComponent<Marker>());
     }
 
     //child marker
     public static Marker SetChMarker(Transform parent, Vector2 pos)
     {
-        string path = "prefabs/marker_ch";
-        GameObject obj = Resources.Load(path) as GameObject;
+        GameObject obj = Resources.Load("prefabs/marker_ch") as GameObject;
         Marker marker = Set(parent, pos, obj.GetComponent<Marker>());
         marker.gameObject.layer = parent.gameObject.layer;
         return marker;
@@ -47,8 +45,7 @@ public class Marker : MonoBehaviour
     public static Marker SetAbsenceMarker(Transform parent, Marker prefab, Vector2 pos)
     {
         Marker marker = Set(parent, pos, prefab.GetComponent<Marker>());
-        SpriteRenderer sp = marker.GetSpriteRenderer();
-        sp.sprite = rock_sprite;
+        marker.GetSpriteRenderer().sprite = rock_sprite;
 
         return marker;
     }
@@ -56,8 +53,7 @@ public class Marker : MonoBehaviour
     public static Marker SetSleepingMarker(Transform parent, Marker prefab, Vector2 pos)
     {
         Marker marker = Set(parent, pos, prefab.GetComponent<Marker>());
-        SpriteRenderer sp = marker.GetSpriteRenderer();
-        sp.sprite = zzz_sprite;
+        marker.GetSpriteRenderer().sprite = zzz_sprite;
 
         return marker;
     }

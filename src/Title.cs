@@ -88,8 +88,7 @@ public class Title : Module {
             logo.Play("title_hide");
             EndTitle();
         } else {
-            BoxCollider2D bc = GetComponent<BoxCollider2D>();
-            bc.enabled = true;
+            GetComponent<BoxCollider2D>().enabled = true;
         }
     }
     public void HideTitleLogo() {
@@ -98,8 +97,7 @@ public class Title : Module {
             logo["title_hide"].speed = -1.5f;
             logo.Play("title_hide");
         } else {
-            BoxCollider2D bc = GetComponent<BoxCollider2D>();
-            bc.enabled = false;
+            GetComponent<BoxCollider2D>().enabled = false;
         }
     }
 

@@ -1166,8 +1166,7 @@ public class Area : Module
 
 		for (int i = 0; i < via_inspector.Length - 1; i++)
 		{
-			bool ret = Utils.DotDistance(ch.transform.localPosition, via_inspector[i].route_pos, via_inspector[i + 1].route_pos);
-			if (ret == true)
+			if (Utils.DotDistance(ch.transform.localPosition, via_inspector[i].route_pos, via_inspector[i + 1].route_pos) == true)
 			{
 				return true;
 			}
@@ -1525,13 +1524,11 @@ public class Area : Module
 	Area GetExitAudioArea()
 	{
 		Transform t = layer[_layer].transform.FindChild(_exit_audio_area_name);
-		Area a = t.GetComponent<Area>();
-		return a;
+		return t.GetComponent<Area>();
 	}
 	Area GetExitArea()
 	{
-		Area a = GameObject.Find(_exit_area_name).GetComponent<Area>();
-		return a;
+		return GameObject.Find(_exit_area_name).GetComponent<Area>();
 	}
 
 	public Area GetIndoorCurrent(Area cur)
@@ -2399,13 +2396,11 @@ public class Area : Module
 
 	public void SetMorning()
 	{
-		Animation ani = _indoor.GetComponent<Animation>();
-		ani.Play("house_8_castle_last");
+		_indoor.GetComponent<Animation>().Play("house_8_castle_last");
 	}
 	public void SetSadEnd()
 	{
-		Animation ani = _indoor.GetComponent<Animation>();
-		ani.Play("house_8_castle_last_sad_end");
+		_indoor.GetComponent<Animation>().Play("house_8_castle_last_sad_end");
 	}
 
 	public void SetAbsence(bool absence)
