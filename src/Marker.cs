@@ -4,14 +4,14 @@ public class Marker : MonoBehaviour
 {
     //marker
     public static Sprite zzz_sprite = null;
-    public static Sprite rock_sprite = null;
+    public static Sprite absence_sprite = null;
     public SpriteRenderer sprite;
     public bool moving = false;
 
     public static void Init()
     {
         zzz_sprite = o.d.GetTexture("op_building_zzz");		//sleeping
-        rock_sprite = o.d.GetTexture("op_building_absence");		//stoped
+        absence_sprite = o.d.GetTexture("op_building_absence");		//stoped
     }
 
     public void Init(Vector2 pos)
@@ -45,7 +45,7 @@ public class Marker : MonoBehaviour
     public static Marker SetAbsenceMarker(Transform parent, Marker prefab, Vector2 pos)
     {
         Marker marker = Set(parent, pos, prefab.GetComponent<Marker>());
-        marker.GetSpriteRenderer().sprite = rock_sprite;
+        marker.GetSpriteRenderer().sprite = absence_sprite;
 
         return marker;
     }

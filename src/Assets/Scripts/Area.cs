@@ -1696,18 +1696,18 @@ public class Area : Module
 
 	public void ExitIndoor(Character ch, bool force, bool dont_undo_building_color = false)
 	{
-		Area t = this;
+		Area building = this;
 		if(_regular_entrance != null)
 		{
-			t = _regular_entrance;
+			building = _regular_entrance;
 		}
 
-		if (ch == null && force || t._building_ch_list.Contains(ch))
+		if (ch == null && force || building._building_ch_list.Contains(ch))
 		{
-			t.ExecuteExitIndoor(ch, force, dont_undo_building_color);
+			building.ExecuteExitIndoor(ch, force, dont_undo_building_color);
 		}
 
-		if (ch != null && t != this && dont_undo_building_color == false)
+		if (ch != null && building != this && dont_undo_building_color == false)
 		{
 			d.SetArea(_outdoor_area, ch._type);
 		}
