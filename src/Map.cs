@@ -1989,7 +1989,7 @@ public class Map : Module {
 		} else {
 			_wall_transparent[piller] = eCTRL.OFF;
             o.piller_inner[piller].gameObject.SetActive(false);
-			if (piller == 0) {
+			if (piller == WALL_L) {
 				o.layer[(int)eLAYER.LV0].Hide(o.layer[(int)eLAYER.LV0].house[0].gameObject);
 			}
 			o.piller_stairs[piller].gameObject.SetActive(false);
@@ -2078,7 +2078,7 @@ public class Map : Module {
 	public void SetWallDefault(int LR) {
 		o.wall[LR].gameObject.SetActive(true);
 		o.piller_inner[LR].gameObject.SetActive(false);
-		if (LR == 0) {
+		if (LR == WALL_L) {
 			o.layer[(int)eLAYER.LV0].Hide(o.layer[(int)eLAYER.LV0].house[0].gameObject);
 		}
 		o.piller_stairs[LR].gameObject.SetActive(false);
@@ -2089,7 +2089,7 @@ public class Map : Module {
 			SetLayer1WallColor(UnityEngine.Color.black);
 			o.piller_inner[piller].color = UnityEngine.Color.white;
 			o.piller_inner[piller].gameObject.SetActive(true);
-			if (piller == 0) {
+			if (piller == WALL_L) {
 				o.layer[(int)eLAYER.LV0].Show(o.layer[(int)eLAYER.LV0].house[0].gameObject);
 				o.layer[(int)eLAYER.LV0].house[0].sprite.color = UnityEngine.Color.white;
 			}
@@ -2098,7 +2098,7 @@ public class Map : Module {
 		} else {
 			_piller_inner_light_ctrl[piller] = eCTRL.OFF;
 			o.piller_inner[piller].color = UnityEngine.Color.black;
-			if (piller == 0) {
+			if (piller == WALL_L) {
 				o.layer[(int)eLAYER.LV0].Hide(o.layer[(int)eLAYER.LV0].house[0].gameObject);
 			}
 		}
