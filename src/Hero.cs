@@ -433,7 +433,7 @@ public class Hero : Mob
 
     public void SetBubble()
     {
-        ParticleScaler b = Instantiate(_bubble, transform.parent) as ParticleScaler;
+        ParticleScaler b = Instantiate(_bubble, transform.parent);
 
         b.transform.position = transform.position;
 
@@ -844,7 +844,7 @@ public class Hero : Mob
         if (_boat == null)
         {
             GameObject boat_obj = (GameObject)Resources.Load("prefabs/sp_queen_boat");
-            _boat = (Instantiate(boat_obj, transform, false) as GameObject).GetComponent<Animation>();
+            _boat = Instantiate(boat_obj, transform, false).GetComponent<Animation>();
 
             _boat.Play("queen_boat");
         }
@@ -864,7 +864,7 @@ public class Hero : Mob
         if (_drop_ax == null)
         {
             GameObject drop_ax_obj = (GameObject)Resources.Load("prefabs/sp_drop_ax");
-            _drop_ax = (Instantiate(drop_ax_obj, transform, false) as GameObject).GetComponent<Animation>();
+            _drop_ax = Instantiate(drop_ax_obj, transform, false).GetComponent<Animation>();
 
             _drop_ax.Play("drop_ax");
         }
@@ -945,7 +945,7 @@ public class Hero : Mob
     public static void BadEndStart(Data.eEVENT events, int queue_index, int value)
     {
         GameObject bad_end = (GameObject)Resources.Load("prefabs/op_bad_end_fog");
-        Character._opening_fog = (Instantiate( bad_end, o.GetHero().transform, false) as GameObject).GetComponent<Animation>();
+        Character._opening_fog = Instantiate( bad_end, o.GetHero().transform, false).GetComponent<Animation>();
         Character._opening_fog["opening_fog"].normalizedTime = 0.0f;
         Character._opening_fog["opening_fog"].speed = 1.0f;
         Character._opening_fog.Play("opening_fog");
@@ -970,7 +970,7 @@ public class Hero : Mob
     public static void BadEndRun(Data.eEVENT events, int queue_index, int value)
     {
         GameObject bad_end_scroch = (GameObject)Resources.Load("prefabs/sp_curse_end");
-        scorch = (Instantiate(bad_end_scroch, o.GetHero().transform, false) as GameObject).GetComponent<Animator>();
+        scorch = Instantiate(bad_end_scroch, o.GetHero().transform, false).GetComponent<Animator>();
         Utils.Play(scorch, "curse_end");
     }
 
@@ -1027,7 +1027,7 @@ public class Hero : Mob
     public static void QueenVoice(Data.eEVENT events, int queue_index, int value)
     {
         GameObject queen_effect = (GameObject)Resources.Load("prefabs/sp_queen_voice");
-        queen_voice = (Instantiate(queen_effect, o.camera_ui.transform, false) as GameObject).GetComponent<CustomText>();
+        queen_voice = Instantiate(queen_effect, o.camera_ui.transform, false).GetComponent<CustomText>();
         queen_voice.Init();
         queen_voice.Clear(0.0f);
         queen_voice.SetTiming(null);
@@ -1043,7 +1043,7 @@ public class Hero : Mob
     {
         GameObject obj = (GameObject)Resources.Load("prefabs/op_noma");
 
-        GameObject sprite = Instantiate(obj, transform, false) as GameObject;
+        GameObject sprite = Instantiate(obj, transform, false);
         sprite.name = obj.name;
     }
 

@@ -36,7 +36,7 @@ public static class Notice
 			Object.Destroy(_obj);
 
 		GameObject resource = (GameObject)Resources.Load(PREFAB);
-		_obj = Object.Instantiate(resource, o.camera_ui.transform, false) as GameObject;
+		_obj = Object.Instantiate(resource, o.camera_ui.transform, false);
 		_text = _obj.transform.FindChild("text").GetComponent<CustomText>();
 		_text.Init();
 		_text.Clear(0f);

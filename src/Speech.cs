@@ -276,7 +276,7 @@ public class Speech : MonoBehaviour
 		if (_subtitles == null)
 		{
 			GameObject prefab = (GameObject)Resources.Load("prefabs/sp_free_subtitles");
-			_subtitles = (Instantiate(prefab, o.camera_ui.transform, false) as GameObject).GetComponent<CustomText>();
+			_subtitles = Instantiate(prefab, o.camera_ui.transform, false).GetComponent<CustomText>();
 			_subtitles.Init();
 			_subtitles.Clear(0f);
 			_subtitles.SetTiming(null, _next_str_timing, _new_line_timing);

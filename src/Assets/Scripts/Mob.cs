@@ -1381,7 +1381,7 @@ public class Mob : Character
                 if (this._vases_text == null)
                 {
                     GameObject prefab = Resources.Load("prefabs/cat_vases_text") as GameObject;
-                    this._vases_text = (Instantiate(prefab, this.transform, false) as GameObject).GetComponent<CustomText>();
+                    this._vases_text = Instantiate(prefab, this.transform, false).GetComponent<CustomText>();
                 }
 
                 this._vases_text.Init();
@@ -1405,7 +1405,7 @@ public class Mob : Character
         if (action == 0)
         {
             GameObject prefab = Resources.Load("prefabs/op_glitter") as GameObject;
-            Animation glitter = (Instantiate(prefab, this.transform, false) as GameObject).GetComponent<Animation>();
+            Animation glitter = Instantiate(prefab, this.transform, false).GetComponent<Animation>();
             glitter.gameObject.name = prefab.name;
         }
         else if (action == 1)
@@ -1516,14 +1516,14 @@ public class Mob : Character
         if (value == 0)
         {
             GameObject prefab = Resources.Load("prefabs/sp_curse_off") as GameObject;
-            curse_off = (Instantiate(prefab, transform, false) as GameObject).GetComponent<Animator>();
+            curse_off = Instantiate(prefab, transform, false).GetComponent<Animator>();
             curse_off.transform.FindChild("curse").GetComponent<SpriteRenderer>().sortingOrder = this._sprite.sortingOrder + 1;
             Utils.Play(curse_off, "curse_off", 1.0f);
         }
         else
         {
             GameObject prefab = Resources.Load("prefabs/sp_curse_on") as GameObject;
-            curse_off = (Instantiate(prefab, transform, false) as GameObject).GetComponent<Animator>();
+            curse_off = Instantiate(prefab, transform, false).GetComponent<Animator>();
             curse_off.transform.FindChild("curse").GetComponent<SpriteRenderer>().sortingOrder = this._sprite.sortingOrder + 1;
             Utils.Play(curse_off, "curse_on", 1.0f);
         }

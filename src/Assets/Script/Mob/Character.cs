@@ -658,7 +658,7 @@ public class Character : Module
             SetLayerList();
         }
 
-        transform.parent = o.layer[(int)o.d.Focus(_type)].transform;
+        transform.parent = o.layer[o.d.Focus(_type)].transform;
         Vector2 pos = o.map.LocalPos(transform.position, o.d.Focus(_type));
         SetLocalPos(new Vector3(pos.x, pos.y, depth));
 
@@ -822,7 +822,7 @@ public class Character : Module
                             {
                                 _talk_random_index = 0;
                             }
-                            MetaText text = (MetaText)data.text[_talk_random_index];
+                            MetaText text = data.text[_talk_random_index];
                             _text_list.Add(text);
                             _talk_random_index++;
                         }
@@ -832,7 +832,7 @@ public class Character : Module
 
                         // 話しかけられたときの吹き出しの逆三角形の部分
                         GameObject prefab = (GameObject)Resources.Load("prefabs/serif_arrow");
-                        _speech.arrow = (Instantiate(prefab, _speech.transform, false) as GameObject).GetComponent<Arrow>();
+                        _speech.arrow = Instantiate(prefab, _speech.transform, false).GetComponent<Arrow>();
                         _speech.arrow.Init();
                         _speech.arrow.ArrowPause();
 
@@ -1266,32 +1266,32 @@ public class Character : Module
         }
         if (character_marial == Data.eMATERIAL.NORMAL)
         {
-            _sprite.material = (Material)o.character_normal_material;
+            _sprite.material = o.character_normal_material;
             _sprite.color = Utils.Color(255f, 255f, 255f, _sprite.color.a);
             o.d.SetCharacterMaterial(character_marial, _type);
             _sprite.color = Utils.Color(255f, 255f, 255f, _sprite.color.a);// SetCharacterMaterial から値が書き換わってしまっている
         }
         else if (character_marial == Data.eMATERIAL.LIGHT)
         {
-            _sprite.material = (Material)o.character_light_material;
+            _sprite.material = o.character_light_material;
             o.d.SetCharacterMaterial(character_marial, _type);
             _sprite.color = Utils.Color(178f, 139f, 122f, _sprite.color.a);
         }
         else if (character_marial == Data.eMATERIAL.LIGHT_DARK)
         {
-            _sprite.material = (Material)o.character_light_material;
+            _sprite.material = o.character_light_material;
             o.d.SetCharacterMaterial(character_marial, _type);
             _sprite.color = Utils.Color(81f, 67f, 61f, _sprite.color.a);
         }
         else if (character_marial == Data.eMATERIAL.BRIGHT)
         {
-            _sprite.material = (Material)o.character_light_material;
+            _sprite.material = o.character_light_material;
             o.d.SetCharacterMaterial(character_marial, _type);
             _sprite.color = Utils.Color(255f, 255f, 255f, _sprite.color.a);
         }
         else if (character_marial == Data.eMATERIAL.DARK_RED)
         {
-            _sprite.material = (Material)o.character_light_material;
+            _sprite.material = o.character_light_material;
             o.d.SetCharacterMaterial(character_marial, _type);
             _sprite.color = Utils.Color(220f, 67f, 61f, _sprite.color.a);
         }
