@@ -127,8 +127,7 @@ public class CustomText : Module
             else
             {   //한번에 나타나는 연출
                 _elapsed_time += Time.deltaTime * o.d.time_speed;
-                float a = _elapsed_time / _limit;
-                ChgAlpha(a);
+                ChgAlpha(_elapsed_time / _limit);
                 if (_text_mesh.color.a >= DEFAULT_ALPHA)
                 {
                     ChgAlpha(DEFAULT_ALPHA);

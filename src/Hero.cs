@@ -478,8 +478,7 @@ public class Hero : Mob
             }
         }
 
-        AnimationClip clip = new_index == 0 ? stay[0] : array[Random.Range(0, new_index)];
-        return clip;
+        return new_index == 0 ? stay[0] : array[Random.Range(0, new_index)];
     }
 
     bool PlayAnimation(eSTATE state)
@@ -1043,8 +1042,7 @@ public class Hero : Mob
     {
         GameObject obj = (GameObject)Resources.Load("prefabs/op_noma");
 
-        GameObject sprite = Instantiate(obj, transform, false);
-        sprite.name = obj.name;
+        Instantiate(obj, transform, false).name = obj.name;
     }
 
     public void RemoveQueenName()

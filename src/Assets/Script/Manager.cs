@@ -106,8 +106,7 @@ public class Manager : Module {
 		if(obj!=null){
 			Area _area = obj.GetComponent<Area>();
 			if(o.map.Target()._state == Character.eSTATE.FISHING){
-				Hero v_hero = o.map.Target() as Hero;
-				v_hero.TouchFishing(_area,pos);
+				(o.map.Target() as Hero).TouchFishing(_area,pos);
 				o.pointer.SetPointer(pos);
 			}else if(!o.GetHero().IsTalking() && o.map.Target().MoveArea(_area,pos,touch_up)){
 				o.pointer.SetPointer(pos);

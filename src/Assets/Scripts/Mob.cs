@@ -319,8 +319,7 @@ public class Mob : Character
                             {
                                 if (via.big_loop_limit == -1)
                                 {
-                                    int nn = this.tTRIGGER_ID[(int)via.big_loop_trigger_id];
-                                    this.Trigger(nn);
+                                    this.Trigger(this.tTRIGGER_ID[(int)via.big_loop_trigger_id]);
                                 }
                                 else
                                 {
@@ -338,8 +337,7 @@ public class Mob : Character
                                     {
                                         o.d.SetViaLoopCount(loop_count, this._type);
 
-                                        int nn = this.tTRIGGER_ID[(int)via.big_loop_trigger_id];
-                                        this.Trigger(nn);
+                                        this.Trigger(this.tTRIGGER_ID[(int)via.big_loop_trigger_id]);
                                     }
                                 }
                             }
@@ -347,8 +345,7 @@ public class Mob : Character
                             {
                                 if (Utils.IsValidEvent(via.event_list[0].list))
                                 {
-                                    int nn = this.tTRIGGER_ID[(int)via.trigger_id];
-                                    this.Trigger(nn);
+                                    this.Trigger(this.tTRIGGER_ID[(int)via.trigger_id]);
                                 }
                                 else
                                 {
@@ -359,8 +356,7 @@ public class Mob : Character
                             {
                                 if (Monitoring(via))
                                 {
-                                    int nn = this.tTRIGGER_ID[(int)via.trigger_id];
-                                    this.Trigger(nn);
+                                    this.Trigger(this.tTRIGGER_ID[(int)via.trigger_id]);
                                 }
                             }
                             else if (via.type == Via.eTYPE.ANIMATION)
@@ -383,8 +379,7 @@ public class Mob : Character
                                 }
                                 else
                                 {
-                                    int nn = o.character[(int)via.trigger_ch].tTRIGGER_ID[(int)via.trigger_id];
-                                    o.character[(int)via.trigger_ch].Trigger(nn);
+                                    o.character[(int)via.trigger_ch].Trigger(o.character[(int)via.trigger_ch].tTRIGGER_ID[(int)via.trigger_id]);
                                 }
 
                                 if (via.trigger_ch != this._type)

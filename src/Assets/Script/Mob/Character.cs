@@ -822,8 +822,7 @@ public class Character : Module
                             {
                                 _talk_random_index = 0;
                             }
-                            MetaText text = data.text[_talk_random_index];
-                            _text_list.Add(text);
+                            _text_list.Add(data.text[_talk_random_index]);
                             _talk_random_index++;
                         }
 
@@ -1127,8 +1126,7 @@ public class Character : Module
         {
             if (force || !_audio.isPlaying)
             {
-                AudioClip clip = GetAudioClip(type, index);
-                _audio.clip = clip;
+                _audio.clip = GetAudioClip(type, index);
                 _audio.loop = loop;
                 _audio.Play();
             }
