@@ -1033,7 +1033,7 @@ public class Hero : Mob
         queen_voice.Read(o.ts.VasesText(2));
     }
 
-    public static void DestroyQueenVoice(Data.eEVENT events, int queue_inde, int valuex)
+    public static void DestroyQueenVoice(Data.eEVENT events, int queue_index, int value)
     {
         Destroy(queen_voice.gameObject);
     }

@@ -40,14 +40,14 @@ public class Manager : Module {
 			o.ui.Touched(_prev_pos,UI.eTOUCH.DOWN,0f);
 		}else if (o.d.pause == 0 && Input.GetMouseButton (0)) {
 			Vector2 pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-			float w = Vector3.Distance (pos, _prev_pos);
-			o.ui.Touched(pos,UI.eTOUCH.CONT,w);
+			float distance = Vector3.Distance (pos, _prev_pos);
+			o.ui.Touched(pos,UI.eTOUCH.CONT,distance);
 			_prev_pos = pos;
 		}else if (Input.GetMouseButtonUp (0)) {
 			Touching = false;
 			Vector2 pos = Camera.main.ScreenToWorldPoint (Input.mousePosition);
-            float w = Vector2.Distance(pos, _down_pos);
-            if (!o.ui.Touched(pos, UI.eTOUCH.UP, w) && w < 15f && o.d.pause == 0) {
+            float distance = Vector2.Distance(pos, _down_pos);
+            if (!o.ui.Touched(pos, UI.eTOUCH.UP, distance) && distance < 15f && o.d.pause == 0) {
                 GameObject obj = Utils.GetObject (Camera.main, pos, UI.MASK_ITEM);
 				if(obj!=null){
 					Item _item = obj.GetComponent<Item>();
