@@ -796,13 +796,13 @@ public class Character : Module
                         else
                         {
                             data = _first_talk_data;
-                            o.d.SetFirstTalk(Data.FOCUS_1, _type);
+                            o.d.SetFirstTalk(Data.ON, _type);
                         }
                     }
                     else
                     {
                         data = GetTalkData(priority);
-                        o.d.SetFirstTalk(Data.FOCUS_1, _type);
+                        o.d.SetFirstTalk(Data.ON, _type);
                     }
                     if (data != null)
                     {
