@@ -1111,10 +1111,10 @@ public class Mob : Character
 
             case Via.eACTION.HERO_START:
                 {
-                    var clone = o.layer[Data.FOCUS_2].transform.FindChild(o.d.current_area);
-                    if (clone != null)
+                    var area_trans = o.layer[Data.FOCUS_2].transform.FindChild(o.d.current_area);
+                    if (area_trans != null)
                     {
-                        Area area = clone.GetComponent<Area>();
+                        Area area = area_trans.GetComponent<Area>();
                         Area.SetCurrent(area, this._ad);
                     }
 
