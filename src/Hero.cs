@@ -113,7 +113,7 @@ public class Hero : Mob
         Utils.Stop(_animator);
         timeout = false;
 
-        if (o.d.Focus(_type) == Data.FOCUS_2 && o.d.Area(_type) == Data.eAREA.ITEM
+        if (o.d.Focus(_type) == (int)eLAYER.LV2 && o.d.Area(_type) == Data.eAREA.ITEM
             && _ad.current.gameObject.name == "road" )
         {
             o.d.SetArea(Data.eAREA.ROAD, _type);
@@ -456,10 +456,10 @@ public class Hero : Mob
         int count = _clip_stay.Length;
         bool area_condition = o.d.Area(_type) == Data.eAREA.ISLAND
             || o.d.Area(_type) == Data.eAREA.SECRET;
-        bool focus_condition = o.d.Focus(_type) == Data.FOCUS_0
+        bool focus_condition = o.d.Focus(_type) == (int)eLAYER.LV0
             && (o.d.Area(_type) == Data.eAREA.L1_BRIDGE_TOP || o.d.Area(_type) == Data.eAREA.ROAD);
         bool laterarl_condition = o.d.laterarl == Map.eLATERAL.RR
-            && (o.d.Focus(_type) == 4 || o.d.Focus(_type) == 5);
+            && (o.d.Focus(_type) == (int)eLAYER.LV4 || o.d.Focus(_type) == (int)eLAYER.LV5);
 
         if (area_condition || focus_condition || laterarl_condition)
         {

@@ -143,7 +143,7 @@ public class UI :Module
 		}
 		if(o.d.mode == Data.eMODE.TITLE){
 			GameObject resource = (GameObject)Resources.Load("prefabs/title");
-			_title = (Instantiate(resource,o.camera_ui.transform,false) as GameObject).GetComponent<Title>();
+			_title = Instantiate(resource,o.camera_ui.transform,false).GetComponent<Title>();
 			_title.Init();
 			if(o.d.Event(Data.eEVENT.PROLOGUE)==0){
 				_title.OpeningRoll();
@@ -292,7 +292,7 @@ public class UI :Module
 			//時間を早く
 			if( _first_forward_obj == null){
 				GameObject resource = (GameObject)Resources.Load("prefabs/first_forward_img");
-				_first_forward_obj = Instantiate(resource,o.camera_ui.transform,false) as GameObject;
+				_first_forward_obj = Instantiate(resource,o.camera_ui.transform,false);
 				_first_forward.sprite = FIRST_FORWARD_PUSH;
 				if(o.d.mode == Data.eMODE.TITLE_TO_GAME || 
 				  (o.d.mode == Data.eMODE.OPENING && (o.map.Target()._type == Character.eTYPE.HERO || o.map.Target()._type == Character.eTYPE.WITCH)) ){
@@ -374,7 +374,7 @@ public class UI :Module
 
 	public void ShowBox(bool target_desc=false){
 		GameObject resource = (GameObject)Resources.Load("prefabs/box");
-		GameObject box_obj = Instantiate(resource,o.camera_ui.transform,false) as GameObject;
+		GameObject box_obj = Instantiate(resource,o.camera_ui.transform,false);
 
 		o.sound.BoxOneShot( SoundListener.eBOX_SE.OPEN    );
 
@@ -672,7 +672,7 @@ public class UI :Module
 		GameObject resource = null;
 		resource = (GameObject)Resources.Load("prefabs/introduct_character");
 
-		GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false) as GameObject;
+		GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false);
 		_introduction = introduct_obj.GetComponent<Animation>();
 		_introduction.Play();
 		SetIntroductPos( o.dm.ScreenLeftTop, o.dm.ScreenRightBottom );
@@ -698,7 +698,7 @@ public class UI :Module
 			current_spot = spot;
 			resource = (GameObject)Resources.Load("prefabs/introduct_spot");
 	
-			GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false) as GameObject;
+			GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false);
 			_introduction_spot = introduct_obj.GetComponent<Animation>();
 			_introduction_spot.Play();
 			SetIntroductPos( o.dm.ScreenLeftTop, o.dm.ScreenRightBottom );
@@ -733,7 +733,7 @@ public class UI :Module
 			GameObject resource = null;
 			resource = (GameObject)Resources.Load("prefabs/introduct_target");
 	
-			GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false) as GameObject;
+			GameObject introduct_obj = Instantiate(resource,o.camera_ui.transform,false);
 			_introduction_target = introduct_obj.GetComponent<Animation>();
 			_introduction_target.Play();
 			TextMesh m = introduct_obj.transform.FindChild("text").GetComponent<TextMesh>();

@@ -872,13 +872,13 @@ public class Mob : Character
                         o.IndoorArea(this).SetIndoorActive(false);
 
                         GameObject prefab = Resources.Load("prefabs/op_opening_fog") as GameObject;
-                        _opening_fog = Instantiate(prefab, o.layer[Data.FOCUS_2].transform, false).GetComponent<Animation>();
+                        _opening_fog = Instantiate(prefab, o.layer[(int)eLAYER.LV2].transform, false).GetComponent<Animation>();
                         _opening_fog["opening_fog"].normalizedTime = 0;
                         _opening_fog["opening_fog"].speed = 1.0f;
                         _opening_fog.Play("opening_fog");
 
                         prefab = Resources.Load("prefabs/op_hero_bed") as GameObject;
-                        _hero_bed = Instantiate(prefab, o.layer[Data.FOCUS_2].transform, false).GetComponent<SpriteRenderer>();
+                        _hero_bed = Instantiate(prefab, o.layer[(int)eLAYER.LV2].transform, false).GetComponent<SpriteRenderer>();
 
                         o.sound.ChangeQuickBGM(SoundListener.eBGM.WITCH);
                     }
@@ -1111,7 +1111,7 @@ public class Mob : Character
 
             case Via.eACTION.HERO_START:
                 {
-                    var area_trans = o.layer[Data.FOCUS_2].transform.FindChild(o.d.current_area);
+                    var area_trans = o.layer[(int)eLAYER.LV2].transform.FindChild(o.d.current_area);
                     if (area_trans != null)
                     {
                         Area area = area_trans.GetComponent<Area>();

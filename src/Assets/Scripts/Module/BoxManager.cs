@@ -194,7 +194,7 @@ public partial class BoxManager : Module {
 	{
 		if(this.help_obj == null) {
 			GameObject obj = (GameObject)Resources.Load("prefabs/box_help");
-			this.help_obj = (Instantiate(obj, parent, false) as GameObject).gameObject;
+			this.help_obj = Instantiate(obj, parent, false);
 		}
 		this.help = _help;
 		this.help_obj.transform.parent = parent;
@@ -206,7 +206,7 @@ public partial class BoxManager : Module {
 	{
 		if(this.help_obj_retry == null) {
 			GameObject obj = (GameObject)Resources.Load("prefabs/box_help_retry");
-			this.help_obj_retry = (Instantiate(obj, parent, false) as GameObject).gameObject;
+			this.help_obj_retry = Instantiate(obj, parent, false);
 		}
 		this.help_obj_retry.transform.parent = parent;
 		this.help_obj_retry.transform.localPosition = new Vector3(pos.x, pos.y, this.help_obj_retry.transform.localPosition.z);
@@ -235,7 +235,7 @@ public partial class BoxManager : Module {
 			HideTips();
 		}
 		GameObject obj = (GameObject)Resources.Load("prefabs/box_tips");
-		this.tips = (Instantiate(obj, o.camera_ui.transform, false) as GameObject).GetComponent<Tips>();
+		this.tips = Instantiate(obj, o.camera_ui.transform, false).GetComponent<Tips>();
 		this.tips.ShowTips(this.help);
 	}
 
@@ -289,7 +289,7 @@ public partial class BoxManager : Module {
 	CustomText SetPurchasesPromptObj()
 	{
 		GameObject obj = (GameObject)Resources.Load("prefabs/box_purchase_success");
-		this.purchases_success = (Instantiate(obj, o.camera_ui.transform, false) as GameObject).gameObject;
+		this.purchases_success = Instantiate(obj, o.camera_ui.transform, false);
 		this.purchases_success.SetActive (true);
 		Animation prompt = this.purchases_success.GetComponent<Animation> ();
 

@@ -142,7 +142,7 @@ public class BoxRegister : Module {
 
 	static BoxRegister Instance() {
 		GameObject obj = Resources.Load("prefabs/box_register") as GameObject;
-		GameObject copy = Instantiate(obj, o.camera_ui.transform, false) as GameObject;
+		GameObject copy = Instantiate(obj, o.camera_ui.transform, false);
 		return copy.GetComponent<BoxRegister>();
 	}
 

@@ -3047,7 +3047,7 @@ public partial class BoxManager : Module {
 			public virtual void Create()
 			{
 				GameObject obj = (GameObject)Resources.Load("prefabs/box_ads");
-				this.obj = (Instantiate(obj, o.camera_ui.transform, false) as GameObject).gameObject;
+				this.obj = Instantiate(obj, o.camera_ui.transform, false);
 				this.obj.SetActive (true);
 				this.anim = this.obj.GetComponent<Animation> ();
 
@@ -3142,7 +3142,7 @@ public partial class BoxManager : Module {
 			{
 				this.ANIMATION_NAME = "box_show_donation";
 				GameObject obj = (GameObject)Resources.Load("prefabs/box_donation");
-				this.obj = (Instantiate(obj, o.camera_ui.transform, false) as GameObject).gameObject;
+				this.obj = Instantiate(obj, o.camera_ui.transform, false);
 				this.obj.SetActive (true);
 				this.anim = this.obj.GetComponent<Animation> ();
 

@@ -324,7 +324,7 @@ public class Item : Module
 	public static Item instantiate(string prefab_name, Transform parent)
 	{
 		var prefab = UnityEngine.Resources.Load(prefab_name) as GameObject;
-		var obj = Object.Instantiate(prefab, parent, false) as GameObject;
+		var obj = Object.Instantiate(prefab, parent, false);
 		var item = obj.GetComponent<Item>();
 		item._animation = item.GetComponent<Animation>();
 		item._animator = item.GetComponent<Animator>();
@@ -509,7 +509,7 @@ public class Item : Module
 	{
 		if (sp != null)
 		{
-			_wait_specific_prefab = Object.Instantiate(sp, transform, false) as SpecificPrefab;
+			_wait_specific_prefab = Object.Instantiate(sp, transform, false);
 			_wait_specific_prefab.Set(this, null);
 			return true;
 		}
