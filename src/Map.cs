@@ -324,7 +324,7 @@ public class Map : Module {
 						} else if (o.d.mode == Data.eMODE.OPENING) {
 							if (UnityEngine.Camera.main.orthographicSize == size) {
 
-								if (o.layer[0].gameObject.layer != UI.LAYER_IGNORE) {
+								if (o.layer[(int)eLAYER.LV0].gameObject.layer != UI.LAYER_IGNORE) {
 									o.layer[(int)eLAYER.LV0].Hide();
 									o.layer[(int)eLAYER.LV1].Hide();
 								}

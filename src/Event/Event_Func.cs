@@ -171,16 +171,16 @@ public static void SpendLight(Data.eEVENT events, int queue_ind, int value) {
     UnityEngine.GameObject obj = null;
     if( value == 0 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_1");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false );
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV4].transform, false );
     } else if( value == 1 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_2");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[4].transform, false );
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV4].transform, false );
     } else if( value == 2 ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_3");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false );
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV5].transform, false );
     } else {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_spend_light_other_4");
-        obj = UnityEngine.Object.Instantiate( prefab, o.layer[5].transform, false );
+        obj = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV5].transform, false );
     }
     obj.GetComponent<SpecificPrefab>().Set(null, null);
 }
@@ -262,7 +262,7 @@ public static void HideAllSpeech(Data.eEVENT events, int queue_index, int value)
 public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int value) {
     if( cover_front == null ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         cover_front.sortingOrder = 11000;
         UnityEngine.Animation anim_cover = cover_front.GetComponent<UnityEngine.Animation>();
         anim_cover["disp_cover_white"].time = 0f;
@@ -270,7 +270,7 @@ public static void SetDispCoverBlack(Data.eEVENT events, int queue_index, int va
         anim_cover.Play("disp_cover_white");
 
         prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_back = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_back = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         anim_cover = cover_back.GetComponent<UnityEngine.Animation>();
         anim_cover["disp_cover_white"].time = 0f;
         anim_cover["disp_cover_white"].speed = 1f;
@@ -345,7 +345,7 @@ public static void SwordSound(Data.eEVENT events, int queue_index, int value) {
 // 魔女アクション
 public static void CastleMorning(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_castle_morning");
-    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.Animation>();
+    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV7].transform, false).GetComponent<UnityEngine.Animation>();
     castle_morning.Play("castle_morning");
 
     o.IndoorArea(o.GetHero()).SetMorning();
@@ -355,7 +355,7 @@ public static void CastleMorning(Data.eEVENT events, int queue_index, int value)
 //城を消す
 public static void CastleSadEnd(Data.eEVENT events, int queue_index, int value) {
     UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_castle_morning");
-    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.Animation>();
+    castle_morning = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV7].transform, false).GetComponent<UnityEngine.Animation>();
     castle_morning.Play("castle_sad_end");
 }
 
@@ -376,7 +376,7 @@ public static void SetDispCoverWhiteFadeout(Data.eEVENT events, int queue_index,
 public static void SetDispCoverBlackFadein(Data.eEVENT events, int queue_index, int value) {//EscTimeAttackで使用する
     if( cover_front == null ) {
         UnityEngine.GameObject prefab = (UnityEngine.GameObject)UnityEngine.Resources.Load("prefabs/sp_disp_cover");
-        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
+        cover_front = UnityEngine.Object.Instantiate( prefab, o.layer[(int)eLAYER.LV7].transform, false).GetComponent<UnityEngine.SpriteRenderer>();
         cover_front.sortingOrder = 10000;
     }
 

@@ -432,7 +432,7 @@ public partial class Event : Module
     public static void CreateLastAgreement(Data.eEVENT events, int queue_index, int value)
     {
         GameObject prefab = (GameObject)Resources.Load("prefabs/sp_last_agreement");
-        subtitles = Instantiate(prefab, o.layer[3].transform, false).GetComponent<CustomText>();
+        subtitles = Instantiate(prefab, o.layer[(int)eLAYER.LV3].transform, false).GetComponent<CustomText>();
         subtitles.Init();
         subtitles.Clear(0);
         subtitles.SetTiming(null, 0.1f, 0.5f, 0);

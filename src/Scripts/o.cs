@@ -246,11 +246,11 @@ public static class o
 		stairs_to_woodcutter = map.transform.FindChild("Layer_4/stairs_to_woodcutter").GetComponent<SpriteRenderer>();
 		underground = map.transform.FindChild("Layer_4/underground").GetComponent<SpriteRenderer>();
 		passage = map.transform.FindChild("Layer_4/underground/passage").GetComponent<SpriteRenderer>();
-		layer[3].Hide(underground.gameObject);
+		layer[(int)eLAYER.LV3].Hide(underground.gameObject);
 		cave = map.transform.FindChild("Layer_4/cave").GetComponent<SpriteRenderer>();
 		cave_upper_rock = map.transform.FindChild("Layer_4/cave/upper_rock").GetComponent<SpriteRenderer>();
 		secret = map.transform.FindChild("Layer_4/secret").gameObject;
-		layer[3].Hide(cave.gameObject);
+		layer[(int)eLAYER.LV3].Hide(cave.gameObject);
 		lake = map.transform.FindChild("Layer_4/lake").GetComponent<SpriteRenderer>();
 		lake_internal = map.transform.FindChild("Layer_4/lake/lake_internal").GetComponent<SpriteRenderer>();
 		lake_internal_2 = map.transform.FindChild("Layer_4/lake/lake_internal_2").GetComponent<SpriteRenderer>();
@@ -259,7 +259,7 @@ public static class o
 		lake_cover_3 = map.transform.FindChild("Layer_4/lake/cover_3").GetComponent<SpriteRenderer>();
 		lake_tree = map.transform.FindChild("Layer_4/lake/lake_tree").GetComponent<SpriteRenderer>();
 		lake_fog = map.transform.FindChild("Layer_4/lake/fog_lake").GetComponent<SpriteRenderer>();
-		layer[3].Hide(lake.gameObject);
+		layer[(int)eLAYER.LV3].Hide(lake.gameObject);
 		net_fishing = map.transform.FindChild("Layer_5/net_fishing").GetComponent<SpriteRenderer>();
 		fishing_rock = map.transform.FindChild("Layer_5/net_fishing_rock").GetComponent<SpriteRenderer>();
 		bridge = map.transform.FindChild("Layer_1/bridge").GetComponent<SpriteRenderer>();
@@ -439,12 +439,12 @@ public static class o
 		a_plaza                  = GetAreaComponent(map.transform.FindChild("Layer_4/plaza"));
 		a_well_underground       = GetAreaComponent(underground.transform.Find("well"));
 		a_stairs_to_well         = GetAreaComponent(map.transform.FindChild("Layer_3/stairs_to_well"));
-		a_lake                   = GetAreaComponent(layer[3].transform.Find("lake"));
-		a_lake_real              = GetAreaComponent(layer[3].transform.Find("lake/lake_real"));
+		a_lake                   = GetAreaComponent(layer[(int)eLAYER.LV3].transform.Find("lake"));
+		a_lake_real              = GetAreaComponent(layer[(int)eLAYER.LV3].transform.Find("lake/lake_real"));
 		a_l5_cliff               = GetAreaComponent(map.transform.FindChild("Layer_5/road/cliff"));
-		a_cave                   = GetAreaComponent(layer[3].transform.Find("cave"));
-		a_cave_rock              = GetAreaComponent(layer[3].transform.Find("cave/rock"));
-		a_secret                   = GetAreaComponent(layer[3].transform.Find("secret"));
+		a_cave                   = GetAreaComponent(layer[(int)eLAYER.LV3].transform.Find("cave"));
+		a_cave_rock              = GetAreaComponent(layer[(int)eLAYER.LV3].transform.Find("cave/rock"));
+		a_secret                   = GetAreaComponent(layer[(int)eLAYER.LV3].transform.Find("secret"));
 		a_island                   = GetAreaComponent(a_secret.transform.Find("island_area"));
 		a_island_sub                   = GetAreaComponent(a_secret.transform.Find("reflection"));
 	}

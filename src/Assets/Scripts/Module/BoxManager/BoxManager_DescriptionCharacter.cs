@@ -47,7 +47,7 @@ public partial class BoxManager : Module {
 				}
 			}
 			//地下移動中の不正ターゲット指定
-			if(o.d.Focus(type) == 7 && o.d.Area(type) == Data.eAREA.INDOOR && o.d.Focus(current_type) == 7 && o.d.Area(current_type) == Data.eAREA.INDOOR) {
+			if(o.d.Focus(type) == (int)eLAYER.LV7 && o.d.Area(type) == Data.eAREA.INDOOR && o.d.Focus(current_type) == (int)eLAYER.LV7 && o.d.Area(current_type) == Data.eAREA.INDOOR) {
 				return CategoryCharacter.Message.eTYPE.MV;
 			}
 			//移動中の不正ターゲット指定
