@@ -326,8 +326,6 @@ public class Item : Module
 		var prefab = UnityEngine.Resources.Load(prefab_name) as GameObject;
 		var obj = Object.Instantiate(prefab, parent, false);
 		var item = obj.GetComponent<Item>();
-		item._animation = item.GetComponent<Animation>();
-		item._animator = item.GetComponent<Animator>();
 		item.Init();
 		return item;
 	}
